@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace BarCode
+{
+    public partial class PrintBillView : Form
+    {
+    }
+}
