@@ -9,12 +9,10 @@ using BarCode.DAO;
 using XFrame.Win.Forms;
 using BarCode.Forms;
 using BarCode.Entity;
-using XFrame.Biz.Interface;
 using Zenberex.BelreMex.Contract.Data;
 using Zenberex.BelreMex.Contract;
 using BarCode.Util;
 using BarCode.Forms.DbCommon;
-using XFrame.Ado;
 
 namespace BarCode
 {

@@ -93,7 +93,7 @@ namespace BarCode
                         {
                             report.Load((byte[])row["stylecontent"]);
                         }
-                        report.Save(FileUtil.CombinePath(AppUtil.GetStyleSaveFolder(new Model.BillType() { Code = groupKey }), name + ".mrt"));
+                        report.Save(FileUtil.CombinePath(AppUtil.GetStyleSaveFolder(new BillType() { Code = groupKey }), name + ".mrt"));
                         report.Dispose();
                     }
                 }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using Stimulsoft.Report;
 using XFrame.Util;
-using BarCode.Model;
 
 namespace BarCode
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using BarCode.Model;
 using XFrame.Util;
 using Stimulsoft.Report;
 using System.IO;
@@ -59,7 +58,7 @@ namespace BarCode
             {
                 case "add":
                 case "edit":
-                    response = new BLL.BLLPrint().GetPrintInfo(BillType, BillId, RdlcId, string.Empty, IsView, ParameterId);
+                    response = new BLLPrint().GetPrintInfo(BillType, BillId, RdlcId, string.Empty, IsView, ParameterId);
                     // When State is zero or less, the designer keeps no report.
                     if (response.State > 0)
                     {
@@ -121,7 +120,7 @@ namespace BarCode
                 btnSave.Enabled = false;
             }));
             byte[] bytes = this.stiDesignerControl1.Report.SaveToByteArray();
-            ResponsePacket saveResponse = new BLL.BLLBarCode().PrintStyleOperation(
+            ResponsePacket saveResponse = new BLLBarCode().PrintStyleOperation(
                 Action, BillType, BillId, RdlcId,
                     textBox1.Text, this.stiDesignerControl1.Report.ReportGuid,
                     bytes, 0, IsView.ToString());

@@ -5,7 +5,6 @@ using XFrame.Win.Forms;
 using System.Windows.Forms;
 using System.IO;
 using XFrame.Util;
-using Entity;
 
 
 namespace BarCode

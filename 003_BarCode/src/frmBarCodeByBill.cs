@@ -1,6 +1,6 @@
 namespace BarCode
 {
-    using BarCode.Biz;
+    using XFrame.Util;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -190,7 +190,7 @@ namespace BarCode
 
                     foreach (DataRow barCode in dt.Rows)
                     {
-                        this.cbReportStyle.Items.Add(new ComboxItem() { Text = Util._c.ToString(barCode["reportname"]), Value = Util._c.ToString(barCode["id"]) });
+                        this.cbReportStyle.Items.Add(new ComboxItem() { Text = _c.ToString(barCode["reportname"]), Value = _c.ToString(barCode["id"]) });
                     }
                 }
                 else
@@ -235,7 +235,7 @@ namespace BarCode
                 code.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + endDate + "'");
             }
             
-            if (!string.IsNullOrEmpty(Util._c.IfNull(AppUtil.CurrentRentId)))
+            if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
                 code.Append(" and v.rentid=" + AppUtil.CurrentRentId);
             }
@@ -261,7 +261,7 @@ namespace BarCode
 
             this.gvBill.DataSource = ds.Tables[0];
             DataTable dtp = ds.Tables[1];
-            this.winFormPager1.RecordCount = Util._c.ToInt(dtp.Rows[0]["cn"]);
+            this.winFormPager1.RecordCount = _c.ToInt(dtp.Rows[0]["cn"]);
             this.winFormPager1.InitPageInfo();
 
             if (this.gvBill.DataSource != null)
@@ -318,7 +318,7 @@ namespace BarCode
         {
             DataTable dt = this.gvDetail.DataSource as DataTable;
             if (dt == null) return;
-            string field = Util._c.IfNull(this.cbCntField.SelectedValue);
+            string field = _c.IfNull(this.cbCntField.SelectedValue);
 
             switch (this.CurrentBillType.Code)
             {
@@ -334,19 +334,19 @@ namespace BarCode
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["printNumber"]));
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["printNumber"]));
                                 }
                             }
                             else
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                    decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["printNumber"]) / packetNum);
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["printNumber"]) / packetNum);
                                 }
                             }
                         }
@@ -364,31 +364,31 @@ namespace BarCode
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                    decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr[field]) / packetNum);
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[field]) / packetNum);
                                 }
                             }
                             else if (field.Equals("printnumber", StringComparison.CurrentCultureIgnoreCase))
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    dr["打印张数"] = Math.Ceiling(Math.Abs(Util._c.ToDecimal(dr["printNumber"])));
+                                    dr["打印张数"] = Math.Ceiling(Math.Abs(_c.ToDecimal(dr["printNumber"])));
                                 }
                             }
                             else
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                    decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Math.Abs(Util._c.ToDecimal(dr["printNumber"]) / packetNum));
+                                    dr["打印张数"] = Math.Ceiling(Math.Abs(_c.ToDecimal(dr["printNumber"]) / packetNum));
                                 }
                             }
                         }
@@ -402,19 +402,19 @@ namespace BarCode
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["lqty"]));
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["lqty"]));
                                 }
                             }
                             else
                             {
                                 foreach (DataRow dr in dt.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                    decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["lqty"]) / packetNum);
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["lqty"]) / packetNum);
                                 }
                             }
                         }
@@ -430,19 +430,19 @@ namespace BarCode
                                 {
                                     foreach (DataRow dr in dt.Rows)
                                     {
-                                        dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["入库数"]));
+                                        dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["入库数"]));
                                     }
                                 }
                                 else
                                 {
                                     foreach (DataRow dr in dt.Rows)
                                     {
-                                        decimal packetNum = Util._c.ToDecimal(dr["包装数"]);
+                                        decimal packetNum = _c.ToDecimal(dr["包装数"]);
                                         if (packetNum <= 0)
                                         {
                                             packetNum = 1;
                                         }
-                                        dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["入库数"]) / packetNum);
+                                        dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["入库数"]) / packetNum);
                                     }
                                 }
                             }
@@ -523,7 +523,7 @@ namespace BarCode
             }
             DataTable dtSource = ds.Tables[0];
 
-            string field = Util._c.IfNull(this.cbCntField.SelectedValue);
+            string field = _c.IfNull(this.cbCntField.SelectedValue);
             
             switch (this.CurrentBillType.Code)
             {
@@ -534,12 +534,12 @@ namespace BarCode
                         {
                             foreach (DataRow dr in dtSource.Rows)
                             {
-                                decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                 if (packetNum <= 0)
                                 {
                                     packetNum = 1;
                                 }
-                                dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr[field]) / packetNum);
+                                dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[field]) / packetNum);
                             }
                         }
                     }
@@ -552,25 +552,25 @@ namespace BarCode
                             {
                                 foreach (DataRow dr in dtSource.Rows)
                                 {
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["lqty"]));
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["lqty"]));
                                 }
                             }
                             else
                             {
                                 foreach (DataRow dr in dtSource.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                    decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["lqty"]) / packetNum);
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["lqty"]) / packetNum);
                                 }
                             }
 
                             foreach (DataRow dr in dtSource.Rows)
                             {
-                                decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                 if (packetNum <= 0)
                                 {
                                     packetNum = 1;
@@ -590,25 +590,25 @@ namespace BarCode
                             {
                                 foreach (DataRow dr in dtSource.Rows)
                                 {
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["入库数"]));
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["入库数"]));
                                 }
                             }
                             else
                             {
                                 foreach (DataRow dr in dtSource.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["包装数"]);
+                                    decimal packetNum = _c.ToDecimal(dr["包装数"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["入库数"]) / packetNum);
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["入库数"]) / packetNum);
                                 }
                             }
 
                             foreach (DataRow dr in dtSource.Rows)
                             {
-                                decimal packetNum = Util._c.ToDecimal(dr["包装数"]);
+                                decimal packetNum = _c.ToDecimal(dr["包装数"]);
                                 if (packetNum <= 0)
                                 {
                                     packetNum = 1;
@@ -628,25 +628,25 @@ namespace BarCode
                             {
                                 foreach (DataRow dr in dtSource.Rows)
                                 {
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["printnumber"]));
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["printnumber"]));
                                 }
                             }
                             else
                             {
                                 foreach (DataRow dr in dtSource.Rows)
                                 {
-                                    decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                    decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                     if (packetNum <= 0)
                                     {
                                         packetNum = 1;
                                     }
-                                    dr["打印张数"] = Math.Ceiling(Util._c.ToDecimal(dr["printnumber"]) / packetNum);
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["printnumber"]) / packetNum);
                                 }
                             }
 
                             foreach (DataRow dr in dtSource.Rows)
                             {
-                                decimal packetNum = Util._c.ToDecimal(dr["bznumber"]);
+                                decimal packetNum = _c.ToDecimal(dr["bznumber"]);
                                 if (packetNum <= 0)
                                 {
                                     packetNum = 1;
@@ -860,7 +860,7 @@ namespace BarCode
                 code.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + endDate + "'");
             }
 
-            if (!string.IsNullOrEmpty(Util._c.IfNull(AppUtil.CurrentRentId)))
+            if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
                 code.Append(" and v.rentid=" + AppUtil.CurrentRentId);
             }
@@ -901,7 +901,7 @@ namespace BarCode
             this.gvBill.DataSource = ds.Tables[0];
 
             DataTable dtp = ds.Tables[1];
-            this.winFormPager1.RecordCount = Util._c.ToInt(dtp.Rows[0]["cn"]);
+            this.winFormPager1.RecordCount = _c.ToInt(dtp.Rows[0]["cn"]);
             this.winFormPager1.InitPageInfo();
             if (this.sortColumn > 0)
             {
@@ -969,7 +969,7 @@ namespace BarCode
         private void btnPrint_Click(object sender, EventArgs e)
         {
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
-            if (Util._v.IsNull(item)) return;
+            if (_v.IsNull(item)) return;
             this.Invoke(new Action(() => btnPrint.Enabled = false));
             ShowEditRS show = new ShowEditRS(this.CurrentBillType);
             if (CurrentBillType.Code == "OI"
@@ -995,23 +995,23 @@ namespace BarCode
                     bool existsBatchcode = source.Columns.Contains("batchcode");
                     for (int i = 0; i < gvDetail.Rows.Count; i++)
                     {
-                        if (Util._c.ToBoolean(gvDetail.Rows[i].Cells["cb_checks"].Value))
+                        if (_c.ToBoolean(gvDetail.Rows[i].Cells["cb_checks"].Value))
                         {
                             string bc = string.Empty;
                             if (existsBatchcode)
                             {
-                                bc = Util._c.IfNull(gvDetail.Rows[i].Cells["batchcode"].Value);
+                                bc = _c.IfNull(gvDetail.Rows[i].Cells["batchcode"].Value);
                             }
                             var datarows = new DataRow[] { };
                             if (CurrentBillType.Code == "OI" && !string.IsNullOrWhiteSpace(bc.ToString()))
                             {
                                 datarows = source.Select(string.Format("detailId='{0}' and batchcode='{1}'",
-                                    Util._c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value), bc.ToString()));
+                                    _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value), bc.ToString()));
                             }
                             else
                             {
                                 datarows = source.Select(string.Format("detailId='{0}'",
-                                    Util._c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value)));
+                                    _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value)));
                             }
                             if (datarows.Length > 0)
                             {
@@ -1066,15 +1066,15 @@ namespace BarCode
                     case "PD":
                     case "PK":
                     case "OO":
-                        arr.AppendFormat("{0}_{1},", Util._c.ToInt(dr["prodid"]), Util._c.ToInt(dr["whid"]));
+                        arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["whid"]));
                         break;
                     case "SM":
-                        arr.AppendFormat("{0}_{1},", Util._c.ToInt(dr["prodid"]), Util._c.ToInt(dr["outwhid"]));
-                        arr.AppendFormat("{0}_{1},", Util._c.ToInt(dr["prodid"]), Util._c.ToInt(dr["inwhid"]));
+                        arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["outwhid"]));
+                        arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["inwhid"]));
                         break;
                     case "SL":
                         {
-                            arr.AppendFormat("{0}_{1},", Util._c.ToInt(dr["prodid"]), Util._c.ToInt(dr["outwhid"]));
+                            arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["outwhid"]));
                         }
                         break;
                 }
@@ -1106,7 +1106,7 @@ namespace BarCode
             }
 
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
-            if (Util._v.IsNull(item))
+            if (_v.IsNull(item))
             {
                 btnEditRS.Enabled = true;
                 return;
@@ -1184,7 +1184,7 @@ namespace BarCode
         private void txtBZ_Leave(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(this.txtBZ.Text)) return;
-            decimal barCodeVolume = Util._c.ToDecimal(this.txtBZ.Text);
+            decimal barCodeVolume = _c.ToDecimal(this.txtBZ.Text);
             decimal printNumber = this.nudPrintCnt.Value;
             this.gvDetail.SelectedRows[0].Cells["打印张数"].Value =
                 barCodeVolume == 0 ? 0 : Math.Ceiling(printNumber / barCodeVolume);
@@ -1271,7 +1271,7 @@ namespace BarCode
                 && this.gvDetail.Rows.Count > 0)
             {
                 this.gvDetail.CurrentCell.OwningColumn.Selected = false;
-                if (Util._c.ToBoolean(this.gvDetail.Rows[0].Cells["cb_checks"].Value))
+                if (_c.ToBoolean(this.gvDetail.Rows[0].Cells["cb_checks"].Value))
                 {
                     foreach (DataGridViewRow item in this.gvDetail.Rows)
                     {

@@ -1,5 +1,3 @@
-using XFrame.BLL;
-using XFrame.Model;
 using XFrame.Util;
 using XFrame.Win.Forms;
 using System;

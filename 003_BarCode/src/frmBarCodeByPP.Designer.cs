@@ -1,5 +1,3 @@
-using WinForm.Utils;
-using Zenberex.BelreMex.Utility;
 
 namespace BarCode
 {

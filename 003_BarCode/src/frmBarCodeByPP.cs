@@ -5,15 +5,10 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using WinForm.Utils;
-using Zenberex.BelreMex.Contract.Models;
-using Zenberex.BelreMex.Contract.Services;
 using XFrame.Json;
-using XFrame.Dao;
 using XFrame.Util;
 using System.Collections.Generic;
 using System.IO;
-using Zenberex.BelreMex.Utility;
 using System.Linq;
 
 namespace BarCode

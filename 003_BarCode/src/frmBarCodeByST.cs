@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Stimulsoft.Report;
 using Newtonsoft.Json;
-using ValbeZo;
-using ValbeZo.Json;
+using XFrame.Util;
+using XFrame.Json;
 using System.Data;
 using System.Text;
-using ValbeZo.Win.Forms;
+using XFrame.Win.Forms;
 using System.Linq;
 using System.IO;
 using Stimulsoft.Report.Print;
@@ -60,7 +60,7 @@ namespace BarCode
                 
                 foreach (DataRow item in dt.Rows)
                 {
-                    cbReportStyle.Items.Add(new ComboxItem { Text = Util.ToString(item["reportname"]), Value = Util.ToString(item["id"]) });
+                    cbReportStyle.Items.Add(new ComboxItem { Text = _c.ToString(item["reportname"]), Value = _c.ToString(item["id"]) });
                 }
             }
             else
@@ -152,7 +152,7 @@ namespace BarCode
             DateTime date1 = dtpDateBegin.Value.Date, date2 = dtpDateEnd.Value.Date;
             strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + date1.ToString("yyyy-MM-dd") + "'");
             strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + date2.ToString("yyyy-MM-dd") + "'");
-            if (!string.IsNullOrEmpty(Util.IfNull(AppUtil.CurrentRentId)))
+            if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
                 strSql.Append(" and v.rentid=" +AppUtil.CurrentRentId);
             }
@@ -177,7 +177,7 @@ namespace BarCode
             }
             gvBill.DataSource = ds.Tables[0];
             DataTable dtPage = ds.Tables[1];
-            winFormPager1.RecordCount = Util.ToInt(dtPage.Rows[0]["cn"]);
+            winFormPager1.RecordCount = _c.ToInt(dtPage.Rows[0]["cn"]);
             winFormPager1.InitPageInfo();
 
             if (gvBill.DataSource != null)
@@ -197,7 +197,7 @@ namespace BarCode
             {
                 return;
             }
-            string f = Util.IfNull(cbCntField.SelectedValue);
+            string f = _c.IfNull(cbCntField.SelectedValue);
             switch (CurrentBillType.Code)
             {
                 case "ST":
@@ -209,14 +209,14 @@ namespace BarCode
                             {
                                 // In "qty" mode there is one label per unit, with fractional
                                 // quantities rounded up. For example, 2.2 gives 3.
-                                dr["打印张数"] = Math.Ceiling(Util.ToDecimal(dr["数量"]));
+                                dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["数量"]));
                             }
                         }
                         else
                         {
                             foreach (DataRow dr in dt.Rows)
                             {
-                                decimal bznumber = Util.ToDecimal(dr["bznumber"]);
+                                decimal bznumber = _c.ToDecimal(dr["bznumber"]);
                                 if (bznumber <= 0)
                                 {
                                     bznumber = 1;
@@ -224,7 +224,7 @@ namespace BarCode
                                 // The same rule as BindDetailData is used here, so switching the
                                 // count field gives the same numbers as a fresh load. Example:
                                 // quantity 7 with pack 3 gives 3 labels.
-                                dr["打印张数"] = Math.Ceiling(Util.ToDecimal(dr["数量"]) / bznumber);
+                                dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["数量"]) / bznumber);
                             }
                         }
                     }
@@ -234,7 +234,7 @@ namespace BarCode
             }
             if (gvDetail.SelectedRows.Count > 0)
             {
-                decimal iPrintCnt = Math.Ceiling(Util.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
+                decimal iPrintCnt = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
                 // Negative counts are clamped to 0 because NumericUpDown throws when Value is
                 // below its Minimum. The Maximum is 9999, and a larger count would still throw
                 // here.
@@ -295,7 +295,7 @@ namespace BarCode
             // A store filter is added only for ST bills, and only when the chosen store id parses
             // above zero. The blank first row that InitializeData inserts gives zero, which means
             // "all stores".
-            if (Util.ToInt(cbx_store.SelectedValue) > 0 & CurrentBillType.Code == "ST")
+            if (_c.ToInt(cbx_store.SelectedValue) > 0 & CurrentBillType.Code == "ST")
             {
                 strWhere = strWhere + " and v.wid=" + cbx_store.SelectedValue;
             }
@@ -309,7 +309,7 @@ namespace BarCode
                 return;
             }
             DataTable dt = ds.Tables[0];
-            string f = Util.IfNull(cbCntField.SelectedValue);
+            string f = _c.IfNull(cbCntField.SelectedValue);
             switch (CurrentBillType.Code)
             {
                 case "ST":
@@ -319,19 +319,19 @@ namespace BarCode
                         {
                             foreach (DataRow dr in dt.Rows)
                             {
-                                dr["打印张数"] = Math.Ceiling(Util.ToDecimal(dr["数量"]));
+                                dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["数量"]));
                             }
                         }
                         else
                         {
                             foreach (DataRow dr in dt.Rows)
                             {
-                                decimal bznumber = Util.ToDecimal(dr["bznumber"]);
+                                decimal bznumber = _c.ToDecimal(dr["bznumber"]);
                                 if (bznumber <= 0)
                                 {
                                     bznumber = 1;
                                 }
-                                dr["打印张数"] = Math.Ceiling(Util.ToDecimal(dr["数量"]) / bznumber);
+                                dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr["数量"]) / bznumber);
                             }
                         }
                         // The 包装数 column is always overwritten with the pack size, clamped to at
@@ -339,7 +339,7 @@ namespace BarCode
                         // and txtBZ show the same figure the division used.
                         foreach (DataRow dr in dt.Rows)
                         {
-                            decimal bznumber = Util.ToDecimal(dr["bznumber"]);
+                            decimal bznumber = _c.ToDecimal(dr["bznumber"]);
                             if (bznumber <= 0)
                             {
                                 bznumber = 1;
@@ -358,7 +358,7 @@ namespace BarCode
                         //数量/包装数，向上取整 
                         foreach (DataRow dr in dt.Rows)
                         {
-                            decimal bznumber = Util.ToDecimal(dr["bznumber"]);
+                            decimal bznumber = _c.ToDecimal(dr["bznumber"]);
                             if (bznumber <= 0)
                             {
                                 bznumber = 1;
@@ -366,7 +366,7 @@ namespace BarCode
                             // The count is rounded up so a partial pack still gets a label.
                             // Example: quantity 25 with pack 10 gives Ceiling(2.5) = 3 labels, and
                             // a pack of 0 or less is treated as 1.
-                            dr["打印张数"] = Math.Ceiling(Util.ToDecimal(dr[f]) / bznumber);
+                            dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[f]) / bznumber);
                         }
                     }
                     break;
@@ -468,7 +468,7 @@ namespace BarCode
             strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + date1.ToString("yyyy-MM-dd") + "'");
             strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + date2.ToString("yyyy-MM-dd") + "'");
 
-            if (!string.IsNullOrEmpty(Util.IfNull(AppUtil.CurrentRentId)))
+            if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
                 strSql.Append(" and v.rentid=" + AppUtil.CurrentRentId);
             }
@@ -503,7 +503,7 @@ namespace BarCode
             DataTable dtPage = ds.Tables[1];
             // Table 1 of the result holds the total row count in "cn", which the pager needs to
             // work out its page count.
-            winFormPager1.RecordCount = Util.ToInt(dtPage.Rows[0]["cn"]);
+            winFormPager1.RecordCount = _c.ToInt(dtPage.Rows[0]["cn"]);
             winFormPager1.InitPageInfo();
 
             if(sortColumn>0)
@@ -577,9 +577,9 @@ namespace BarCode
                 {
                     // Rows ticked through the cb_check column are collected. Their "id" values are
                     // used as master ids for the merged detail query.
-                    if (Util.ToBoolean(gvBill.Rows[i].Cells["cb_check"].Value))
+                    if (_c.ToBoolean(gvBill.Rows[i].Cells["cb_check"].Value))
                     {
-                        list.Add(Util.ToInt(gvBill.Rows[i].Cells["id"].Value));
+                        list.Add(_c.ToInt(gvBill.Rows[i].Cells["id"].Value));
                     }
                 }
             }
@@ -610,7 +610,7 @@ namespace BarCode
                 // keeps.
                 txtBZ.Text = string.IsNullOrEmpty(BZ) ? "001" : BZ;
 
-                decimal iPrintCnt = Math.Ceiling(Util.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
+                decimal iPrintCnt = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
                 if (iPrintCnt < 0)
                 {
                     iPrintCnt = 0;
@@ -627,7 +627,7 @@ namespace BarCode
             if (e.ColumnIndex == 0 && gvDetail.Rows.Count > 0)
             {
                 gvDetail.CurrentCell.OwningColumn.Selected = false;
-                if (Util.ToBoolean(gvDetail.Rows[0].Cells["cb_checks"].Value))
+                if (_c.ToBoolean(gvDetail.Rows[0].Cells["cb_checks"].Value))
                 {
                     foreach (DataGridViewRow dr in gvDetail.Rows)
                     {
@@ -648,7 +648,7 @@ namespace BarCode
         private void btnPrint_Click(object sender, EventArgs e)
         {
             ComboxItem fileName = cbReportStyle.SelectedItem as ComboxItem;
-            if (Util.IsNull(fileName))
+            if (_v.IsNull(fileName))
             {
                 return;
             }
@@ -670,12 +670,12 @@ namespace BarCode
                     dtPrintRS = dt.Clone();
                     for (int i = 0; i < gvDetail.Rows.Count; i++)
                     {
-                        if (Util.ToBoolean(gvDetail.Rows[i].Cells["cb_checks"].Value))
+                        if (_c.ToBoolean(gvDetail.Rows[i].Cells["cb_checks"].Value))
                         {
                             // A checked grid row is mapped back to its DataTable row by detailId.
                             // The grid may be sorted or reordered, so the grid index cannot be
                             // used.
-                            var dr = dt.Select(string.Format("detailId='{0}'", Util.IfNull(gvDetail.Rows[i].Cells["detailId"].Value)));
+                            var dr = dt.Select(string.Format("detailId='{0}'", _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value)));
                             if (dr.Length > 0)
                             {
                                 drNew = dr[0];
@@ -713,7 +713,7 @@ namespace BarCode
                 // Each line is encoded as "detailId_count," so the print counts are saved before
                 // the report is shown. Example: lines 15 and 16 with 3 and 2 labels give
                 // "15_3,16_2,".
-                sb.AppendFormat("{0}_{1},", Util.ToInt(dr["detailId"]), Util.ToInt(dr["打印张数"]));
+                sb.AppendFormat("{0}_{1},", _c.ToInt(dr["detailId"]), _c.ToInt(dr["打印张数"]));
             }
             string jsonPrintNumRecords = JsonUtil.ObjectToJson(strPrintNumRecords);
             var bbc = new BLLBarCode();
@@ -729,7 +729,7 @@ namespace BarCode
             {
                 // This uses the same "a_b," shape as above, with pairs of prodid and wid taken
                 // from the printed rows.
-                sbIsReplay.AppendFormat("{0}_{1},", Util.ToInt(dr["prodid"]), Util.ToInt(dr["wid"]));
+                sbIsReplay.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["wid"]));
             }
             bbc.UpdateIsReplay(sbIsReplay.ToString());
 
@@ -752,7 +752,7 @@ namespace BarCode
                 dt.Columns.Add(dcNew);
             }
             ComboxItem fileName = cbReportStyle.SelectedItem as ComboxItem;
-            if (Util.IsNull(fileName))
+            if (_v.IsNull(fileName))
             {
                 return;
             }
@@ -822,7 +822,7 @@ namespace BarCode
         /// </summary>
         private void txtBZ_Leave(object sender, EventArgs e)
         {
-            decimal decBZ = Util.ToDecimal(txtBZ.Text);//包装数
+            decimal decBZ = _c.ToDecimal(txtBZ.Text);//包装数
             decimal decPrint = nudPrintCnt.Value;//打印张数
             if (gvDetail.SelectedRows.Count > 0)
             {

@@ -10,11 +10,8 @@ using System.Windows;
 using System.Windows.Forms;
 
 using XFrame.Util;
-using Zenberex.Service.Purchasing;
 using XFrame.Win.Controls;
 using XFrame.Win.Forms;
-using XFrame.Win.Controls.Report;
-using XFrame.Printers;
 using BelreMex.Service.Utils;
 using BarCode;
 

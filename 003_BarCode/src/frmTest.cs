@@ -4,10 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using Zenberex.BelreMex.Contract.Data;
 using BarCode.Util;
-using BarCode.BLL;
-using BarCode.Reprots;
 using Stimulsoft.Report;
-using Zenberex.BelreMex.Contract.Service.Client.Wcf;
 
 namespace BarCode
 {

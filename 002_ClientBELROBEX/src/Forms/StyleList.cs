@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using XFrame.Model;
 using XFrame.Util;
 using Zenberex.BelreMex.Contract.Data;
 using Client.BELROBEX.BLL;
