@@ -455,7 +455,6 @@ namespace BarCode
         {
             try
             {
-                System.Configuration.ConfigurationManager.AppSettings[key] = value;
                 System.Configuration.Configuration conf = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
                 System.Configuration.KeyValueConfigurationElement setting = conf.AppSettings.Settings[key];
                 if (setting == null)
@@ -465,6 +464,10 @@ namespace BarCode
                     setting.Value = value;
                 }
                 conf.Save();
+                // 保存后重新读取配置（Mono 的 AppSettings 只读且缓存首次读取的配置）
+                System.Configuration.ConfigurationManager.RefreshSection("appSettings");
+                object configSystem = typeof(System.Configuration.ConfigurationManager).GetProperty("ConfigurationSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.GetValue(null, null);
+                configSystem?.GetType().GetField("cfg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(configSystem, null);
                 return true;
             }
             catch (Exception)
