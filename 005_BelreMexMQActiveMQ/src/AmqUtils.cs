@@ -107,23 +107,23 @@ namespace BelreMex.MQ.ActiveMQ
         }
 
         /// <summary>
-        /// Maps an NMS priority to the library's priority. Any unlisted value becomes MaxPriority.
+        /// Maps an NMS priority to the library's priority. Any unlisted value becomes Normal.
         /// </summary>
         public static MessagePriority PriorityMapping(MsgPriority msgPriority)
         {
             switch (msgPriority)
             {
-                case MsgPriority.Lowest: return MessagePriority.LowestPriority;
-                case MsgPriority.VeryLow: return MessagePriority.FifthHighestPriority;
-                case MsgPriority.Low: return MessagePriority.FifthLowestPriority;
-                case MsgPriority.AboveLow: return MessagePriority.FourthHighestPriority;
-                case MsgPriority.BelowNormal: return MessagePriority.FourthLowestPriority;
-                case MsgPriority.Normal: return MessagePriority.ThirdHighestPriority;
-                case MsgPriority.AboveNormal: return MessagePriority.ThirdLowestPriority;
-                case MsgPriority.High: return MessagePriority.SecondHighestPriority;
-                case MsgPriority.VeryHigh: return MessagePriority.SecondLowestPriority;
-                case MsgPriority.Highest: return MessagePriority.HighestPriority;
-                default: return MessagePriority.MaxPriority;
+                case MsgPriority.Lowest: return MessagePriority.Lowest;
+                case MsgPriority.VeryLow: return MessagePriority.VeryLow;
+                case MsgPriority.Low: return MessagePriority.Low;
+                case MsgPriority.AboveLow: return MessagePriority.AboveLow;
+                case MsgPriority.BelowNormal: return MessagePriority.BelowNormal;
+                case MsgPriority.Normal: return MessagePriority.Normal;
+                case MsgPriority.AboveNormal: return MessagePriority.AboveNormal;
+                case MsgPriority.High: return MessagePriority.High;
+                case MsgPriority.VeryHigh: return MessagePriority.VeryHigh;
+                case MsgPriority.Highest: return MessagePriority.Highest;
+                default: return MessagePriority.Normal;
             }
         }
     }

@@ -102,12 +102,12 @@ namespace BelreMex.MQ.ActiveMQ
 		{
 			// TimeSpan.MinValue is handed through as the time to live for every overload that does
 			// not supply one.
-			this.SendQueue(name, msg, filter, true, MessagePriority.MaxPriority, TimeSpan.MinValue);
+			this.SendQueue(name, msg, filter, true, MessagePriority.Normal, TimeSpan.MinValue);
 		}
 
 		public void SendQueue(string name, string msg, string filter, bool isPersistent)
 		{
-			this.SendQueue(name, msg, filter, isPersistent, MessagePriority.MaxPriority, TimeSpan.MinValue);
+			this.SendQueue(name, msg, filter, isPersistent, MessagePriority.Normal, TimeSpan.MinValue);
 		}
 
 		public void SendQueue(string name, string msg, string filter, bool isPersistent, MessagePriority messagePriority)
@@ -121,13 +121,13 @@ namespace BelreMex.MQ.ActiveMQ
 		}
 
 		/// <summary>
-		/// Timed sends are always persistent and use MaxPriority, with the same no-expiry time to
+		/// Timed sends are always persistent and use Normal priority, with the same no-expiry time to
 		/// live as the short overloads.
 		/// </summary>
 		public void SendTimmingQueue(string name, string msg, string filter, MessageTimmingConfig timmingConfig)
 		{
 
-			this.SendQueue(name, msg, filter, true, MessagePriority.MaxPriority, new MessageConfig { TimeToLive = TimeSpan.MinValue, IsAsyncSend = false, TimmingConfig = timmingConfig });
+			this.SendQueue(name, msg, filter, true, MessagePriority.Normal, new MessageConfig { TimeToLive = TimeSpan.MinValue, IsAsyncSend = false, TimmingConfig = timmingConfig });
 		}
 
 
@@ -138,7 +138,7 @@ namespace BelreMex.MQ.ActiveMQ
 
 		public void AsyncSendQueue(string name, string msg, string filter)
 		{
-			this.AsyncSendQueue(name, msg, filter, true, MessagePriority.MaxPriority, TimeSpan.MinValue);
+			this.AsyncSendQueue(name, msg, filter, true, MessagePriority.Normal, TimeSpan.MinValue);
 		}
 
 		public void AsyncSendQueue(string name, string msg, string filter, bool isPersistent, MessagePriority messagePriority, TimeSpan timeToLive)
@@ -148,12 +148,12 @@ namespace BelreMex.MQ.ActiveMQ
 
 		public void SendTopic(string name, string msg)
 		{
-			this.SendTopic(name, msg, true, MessagePriority.MaxPriority, TimeSpan.MinValue);
+			this.SendTopic(name, msg, true, MessagePriority.Normal, TimeSpan.MinValue);
 		}
 
 		public void SendTopic(string name, string msg, bool isPersistent)
 		{
-			this.SendTopic(name, msg, isPersistent, MessagePriority.MaxPriority, TimeSpan.MinValue);
+			this.SendTopic(name, msg, isPersistent, MessagePriority.Normal, TimeSpan.MinValue);
 		}
 
 		public void SendTopic(string name, string msg, bool isPersistent, MessagePriority messagePriority)
@@ -171,12 +171,12 @@ namespace BelreMex.MQ.ActiveMQ
 		/// </summary>
 		public void SendTimmingTopic(string name, string msg, string filter, MessageTimmingConfig timmingConfig)
 		{
-			this.SendTopic(name, msg, true, MessagePriority.MaxPriority, new MessageConfig { TimeToLive = TimeSpan.MinValue, IsAsyncSend = false, TimmingConfig = timmingConfig });
+			this.SendTopic(name, msg, true, MessagePriority.Normal, new MessageConfig { TimeToLive = TimeSpan.MinValue, IsAsyncSend = false, TimmingConfig = timmingConfig });
 		}
 
 		public void AsyncSendTopic(string name, string msg)
 		{
-			this.AsyncSendTopic(name, msg, true, MessagePriority.MaxPriority, TimeSpan.MinValue);
+			this.AsyncSendTopic(name, msg, true, MessagePriority.Normal, TimeSpan.MinValue);
 		}
 
 		public void AsyncSendTopic(string name, string msg, bool isPersistent, MessagePriority messagePriority, TimeSpan timeToLive)
@@ -243,25 +243,24 @@ namespace BelreMex.MQ.ActiveMQ
 						if (isPersistent)
 							msgDeliveryMode = MsgDeliveryMode.Persistent;
 
-						// Default used when messagePriority matches no case below, including
-						// MaxPriority.
+						// Default used when messagePriority matches no case below.
 						MsgPriority priority = MsgPriority.Normal;
 
-						// MaxPriority and any value not listed leave priority at Normal. The
+						// Any value not listed leaves priority at Normal. The
 						// pairing of names here is the inverse of AmqUtils.PriorityMapping and
 						// must be changed together with it.
 						switch (messagePriority)
 						{
-							case MessagePriority.LowestPriority: priority = MsgPriority.Lowest; break;
-							case MessagePriority.FifthHighestPriority: priority = MsgPriority.VeryLow; break;
-							case MessagePriority.FifthLowestPriority: priority = MsgPriority.Low; break;
-							case MessagePriority.FourthHighestPriority: priority = MsgPriority.AboveLow; break;
-							case MessagePriority.FourthLowestPriority: priority = MsgPriority.BelowNormal; break;
-							case MessagePriority.ThirdHighestPriority: priority = MsgPriority.Normal; break;
-							case MessagePriority.ThirdLowestPriority: priority = MsgPriority.AboveNormal; break;
-							case MessagePriority.SecondHighestPriority: priority = MsgPriority.High; break;
-							case MessagePriority.SecondLowestPriority: priority = MsgPriority.VeryHigh; break;
-							case MessagePriority.HighestPriority: priority = MsgPriority.Highest; break;
+							case MessagePriority.Lowest: priority = MsgPriority.Lowest; break;
+							case MessagePriority.VeryLow: priority = MsgPriority.VeryLow; break;
+							case MessagePriority.Low: priority = MsgPriority.Low; break;
+							case MessagePriority.AboveLow: priority = MsgPriority.AboveLow; break;
+							case MessagePriority.BelowNormal: priority = MsgPriority.BelowNormal; break;
+							case MessagePriority.Normal: priority = MsgPriority.Normal; break;
+							case MessagePriority.AboveNormal: priority = MsgPriority.AboveNormal; break;
+							case MessagePriority.High: priority = MsgPriority.High; break;
+							case MessagePriority.VeryHigh: priority = MsgPriority.VeryHigh; break;
+							case MessagePriority.Highest: priority = MsgPriority.Highest; break;
 						}
 
 						producer.Send(message, msgDeliveryMode, priority, config.TimeToLive);
@@ -314,16 +313,16 @@ namespace BelreMex.MQ.ActiveMQ
 
 						switch (messagePriority)
 						{
-							case MessagePriority.LowestPriority: priority = MsgPriority.Lowest; break;
-							case MessagePriority.FifthHighestPriority: priority = MsgPriority.VeryLow; break;
-							case MessagePriority.FifthLowestPriority: priority = MsgPriority.Low; break;
-							case MessagePriority.FourthHighestPriority: priority = MsgPriority.AboveLow; break;
-							case MessagePriority.FourthLowestPriority: priority = MsgPriority.BelowNormal; break;
-							case MessagePriority.ThirdHighestPriority: priority = MsgPriority.Normal; break;
-							case MessagePriority.ThirdLowestPriority: priority = MsgPriority.AboveNormal; break;
-							case MessagePriority.SecondHighestPriority: priority = MsgPriority.High; break;
-							case MessagePriority.SecondLowestPriority: priority = MsgPriority.VeryHigh; break;
-							case MessagePriority.HighestPriority: priority = MsgPriority.Highest; break;
+							case MessagePriority.Lowest: priority = MsgPriority.Lowest; break;
+							case MessagePriority.VeryLow: priority = MsgPriority.VeryLow; break;
+							case MessagePriority.Low: priority = MsgPriority.Low; break;
+							case MessagePriority.AboveLow: priority = MsgPriority.AboveLow; break;
+							case MessagePriority.BelowNormal: priority = MsgPriority.BelowNormal; break;
+							case MessagePriority.Normal: priority = MsgPriority.Normal; break;
+							case MessagePriority.AboveNormal: priority = MsgPriority.AboveNormal; break;
+							case MessagePriority.High: priority = MsgPriority.High; break;
+							case MessagePriority.VeryHigh: priority = MsgPriority.VeryHigh; break;
+							case MessagePriority.Highest: priority = MsgPriority.Highest; break;
 						}
 
 						producer.Send(message, msgDeliveryMode, priority, config.TimeToLive);
