@@ -29,14 +29,14 @@ namespace MqExample
 
             var producer = new Producer();
             Console.WriteLine("代理: " + producer.HostUrl);
-            producer.SendQueue(name, "门店A：订单 1001", "shop-a", true, MessagePriority.High);
             Log("发送", "队列 filter=shop-a 优先级=High：门店A：订单 1001");
-            producer.SendQueue(name, "门店B：订单 2001", "shop-b");
+            producer.SendQueue(name, "门店A：订单 1001", "shop-a", true, MessagePriority.High);
             Log("发送", "队列 filter=shop-b：门店B：订单 2001（监听 shop-a 的消费者收不到）");
-            producer.SendTimmingQueue(name, "门店A：3 秒后的提醒", "shop-a", new MessageTimmingConfig { Delay = 3000 });
+            producer.SendQueue(name, "门店B：订单 2001", "shop-b");
             Log("发送", "队列 filter=shop-a 延时 3000 毫秒：门店A：3 秒后的提醒");
-            producer.SendTopic(name, "全体门店：今晚 22:00 盘点");
+            producer.SendTimmingQueue(name, "门店A：3 秒后的提醒", "shop-a", new MessageTimmingConfig { Delay = 3000 });
             Log("发送", "话题：全体门店：今晚 22:00 盘点");
+            producer.SendTopic(name, "全体门店：今晚 22:00 盘点");
 
             for (int i = 0; i < 100 && received < 3; i++) Thread.Sleep(100);
             consumer.CloseConnection();
