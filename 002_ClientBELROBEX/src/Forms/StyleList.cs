@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using XFrame.Util;
 using Zenberex.BelreMex.Contract.Data;
 using Client.BELROBEX.BLL;
+using XFrame.Security;
+using BarCode;
 
 
 namespace Client.BELROBEX.Forms
@@ -450,9 +452,9 @@ namespace Client.BELROBEX.Forms
             // The chosen id stays in CurrentFrmArgs after this call, so forms later built from the
             // same args see it.
             this.CurrentFrmArgs.KeyValues["rdlcid"] = repid;
-            PrintBill frmPrint = new PrintBill(CurrentFrmArgs);
+            BrowserPrintBill frmPrint = new BrowserPrintBill(CurrentFrmArgs);
             frmPrint.ShowPrintDialog = true;
-            frmPrint.IsView = this.IsView;
+            frmPrint.IsView = _c.ToInt(this.IsView);
             frmPrint.ParameterId = ParameterId;
             frmPrint.ShowDialog();
             
