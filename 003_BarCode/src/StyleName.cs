@@ -151,7 +151,7 @@ namespace BarCode
 
         public string PrinterName
         {
-            get { return this.cbPrinterName.SelectedText; }
+            get { return this.cbPrinterName.Text; }
             set { this.cbPrinterName.SelectedText = value; }
         }
         

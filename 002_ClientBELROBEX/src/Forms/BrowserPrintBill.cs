@@ -352,6 +352,7 @@ namespace Client.BELROBEX.Forms
                 // The caller reads this flag from the shared dictionary. It becomes "1" only when
                 // the print count update returns State 1.
                 DictionaryArgs["isPintNumber"] = "0";
+                this.report.Print(true);//打印对话框
                 if (this.report.CompiledReport.PrinterSettings.PrintDialogResult == DialogResult.OK)
                 {
                     // "confirm", "billtype", "id" and "userid" are indexed directly, so they must
