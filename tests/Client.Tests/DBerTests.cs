@@ -9,14 +9,14 @@ namespace Client.Tests
 {
     /// <summary>
     /// The call-record database (sound\sounds.db, table SoundList). Under a test host the program folder is the test
-    /// runner's, so the file is pointed at a folder of its own.
+    /// runner's, so the file is pointed at a folder of the test run.
     /// </summary>
     [Collection("client")]
     public class DBerTests
     {
-        public DBerTests()
+        public DBerTests(ErpFixture erp)
         {
-            string file = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"), "sound", "sounds.db");
+            string file = Path.Combine(erp.DataFolder, Guid.NewGuid().ToString("N"), "sound", "sounds.db");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             DBer.fileName = file;
             typeof(DBer).GetField("connectionStr", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "data source = " + file);

@@ -59,6 +59,7 @@ namespace Client.Tests
         public void Dispose()
         {
             host.Stop();
+            Directory.Delete(DataFolder, true);
         }
     }
 
