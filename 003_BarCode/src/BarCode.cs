@@ -13,7 +13,7 @@ using Zenberex.BelreMex.Contract.Data;
 
 namespace BarCode
 {
-    public partial class PrintBillView : Form
+    public partial class PrintBill : Form
     {
         private string Token { get; set; }
         private string BillType { get; set; }
@@ -26,7 +26,7 @@ namespace BarCode
         /// Arguments in order are token, bill type, bill id, template id, encryption flag and chain
         /// id. With fewer than six, a message is shown, the form is closed and no property is set.
         /// </summary>
-        public PrintBillView(String[] args)
+        public PrintBill(String[] args)
         {
             InitializeComponent();
             this.WindowState = FormWindowState.Maximized;

@@ -4,7 +4,7 @@ using Stimulsoft.Report.Viewer;
 
 namespace BarCode
 {
-    partial class PrintBillView
+    partial class PrintBill
     {
         /// <summary> 
         /// 必需的设计器变量。
@@ -32,7 +32,7 @@ namespace BarCode
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PrintBillView));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PrintBill));
             this.stiViewerControl1 = new Stimulsoft.Report.Viewer.StiViewerControl();
             this.SuspendLayout();
             // 
