@@ -9,7 +9,8 @@ namespace ErpServer.Actions
     {
         /// <summary>
         /// username, userpasscode (as the client sends it: DesEncrypt(password)) → table (id, code, name, rentid,
-        /// chainid, token, soa_url): a new token for the user's default company and branch.
+        /// chainid, token, soa_url, message): a new token for the user's default company and branch. A refusal is
+        /// State 0 with a table row of id 0 whose message says why (FrmLogin shows it).
         /// </summary>
         [ErpAction("GetLoginCheck")]
         public static ResponsePacket GetLoginCheck(ActionContext c)
@@ -17,11 +18,14 @@ namespace ErpServer.Actions
             object id = c.Db.Scalar("select id from dc_user where code = @0 and userpasscode = @1", c.Str("username").Trim(), c.Str("userpasscode"));
             if (id == null)
             {
-                return c.Fail("用户名或密码错误");
+                ResponsePacket refusal = c.Fail("用户名或密码错误");
+                refusal.Items.Add(new ResultItem { Name = "table", Value = c.Db.Table(@"select 0 as id, @0 as code, '' as name, 0 as rentid,
+                    0 as chainid, '' as token, '' as soa_url, @1 as message", c.Str("username").Trim(), refusal.Message) });
+                return refusal;
             }
             string token = Guid.NewGuid().ToString("N");
             c.Db.Execute("insert into dc_token (token, dcuserid, rentid, chainid) select @0, id, rentid, chainid from dc_user where id = @1", token, id);
-            DataTable table = c.Db.Table(@"select u.id, u.code, u.name, t.rentid, t.chainid, t.token, @1 as soa_url
+            DataTable table = c.Db.Table(@"select u.id, u.code, u.name, t.rentid, t.chainid, t.token, @1 as soa_url, '' as message
                 from dc_token t join dc_user u on u.id = t.dcuserid where t.token = @0", token, c.BaseUrl + "/soa");
             return c.Ok("table", table);
         }

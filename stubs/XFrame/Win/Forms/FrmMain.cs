@@ -36,6 +36,15 @@ namespace XFrame.Win.Forms
             this.MainMenuStrip = menu;
         }
 
+        /// <summary>
+        /// 主窗体不随内容自动调整大小：Mono 对 AutoSize 窗体只停靠一次子控件，之后菜单、顶部面板和子窗体区不再随窗体变化
+        /// </summary>
+        public override bool AutoSize
+        {
+            get { return false; }
+            set { }
+        }
+
         private void AddItems(MenuStrip menu, ToolStripItemCollection items, XmlElement parent)
         {
             foreach (XmlElement node in parent.ChildNodes.OfType<XmlElement>())
