@@ -68,7 +68,6 @@ namespace BarCode
             this.ddlChain.Name = "ddlChain";
             this.ddlChain.Size = new System.Drawing.Size(169, 20);
             this.ddlChain.TabIndex = 3;
-            this.ddlChain.SelectedIndexChanged += new System.EventHandler(this.ddlChain_SelectedIndexChanged);
             // 
             // PrintMenu
             // 
@@ -150,6 +149,7 @@ namespace BarCode
                 {
                     MessageBox.Show("登录失败，请重试？");
                     this.Close();
+                    return;
                 }
             }
             else
@@ -191,6 +191,7 @@ namespace BarCode
             {
                 MessageBox.Show("登录失败，请重试？");
                 this.Close();
+                return;
             }
 
 
@@ -219,6 +220,7 @@ namespace BarCode
                 {
                     MessageBox.Show("登录失败，请重试？");
                     this.Close();
+                    return;
                 }
             }
 
@@ -373,6 +375,7 @@ namespace BarCode
         {
             this.WindowState = FormWindowState.Maximized;
             this.ddlChain.SetValue(AppUtil.CurrentChainId);
+            this.ddlChain.SelectedIndexChanged += new System.EventHandler(this.ddlChain_SelectedIndexChanged);
             this.Text = this.ddlChain.Text;
             // Auto-opens only when launched for a bill. An unknown bill type opens nothing.
             if (!string.IsNullOrEmpty(_token) && !string.IsNullOrEmpty(_billId) && !string.IsNullOrEmpty(_billType))
