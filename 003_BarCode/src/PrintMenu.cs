@@ -280,9 +280,9 @@ namespace BarCode
                 return;
             }
             DataView dv = dt.DefaultView;
-            ddlChain.DataSource = dv.Table;
             ddlChain.DisplayMember = "chainname";
             ddlChain.ValueMember = "chainid";
+            ddlChain.DataSource = dv.Table;
             ddlChain.FlatStyle = FlatStyle.Popup;
             // An already chosen chain is kept. Only when none is set does the first row become
             // current. The user id always comes from the first row.
