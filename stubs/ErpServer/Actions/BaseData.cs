@@ -24,5 +24,15 @@ namespace ErpServer.Actions
             return c.Ok("RouteTable", c.Db.Table("select id as Id, name as Name from route where rentid = @0 and chainid = @1 order by id",
                 c.Int("rentid"), c.Int("chainid")));
         }
+
+        /// <summary>
+        /// rentid, chainid → payment (id, name): the tenant's settlement methods; route (id, name): the branch's routes.
+        /// </summary>
+        [ErpAction("BarCodeAction.GetPaymentAndRoute")]
+        public static ResponsePacket GetPaymentAndRoute(ActionContext c)
+        {
+            return c.Ok("payment", c.Db.Table("select id, name from payment where rentid = @0 order by id", c.Int("rentid")),
+                "route", c.Db.Table("select id, name from route where rentid = @0 and chainid = @1 order by id", c.Int("rentid"), c.Int("chainid")));
+        }
     }
 }
