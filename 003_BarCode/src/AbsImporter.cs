@@ -13,7 +13,7 @@ using BarCode.Entity;
 namespace BarCode
 {
     /// <summary>
-    /// Base for spreadsheet importers. Subclasses supply the column rules and server action; rows
+    /// Base for spreadsheet importers. Subclasses supply the column rules, the caller the server action; rows
     /// flow through column check, row validation and batched upload, and each row's outcome is
     /// written into its "导入结果" column.
     /// </summary>
@@ -49,7 +49,7 @@ namespace BarCode
         /// <summary>
         /// 服务器调用方法
         /// </summary>
-        protected string ServerAction { get; set; }
+        public string ServerAction { get; set; }
 
         /// <summary>
         /// 导入器是否在运行
