@@ -81,6 +81,7 @@ namespace BarCode
             // 
             this.gvData.AllowUserToAddRows = false;
             this.gvData.AllowUserToDeleteRows = false;
+            this.gvData.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.gvData.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.gvData.Dock = System.Windows.Forms.DockStyle.Fill;
             this.gvData.Location = new System.Drawing.Point(0, 40);

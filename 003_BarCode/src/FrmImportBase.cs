@@ -53,12 +53,13 @@ namespace BarCode
         }
 
         /// <summary>
-        /// 读取第一个工作表：首行为列名，其后每个非空行一条数据；行号为表格中的行号，导入结果留空
+        /// 读取第一个工作表：首行为列名，其后每个非空行一条数据；行号为表格中的行号，导入结果（第二列）留空
         /// </summary>
         private static DataTable ReadExcel(string fileName)
         {
             DataTable dt = new DataTable();
             dt.Columns.Add("行号");
+            dt.Columns.Add("导入结果");
             using (FileStream fs = File.OpenRead(fileName))
             {
                 ISheet sheet = WorkbookFactory.Create(fs).GetSheetAt(0);
@@ -72,7 +73,6 @@ namespace BarCode
                         columns[c] = dt.Columns.Add(name).ColumnName;
                     }
                 }
-                dt.Columns.Add("导入结果");
                 for (int r = sheet.FirstRowNum + 1; r <= sheet.LastRowNum; r++)
                 {
                     IRow row = sheet.GetRow(r);
