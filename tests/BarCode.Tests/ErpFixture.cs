@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -52,6 +53,19 @@ namespace BarCode.Tests
         {
             KeyValueConfigurationElement e = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key];
             return e == null ? null : e.Value;
+        }
+
+        /// <summary>
+        /// A query on the stand-in's database.
+        /// </summary>
+        public object Scalar(string sql)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + Path.Combine(_folder, "erp.db")))
+            {
+                conn.Open();
+                object value = new SQLiteCommand(sql, conn).ExecuteScalar();
+                return value is DBNull ? null : value;
+            }
         }
 
         public void Dispose()
