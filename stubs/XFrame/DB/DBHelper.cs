@@ -1,5 +1,6 @@
 // Replacement of the maker's framework XFrame: XFrame.DB.DBHelper over ADO.NET (member set taken from the callers).
-// DbProvider.SqlServer is System.Data.SqlClient. A failing statement is logged to Logger (EMessages) instead of thrown.
+// DbProvider.SqlServer is System.Data.SqlClient. A failing statement is logged to Logger (EMessages) instead of thrown;
+// every statement goes to the log at Debug level before it runs.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -44,6 +45,7 @@ namespace XFrame.DB
 
         private DbCommand Command(string sql)
         {
+            Logger.Debug(sql);
             DbCommand cmd = Open().CreateCommand();
             cmd.CommandText = sql;
             cmd.Transaction = _transaction;
@@ -53,7 +55,7 @@ namespace XFrame.DB
         /// <summary>
         /// 返回第一行第一列，出错时为 null
         /// </summary>
-        public object ExecuteScalar(string sql)
+        public virtual object ExecuteScalar(string sql)
         {
             try
             {
@@ -69,7 +71,7 @@ namespace XFrame.DB
         /// <summary>
         /// 返回影响的行数，出错时为 -1
         /// </summary>
-        public int Execute(string sql)
+        public virtual int Execute(string sql)
         {
             try
             {
@@ -82,7 +84,29 @@ namespace XFrame.DB
             }
         }
 
-        public void TransactionStart()
+        /// <summary>
+        /// 查询结果，出错时为 null
+        /// </summary>
+        public DataTable ExecuteDataTable(string sql)
+        {
+            try
+            {
+                using (DbCommand cmd = Command(sql))
+                using (DbDataReader reader = cmd.ExecuteReader())
+                {
+                    DataTable table = new DataTable();
+                    table.Load(reader);
+                    return table;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message, ex);
+                return null;
+            }
+        }
+
+        public virtual void TransactionStart()
         {
             try
             {
@@ -94,12 +118,12 @@ namespace XFrame.DB
             }
         }
 
-        public void TransactionCommit()
+        public virtual void TransactionCommit()
         {
             EndTransaction(true);
         }
 
-        public void TransactionRollback()
+        public virtual void TransactionRollback()
         {
             EndTransaction(false);
         }
@@ -119,7 +143,7 @@ namespace XFrame.DB
             _transaction = null;
         }
 
-        public void Close()
+        public virtual void Close()
         {
             if (_transaction != null) TransactionRollback();
             if (_connection != null) _connection.Close();
