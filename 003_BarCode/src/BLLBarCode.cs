@@ -733,6 +733,20 @@ namespace BarCode
         }
 
         /// <summary>
+        /// 把税控系统开出的发票号码交给ERP：tickets = [{docno, ticketno, billdate}]，返回更新的单据数，失败为 -1
+        /// </summary>
+        public int UpdateEnsureTicketno(string tickets)
+        {
+            BelreMexERPServerCaller callServer = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
+            RequestPacket request = new RequestPacket("BarCodeAction.UpdateEnsureTicketno");
+            request.SetParameter("rentid", AppUtil.CurrentRentId);
+            request.SetParameter("chainid", AppUtil.CurrentChainId);
+            request.SetParameter("tickets", tickets);
+            ResponsePacket respe = callServer.Entrance(request);
+            return respe.State >= 0 ? _c.ToInt(respe.GetResultItemValue("count")) : -1;
+        }
+
+        /// <summary>
         /// 更新重打否
         /// </summary>
         /// <param name="details"></param>

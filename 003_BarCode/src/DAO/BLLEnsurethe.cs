@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Text;
 using XFrame.Util;
@@ -85,6 +86,19 @@ values(@mid,'{0}','{1}','{2}','{3}',{4},{5},{6},{7},{8},{9},{10},1,{11},'{12}','
             DB.TransactionCommit();
             DB.Close();
             return true;
+        }
+
+        /// <summary>
+        /// 税控系统开票后写回 tab_hastax 的发票号码（fphm）和开票日期（billdate）；出错时为 null，信息在 Logger
+        /// </summary>
+        public DataTable GetTicketnos()
+        {
+            Logger.Clear();
+            DataTable dt = DB.ExecuteDataTable("select xsdh, fphm, billdate from tab_hastax where isnull(fphm, '') <> ''");
+            Logger.EMessages.AddRange(DB.Logger.EMessages);
+            DB.Logger.Clear();
+            DB.Close();
+            return dt;
         }
 
         /// <summary>
