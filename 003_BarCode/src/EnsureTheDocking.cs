@@ -108,11 +108,9 @@ namespace BarCode
             {
                 condtions["endt"] = txtEndDate.Text.Trim();
             }
-            if (_c.ToInt(ddlTransactiontype.SelectedValue) > 0)
+            if (!string.IsNullOrEmpty(_c.IfNull(ddlTransactiontype.SelectedValue)))
             {
-                // This sends the list position, not the item value. Types valued 0 to 4 sit at
-                // positions 1 to 5 because of the blank first item.
-                condtions["dnotype"] = ddlTransactiontype.SelectedIndex.ToString();
+                condtions["dnotype"] = ddlTransactiontype.SelectedValue.ToString();
             }
             if (txtDocno.Text.Trim() != "")
             {
@@ -493,7 +491,7 @@ namespace BarCode
             }
             else
             {
-                MessageBox.Show(bll.Logger.EMessages.ToString());
+                MessageBox.Show(string.Join(Environment.NewLine, bll.Logger.EMessages));
             }
             this.BtnAdd.Enabled = true;
         }
