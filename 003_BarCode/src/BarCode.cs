@@ -42,6 +42,16 @@ namespace BarCode
             RdlcId = args[3];
             this.ParamsIsEncrypted = args[4];
             this.ChainId = args[5];
+            // 长参数（StyleList 打印）：0 单据类型，1 单据ID，2 样式ID，6 机构，7 token，不加密
+            if (args.Length > 7)
+            {
+                this.Token = args[7];
+                this.BillType = args[0];
+                BillId = args[1];
+                RdlcId = args[2];
+                this.ParamsIsEncrypted = "0";
+                this.ChainId = args[6];
+            }
             
             // Only when the flag is exactly "1" are the bill type and bill id decrypted. The
             // token, template id and chain id are always used as given. This runs before Load,
@@ -84,7 +94,8 @@ namespace BarCode
                 FileInfo jshfIo = new FileInfo(path);
                 RdlcVersion = jshfIo.CreationTime.ToString("yyyyMMddHHmmss");
             }
-            ResponsePacket response = new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId,RdlcVersion);
+            ResponsePacket response = this.IsView == 0 ? new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId,RdlcVersion)
+                : new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId, RdlcVersion, this.IsView, this.ParameterId);
             if (response.State > 0)
             {
                 StiReport report = new StiReport();
@@ -120,14 +131,29 @@ namespace BarCode
                         if (!string.IsNullOrEmpty(styleVersion.Trim()))
                         {
                             fi.CreationTime = DateTime.Parse(styleVersion);
+                            // Mono 不能设置创建时间，它取修改时间与状态改变时间中较早者为创建时间
+                            fi.LastWriteTime = DateTime.Parse(styleVersion);
                         }
                     }
                 }
 
                 // Main and body data are registered under the names the server returns, which the
                 // template's data sources refer to.
-                report.RegData(_c.ToString(response.GetResultItemValue("main_name")), response.GetResultItemValue("main_data") as DataTable);
-                report.RegData(_c.ToString(response.GetResultItemValue("body_name")), response.GetResultItemValue("body_data") as DataTable);
+                if (this.IsView == 0)
+                {
+                    report.RegData(_c.ToString(response.GetResultItemValue("main_name")), response.GetResultItemValue("main_data") as DataTable);
+                    report.RegData(_c.ToString(response.GetResultItemValue("body_name")), response.GetResultItemValue("body_data") as DataTable);
+                }
+                else
+                {
+                    // 同 StyleEdit：数据集的表依次注册为 Datatable_Report、Datatable_Report1…
+                    DataSet ds = response.GetResultItemValue("ds") as DataSet;
+                    report.RegData("Datatable_Report", ds.Tables[0]);
+                    for (int i = 1; i < ds.Tables.Count; i++)
+                    {
+                        report.RegData("Datatable_Report" + i, ds.Tables[i]);
+                    }
+                }
                 if (bt3.Length > 0)
                 {
                     report.Load(bt3);
