@@ -213,7 +213,9 @@ namespace BarCode
             {
                 // Only the local row is removed. Other rows keep what they showed at the last
                 // load.
-                dGridView.Rows.RemoveAt(select_index);
+                // Mono 的绑定表格用 Rows.RemoveAt 会删错行或添空行（删当前行后刷新即出错），故先取消当前格再从数据源删除该行
+                dGridView.CurrentCell = null;
+                (dGridView.Rows[select_index].DataBoundItem as DataRowView).Row.Delete();
             }
             // The server message is shown whether the delete succeeded or not.
             MessageBox.Show(responsePacket.Message);
@@ -326,7 +328,7 @@ namespace BarCode
                     &&
                     ((DataTable)dGridView.DataSource).Columns.Contains("默认打印机"))
                 {
-                    DataRow row = (dGridView.CurrentCell.OwningRow.DataBoundItem as DataRowView).Row;
+                    DataRow row = (dGridView.SelectedRows[0].DataBoundItem as DataRowView).Row;
                     printer = _c.IfNull(row["默认打印机"]);
                 }
             }
