@@ -39,10 +39,10 @@ namespace BarCode
             if (response.State <= -1)
             {
                 lblTip1.Text = response.Message;
+                pnlTip.Visible = true;
                 return false;
             }
-            // Only this branch opens the tip panel, which covers the whole form until its confirm
-            // button hides it again.
+            // The tip panel covers the whole form until its confirm button hides it again.
             if (response.State == 0)
             {
                 lblTip1.Text = "您输入的密码不正确，原因可能是：\r\n1、忘记密码\r\n2、帐号输入有误\r\n3、未区分字母大小写\r\n4、未开启小键盘。";
