@@ -23,6 +23,11 @@ namespace Client.BELROBEX
         /// </summary>
         public static int ErpUserId { get; set; }
 
+        /// <summary>
+        /// 当前登录令牌（浏览器心跳传入）
+        /// </summary>
+        public static string Token { get; set; }
+
         private static string _soaUrl;
 
         /// <summary>

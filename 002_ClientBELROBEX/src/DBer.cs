@@ -41,6 +41,7 @@ namespace Client.BELROBEX
             if (!File.Exists(fileName))
             {
                 //创建数据库文件
+                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                 SQLiteConnection.CreateFile(fileName);
 
                 using (SQLiteConnection sconn = new SQLiteConnection(connectionStr))
