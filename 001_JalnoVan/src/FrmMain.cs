@@ -272,6 +272,11 @@ namespace JalnoVan
                             this.zenberexId = xid;
                             this.userId = jo.Value<string>("uid").ToInt();
                             this.token = jo.Value<string>("tt").IfNull();
+                            //当前会话交给类库（服务器日志、打印窗口）
+                            AppUtil.RentId = this.rentId;
+                            AppUtil.ChainId = this.chainId;
+                            AppUtil.ErpUserId = this.userId;
+                            AppUtil.Token = this.token;
                         }
                         break;
                     case "SPEAK":
