@@ -327,7 +327,8 @@ namespace JalnoVan
             this.Start();
             phoneState =true;
             CCHelper.monitorPhoneOpt(true, (int)this.Handle);
-            this.WindowState = FormWindowState.Minimized;
+            //窗口显示后再最小化（Mono 在显示前最小化无效）
+            this.BeginInvoke(new Action(() => this.WindowState = FormWindowState.Minimized));
             if (GetOsVersion())
             {
                 this.timer2 = new System.Timers.Timer(4 * 60 * 60 * 1000);
@@ -536,6 +537,12 @@ namespace JalnoVan
             try
             {
                 Process[] bar = Process.GetProcessesByName("BarCode");
+                //Mono 下 BarCode.exe 的进程名是 mono（mono-sgen）：按进程载入的模块查找
+                bar = bar.Concat(Process.GetProcesses().Where(p =>
+                {
+                    try { return p.ProcessName.StartsWith("mono") && p.Modules.Cast<ProcessModule>().Any(m => m.ModuleName == "BarCode.exe"); }
+                    catch (Exception) { return false; } //查找中已退出的进程
+                })).ToArray();
                 if (bar.Length > 0)
                 {
                     System.Windows.Forms.MessageBox.Show("亲,打印工具已在运行,不能再次开启！");

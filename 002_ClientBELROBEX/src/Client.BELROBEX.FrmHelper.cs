@@ -283,6 +283,8 @@ namespace Client.BELROBEX
                 }
                 LablePrint_Parameter = LablePrint_Parameter.Trim();
 
+                //完整路径：Mono 下把 \ 换成本机分隔符，条码打印程序才能从其所在目录加载程序集
+                RunProcessPath = Path.GetFullPath(RunProcessPath);
                 var Lable_print = new Process();
                 ProcessStartInfo Lable_run_info;
                 if (!string.IsNullOrEmpty(LablePrint_Parameter.Replace(" ", "").Trim()))

@@ -29,13 +29,10 @@ namespace Client.BELROBEX
             };
             args.KeyValues["source"] = source;
             args.KeyValues["watermark"] = watermark.ToString();
-            //打印样式管理
+            //打印样式管理（关闭时自行释放）
             if ("edit".Equals(args.GetKeyValue("action").Trim(), StringComparison.CurrentCultureIgnoreCase))
             {
-                using (StyleList frmStyle = new StyleList(args))
-                {
-                    frmStyle.ShowDialog();
-                }
+                new StyleList(args).Show();
                 return;
             }
             using (BrowserPrintBill frmPrint = new BrowserPrintBill(args))

@@ -1,5 +1,5 @@
-using System.Linq;
-using System.Net.NetworkInformation;
+using System.Net;
+using System.Net.Sockets;
 
 namespace Client.BELROBEX.Cmd
 {
@@ -17,11 +17,24 @@ namespace Client.BELROBEX.Cmd
     public class PortHelper
     {
         /// <summary>
-        /// 端口是否已被本机监听
+        /// 端口是否已被占用：本机 127.0.0.1 上能否在该端口监听
         /// </summary>
         public bool portInUse(int port, PortType type)
         {
-            return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(p => p.Port == port);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            try
+            {
+                listener.Start();
+                return false;
+            }
+            catch (SocketException)
+            {
+                return true;
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }
