@@ -1,0 +1,187 @@
+// Shared by JalnoVan's tests: the ERP stand-in in-process on a free port (JalnoVan's settings, this assembly's config,
+// pointed at it), the print service as the program runs it (FrmMain on its own UI thread), and a page's WebSocket.
+using System;
+using System.Collections.Concurrent;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using JalnoVan;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace JalnoVan.Tests
+{
+    public class ErpFixture : IDisposable
+    {
+        private readonly ErpServer.ErpHost host;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "jalnovan-tests-" + Guid.NewGuid().ToString("N"));
+
+        public ErpFixture()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), @"127\.0\.0\.1:\d+", "127.0.0.1:" + port));
+            // Mono's RefreshSection does not reload: its config system keeps the loaded file in "cfg" until dropped.
+            ConfigurationManager.RefreshSection("appSettings");
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            FieldInfo loaded = system.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (loaded != null)
+            {
+                loaded.SetValue(system, null);
+            }
+            host = ErpServer.Program.Start(port, folder);
+        }
+
+        public void Dispose()
+        {
+            host.Stop();
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [CollectionDefinition("jalnovan")]
+    public class JalnoVanCollection : ICollectionFixture<ErpFixture>
+    {
+    }
+
+    /// <summary>
+    /// FrmMain started as Program.Main runs it (its own STA thread and message loop), listening on its port.
+    /// </summary>
+    public sealed class Service : IDisposable
+    {
+        public readonly FrmMain Main;
+        private readonly Thread ui;
+
+        public Service()
+        {
+            FrmMain main = null;
+            ManualResetEvent loaded = new ManualResetEvent(false);
+            ui = new Thread(() =>
+            {
+                main = new FrmMain();
+                main.Shown += (s, e) => loaded.Set();
+                Application.Run(main);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(loaded.WaitOne(20000), "FrmMain did not start");
+            Main = main;
+        }
+
+        public int Port
+        {
+            get { return (int)Field("_port"); }
+        }
+
+        /// <summary>
+        /// The window's log box.
+        /// </summary>
+        public string Log
+        {
+            get { return OnUi(() => ((TextBox)Field("txtmsg")).Text); }
+        }
+
+        public T OnUi<T>(Func<T> f)
+        {
+            return (T)Main.Invoke(f);
+        }
+
+        /// <summary>
+        /// Waits until the UI thread finds what it looks for.
+        /// </summary>
+        public T WaitFor<T>(Func<T> find) where T : class
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end; Thread.Sleep(100))
+            {
+                T found = OnUi(find);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            throw new TimeoutException("not found: " + typeof(T).Name);
+        }
+
+        public Page Connect()
+        {
+            return new Page(Port);
+        }
+
+        private object Field(string name)
+        {
+            return typeof(FrmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main);
+        }
+
+        public void Dispose()
+        {
+            // ServerClose leaves the listener open when no page is connected; the program ends with the process instead.
+            ((IDisposable)Field("server")).Dispose();
+            Main.Invoke(new Action(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                {
+                    f.Dispose();
+                }
+            }));
+            ui.Join(10000);
+        }
+    }
+
+    /// <summary>
+    /// The web page's connection: sends requests, receives the service's replies.
+    /// </summary>
+    public sealed class Page : IDisposable
+    {
+        private readonly WebSocketSharp.WebSocket socket;
+        private readonly BlockingCollection<string> replies = new BlockingCollection<string>();
+
+        public Page(int port)
+        {
+            socket = new WebSocketSharp.WebSocket("ws://127.0.0.1:" + port);
+            socket.OnMessage += (s, e) => replies.Add(e.Data);
+            socket.Connect();
+            Assert.Equal(WebSocketSharp.WebSocketState.Open, socket.ReadyState);
+        }
+
+        public void Send(string message)
+        {
+            socket.Send(message);
+        }
+
+        public string Reply()
+        {
+            string reply;
+            Assert.True(replies.TryTake(out reply, 10000), "no reply");
+            return reply;
+        }
+
+        public string Ask(string message)
+        {
+            Send(message);
+            return Reply();
+        }
+
+        /// <summary>
+        /// Waits until the service has handled everything sent before (it handles a page's messages in order).
+        /// </summary>
+        public void Sync()
+        {
+            Assert.Equal("success", Ask("{\"action\":\"sync\",\"datas\":\"x\"}"));
+        }
+
+        public void Dispose()
+        {
+            socket.Close();
+        }
+    }
+}
