@@ -260,6 +260,29 @@ namespace JalnoVan.Tests
         }
 
         [Fact]
+        public void Start_makes_the_call_record_database_in_its_own_folder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "jalnovan-tests-" + Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(folder, "sound", "sounds.db");
+            string[] was = { DBer.fileName, (string)Connection.GetValue(null) };
+            DBer.fileName = file;
+            Connection.SetValue(null, "data source = " + file);
+            try
+            {
+                DBer.CheckFile();
+                Assert.Equal(0L, DBer.ExecuteScalar("select count(1) from SoundList"));
+            }
+            finally
+            {
+                DBer.fileName = was[0];
+                Connection.SetValue(null, was[1]);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static readonly System.Reflection.FieldInfo Connection = typeof(DBer).GetField("connectionStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+        [Fact]
         public void A_second_service_listens_on_26660_when_16660_is_taken()
         {
             TcpListener taken = new TcpListener(IPAddress.Loopback, 16660);
