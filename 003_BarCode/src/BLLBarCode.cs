@@ -919,5 +919,26 @@ namespace BarCode
             return response.GetResultItemValue("columns").ToString();
         }
         #endregion
+
+        #region 标签样式
+        /// <summary>
+        /// 服务器上标签样式的文件内容（在线打印）
+        /// </summary>
+        /// <param name="styleId">样式编号</param>
+        public byte[] GetReportStyleFile(string styleId)
+        {
+            BelreMexERPServerCaller callServer = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
+            RequestPacket request = new RequestPacket("PrintAction.GetPrintStyleFile");
+            request.SetParameter("id", styleId);
+            request.SetParameter("rentid", AppUtil.CurrentRentId);
+            request.SetParameter("chainid", AppUtil.CurrentChainId);
+            ResponsePacket response = callServer.Entrance(request);
+            if (response.State != 1)
+            {
+                return null;
+            }
+            return response.GetResultItemValue("reports") as byte[];
+        }
+        #endregion
     }
 }

@@ -1,10 +1,9 @@
--- Stand-in for the ERP servers: the tenant ERP's warehouses (store), delivery routes of each branch, settlement methods
--- (payment), and the server-side label styles of each bill type (report_style; rows come with the print jobs).
+-- Stand-in for the ERP servers: the tenant ERP's warehouses (store), delivery routes of each branch and settlement methods
+-- (payment).
 
 create table store (id int primary key, rentid int not null, chainid int not null, name text not null);
 create table route (id int primary key, rentid int not null, chainid int not null, name text not null);
 create table payment (id int primary key, rentid int not null, name text not null);
-create table report_style (id int primary key, rentid int not null, bill_type text not null, reportname text not null);
 
 insert into store values
     (1, 5022, 621, '上海总店主仓'), (2, 5022, 621, '上海总店退货仓'), (3, 5022, 622, '苏州分店仓'),
