@@ -662,6 +662,18 @@ namespace BarCode
         }
 
         /// <summary>
+        /// 提交表格当前行的修改（Mono 下代码改写当前行的单元格，如清零、张数、包装数，该行仍在编辑中，
+        /// 复制数据行时取到的还是旧值）
+        /// </summary>
+        public static void EndGridEdit(DataGridView gv)
+        {
+            if (gv.DataSource != null && gv.BindingContext != null)
+            {
+                gv.BindingContext[gv.DataSource, gv.DataMember].EndCurrentEdit();
+            }
+        }
+
+        /// <summary>
         /// Returns the first item whose name matches exactly, compared case-sensitively, or null if
         /// none does.
         /// </summary>

@@ -173,6 +173,7 @@ namespace BarCode
 
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvStkDetail);
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
             if (item == null)
                 return;

@@ -124,7 +124,7 @@ namespace BarCode
                 return;
             }
             // Asks for page 1 with a page size of 99999, so one query returns at most 99999 rows.
-            this.dataGridView1.DataSource = new BLLBarCode().GetBarCodeDetailInFo("PA", sqlWhere, "", "", 1, 99999);
+            this.dataGridView1.DataSource = new BLLBarCode().GetBarCodeDetailInFo("PA", sqlWhere, "", "", 1, 99999)?.Tables[0];
             this.BtnSerch.Enabled = true;
         }
         /// <summary>
@@ -150,6 +150,7 @@ namespace BarCode
         /// </summary>
         private void BtnStkPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(dataGridView1);
             this.Invoke(new Action(() =>
             {
                 this.BtnStkPrint.Enabled = false;

@@ -968,6 +968,7 @@ namespace BarCode
         /// <param name="e"></param>
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(item)) return;
             this.Invoke(new Action(() => btnPrint.Enabled = false));

@@ -221,6 +221,7 @@ namespace BarCode
 
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvBill);
             ComboxItem ci = cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(ci))
                 return;

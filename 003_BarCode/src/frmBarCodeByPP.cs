@@ -685,6 +685,7 @@ namespace BarCode
         }
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem item = cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(item))
                 return;

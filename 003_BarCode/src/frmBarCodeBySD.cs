@@ -253,10 +253,12 @@ namespace BarCode
                             {
                                 decimal d = dr["packages"].ToDecimal();
                                 if (d <= 0) d = 1;
-                                // Same rule as in ResetDetailPrintNumber, except that the dividend
-                                // is whichever column cbCntField names. Lines whose packages value
-                                // is zero or less fall back to a divisor of 1.
-                                dr["打印张数"] = Math.Ceiling(dr[PackagesField].ToDecimal() / d);
+                                // Same rule as in ResetDetailPrintNumber: with "packages" chosen
+                                // every line gets one label per 件数; otherwise 件数 is split by
+                                // packages. Lines whose packages value is zero or less fall back
+                                // to a divisor of 1.
+                                dr["打印张数"] = PackagesField.Equals("packages", StringComparison.CurrentCultureIgnoreCase)
+                                    ? Math.Ceiling(dr["件数"].ToDecimal()) : Math.Ceiling(dr["件数"].ToDecimal() / d);
                             }                     
                     }
                     break;
@@ -457,6 +459,7 @@ namespace BarCode
 
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             var style = cbReportStyle.SelectedItem as ComboxItem;
             if (style.IsNull()) return;
             this.Invoke(new Action(() =>

@@ -263,19 +263,16 @@ namespace BarCode
 
             string strWhere = string.Empty;
             var lstMids = GetMids();
-            // Merge mode needs at least two ticked bills to use the IN list. With exactly one
-            // ticked bill it falls back to the highlighted row, which may be a different bill from
-            // the ticked one.
-            if (IsMergePrint == 1 && lstMids.Count > 1)
+            // Merge mode uses the IN list of the ticked bills.
+            if (IsMergePrint == 1 && lstMids.Count > 0)
             {
                 strWhere += " and v.mid in(" + string.Join(",", lstMids.ToArray()) + ")";
             }
             else
             {
                 string id = gvBill.SelectedRows[0].Cells["ID"].Value.ToString();
-                // Without merge mode, or with fewer than two bills ticked, only the highlighted
-                // bill row is used, even if one other bill is ticked. The "ID" cell must hold a
-                // value, because a null would throw here.
+                // Without merge mode only the highlighted bill row is used, even if bills are
+                // ticked. The "ID" cell must hold a value, because a null would throw here.
                 strWhere += " and v.mid=" + id;
             }
             strWhere += " and v.rentid="+ AppUtil.CurrentRentId +" and v.chainid=" + AppUtil.CurrentChainId + " ";
@@ -647,6 +644,7 @@ namespace BarCode
 
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem fileName = cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(fileName))
             {
@@ -890,8 +888,7 @@ namespace BarCode
             Invoke(new Action(() => { btnMerge.Enabled = false; }));
             var lstMids = GetMids();
             btnMerge.Enabled = true;
-            // Merge needs at least one ticked bill. With exactly one ticked bill, BindDetailData
-            // still uses the highlighted row.
+            // Merge needs at least one ticked bill.
             if (lstMids.Count == 0)
             {
                  MessageBox.Show("请选择要合并打印的单号");

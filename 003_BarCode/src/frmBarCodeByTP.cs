@@ -509,6 +509,7 @@ namespace BarCode
         /// </summary>
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem rs = cbReportStyle.SelectedItem as ComboxItem;
 
             if (_v.IsNull(rs))

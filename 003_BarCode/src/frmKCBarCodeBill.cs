@@ -142,7 +142,7 @@ namespace BarCode
                     prodCode = _c.ConvertQuotation(txtProdCode.Text.Trim().Replace(" ", "").ToUpper());
                     switch (cbbProdCodeOpera.SelectedIndex)
                     {
-                        case 1: strWhere += string.Format(" and (upper(regexp_replace(v.配件编码,'\\s','')) like '%{0}' or upper(regexp_replace(v.oldcode,'\\s','')) like '{0}%')",prodCode); break;
+                        case 1: strWhere += string.Format(" and (upper(regexp_replace(v.配件编码,'\\s','')) like '%{0}' or upper(regexp_replace(v.oldcode,'\\s','')) like '%{0}')",prodCode); break;
                         case 2: strWhere += string.Format(" and (upper(regexp_replace(v.配件编码,'\\s','')) like '{0}%' or upper(regexp_replace(v.oldcode,'\\s','')) like '{0}%')", prodCode); break;
                         case 3: strWhere += string.Format(" and (upper(regexp_replace(v.配件编码,'\\s','')) = '{0}' or upper(regexp_replace(v.oldcode,'\\s','')) = '{0}')", prodCode); break;
                         default: strWhere += string.Format(" and (upper(regexp_replace(v.配件编码,'\\s','')) like '%{0}%' or upper(regexp_replace(v.oldcode,'\\s','')) like '%{0}%')", prodCode); break;
@@ -153,7 +153,7 @@ namespace BarCode
                 {
                     switch (cbbProdCodeOpera.SelectedIndex)
                     {
-                        case 1: strWhere += string.Format(" and (upper(v.配件编码) like '%{0}' or upper(v.oldcode) like '{0}%')", prodCode); break;
+                        case 1: strWhere += string.Format(" and (upper(v.配件编码) like '%{0}' or upper(v.oldcode) like '%{0}')", prodCode); break;
                         case 2: strWhere += string.Format(" and (upper(v.配件编码) like '{0}%' or upper(v.oldcode) like '{0}%')", prodCode); break;
                         case 3: strWhere += string.Format(" and (upper(v.配件编码) = '{0}' or upper(v.oldcode) = '{0}')", prodCode); break;
                         default: strWhere += string.Format(" and (upper(v.配件编码) like '%{0}%' or upper(v.oldcode) like '%{0}%')", prodCode); break;
@@ -435,6 +435,7 @@ namespace BarCode
         /// </summary>
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvStkDetail);
             ComboxItem style = cbReportStyle.SelectedItem as ComboxItem;
             if (style == null)
             {

@@ -181,6 +181,7 @@ namespace BarCode
         }
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvStkDetail);
             ComboxItem surrentStyle = cbReportStyle.SelectedItem as ComboxItem;
             if (surrentStyle == null)
             {

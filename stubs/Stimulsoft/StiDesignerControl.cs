@@ -1,6 +1,7 @@
 // Plain stand-in for the report engine's designer (renderer): the template XML in an editable box;
 // reading Report gives the report holding the edited template. StiDesignerForm is the modal editor
-// that StiReport.Design opens. The ShowToolbar* flags are kept only.
+// that StiReport.Design opens, with the registered data's {Source.Column} names beside the template.
+// The ShowToolbar* flags are kept only.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -53,11 +54,17 @@ namespace Stimulsoft.Report.Design
             using (Form form = new Form { Text = "报表设计 - " + report.ReportName, StartPosition = FormStartPosition.CenterScreen, Size = new Size(800, 600) })
             {
                 StiDesignerControl designer = new StiDesignerControl { Dock = DockStyle.Fill, Report = report };
+                ListBox columns = new ListBox { Dock = DockStyle.Right, Width = 220, Name = "lstData" };
+                foreach (System.Collections.Generic.KeyValuePair<string, System.Data.DataTable> source in report.Data)
+                    if (source.Value != null)
+                        foreach (System.Data.DataColumn column in source.Value.Columns)
+                            columns.Items.Add("{" + source.Key + "." + column.ColumnName + "}");
                 FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
                 Button cancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel };
                 Button save = new Button { Text = "保存", DialogResult = DialogResult.OK };
                 buttons.Controls.AddRange(new Control[] { cancel, save });
                 form.Controls.Add(designer);
+                form.Controls.Add(columns);
                 form.Controls.Add(buttons);
                 form.CancelButton = cancel;
                 if (form.ShowDialog() != DialogResult.OK)

@@ -75,6 +75,9 @@ namespace Stimulsoft.Report
         }
 
         #region 数据
+        /// <summary>The registered sources by name (the designer lists them).</summary>
+        internal IDictionary<string, DataTable> Data { get { return data; } }
+
         public void RegData(string name, DataTable table)
         {
             data[name] = table;
