@@ -79,8 +79,13 @@ namespace BarCode
             }
             report.RegData(AppUtil.GenBarCodePrintTable(DataSource));
             // A missing style file shows a message, but the designer still opens with the data on
-            // an empty report.
-            if (System.IO.File.Exists(StyleFileName))
+            // an empty report. Online the style is the server's style of that id.
+            byte[] onlineStyle = string.IsNullOrEmpty(StyleId) ? null : new BLLBarCode().GetReportStyleFile(StyleId);
+            if (onlineStyle != null)
+            {
+                report.Load(onlineStyle);
+            }
+            else if (System.IO.File.Exists(StyleFileName))
             {
                 string CompiledPath = FileUtil.CombinePath(EnvironmentUtil.FolderPath4App, "CompiledReports");
                 string fileFullPath = FileUtil.CombinePath(CompiledPath, report.GetReportAssemblyCacheName());

@@ -1114,7 +1114,9 @@ namespace BarCode
             }
 
             show.DataSource = dt;
-            show.StyleFileName = item.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) show.StyleId = item.Value;
+            else show.StyleFileName = item.Value;
 
             show.ShowDesign();
 

@@ -345,7 +345,9 @@ namespace BarCode
             }
 
             sr.DataSource = dt;
-            sr.StyleFileName = ci.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) sr.StyleId = ci.Value;
+            else sr.StyleFileName = ci.Value;
 
             sr.ShowDesign();
             // Styles are reloaded because the designer may have added or renamed one.

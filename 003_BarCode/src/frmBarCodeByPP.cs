@@ -835,7 +835,9 @@ namespace BarCode
                 return;
 
             srs.DataSource = dt;
-            srs.StyleFileName = item.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) srs.StyleId = item.Value;
+            else srs.StyleFileName = item.Value;
             srs.ShowDesign();
             InitializeData();
             btnEditRS.Enabled = true;

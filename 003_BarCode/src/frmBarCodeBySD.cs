@@ -429,7 +429,9 @@ namespace BarCode
             var style = cbReportStyle.SelectedItem as ComboxItem;
             if (style.IsNull()) return;
             show.DataSource = dtSource;
-            show.StyleFileName = style.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) show.StyleId = style.Value;
+            else show.StyleFileName = style.Value;
             show.ShowDesign();
             
             // The style list is reloaded after the designer closes, since styles may have been

@@ -756,7 +756,9 @@ namespace BarCode
             }
             Invoke(new Action(() => { btnEditRS.Enabled = false; }));
             printHelper.DataSource = dt;
-            printHelper.StyleFileName = fileName.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) printHelper.StyleId = fileName.Value;
+            else printHelper.StyleFileName = fileName.Value;
             printHelper.ShowDesign();
             // The style list is rebuilt after designing, so a new or renamed style file shows up.
             // This also rebinds the store, payment and route lists.

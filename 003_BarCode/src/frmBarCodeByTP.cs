@@ -590,7 +590,9 @@ namespace BarCode
             }
             
             ser.DataSource = dt;
-            ser.StyleFileName = rs.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) ser.StyleId = rs.Value;
+            else ser.StyleFileName = rs.Value;
             ser.ShowDesign();
             // The style list is reloaded after the designer closes so new or renamed styles show
             // up.
