@@ -438,10 +438,10 @@ namespace BarCode
             foreach (FileInfo fi in rtnValue)
             {
                 if (fi.Name.Contains("采购-") || fi.Name.Contains("退货-") || fi.Name.Contains("移仓-")
-                    || fi.Name.Equals("货架位6x4", StringComparison.CurrentCultureIgnoreCase)
-                    || fi.Name.Equals("货架位7x4", StringComparison.CurrentCultureIgnoreCase)
-                    || fi.Name.Equals("货架位7x5", StringComparison.CurrentCultureIgnoreCase)
-                    || fi.Name.Equals("货架位8x5", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位6x4.mrt", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位7x4.mrt", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位7x5.mrt", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位8x5.mrt", StringComparison.CurrentCultureIgnoreCase)
                     ) continue;
                 items.Add(fi);
             }
