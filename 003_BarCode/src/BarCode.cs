@@ -464,10 +464,10 @@ namespace BarCode
             foreach (FileInfo fi in rtnValue)
             {
                 if (fi.Name.Contains("采购-") || fi.Name.Contains("退货-") || fi.Name.Contains("移仓-")
-                    || fi.Name.Equals("货架位6x4", StringComparison.CurrentCultureIgnoreCase)
-                    || fi.Name.Equals("货架位7x4", StringComparison.CurrentCultureIgnoreCase)
-                    || fi.Name.Equals("货架位7x5", StringComparison.CurrentCultureIgnoreCase)
-                    || fi.Name.Equals("货架位8x5", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位6x4.mrt", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位7x4.mrt", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位7x5.mrt", StringComparison.CurrentCultureIgnoreCase)
+                    || fi.Name.Equals("货架位8x5.mrt", StringComparison.CurrentCultureIgnoreCase)
                     ) continue;
                 items.Add(fi);
             }
@@ -684,6 +684,18 @@ namespace BarCode
                         catch { }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// 提交表格当前行的修改（Mono 下代码改写当前行的单元格，如清零、张数、包装数，该行仍在编辑中，
+        /// 复制数据行时取到的还是旧值）
+        /// </summary>
+        public static void EndGridEdit(DataGridView gv)
+        {
+            if (gv.DataSource != null && gv.BindingContext != null)
+            {
+                gv.BindingContext[gv.DataSource, gv.DataMember].EndCurrentEdit();
             }
         }
 

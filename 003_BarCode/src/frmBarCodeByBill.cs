@@ -968,6 +968,7 @@ namespace BarCode
         /// <param name="e"></param>
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(item)) return;
             this.Invoke(new Action(() => btnPrint.Enabled = false));
@@ -1113,7 +1114,9 @@ namespace BarCode
             }
 
             show.DataSource = dt;
-            show.StyleFileName = item.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) show.StyleId = item.Value;
+            else show.StyleFileName = item.Value;
 
             show.ShowDesign();
 

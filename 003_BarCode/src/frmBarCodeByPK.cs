@@ -221,6 +221,7 @@ namespace BarCode
 
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvBill);
             ComboxItem ci = cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(ci))
                 return;
@@ -344,7 +345,9 @@ namespace BarCode
             }
 
             sr.DataSource = dt;
-            sr.StyleFileName = ci.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) sr.StyleId = ci.Value;
+            else sr.StyleFileName = ci.Value;
 
             sr.ShowDesign();
             // Styles are reloaded because the designer may have added or renamed one.

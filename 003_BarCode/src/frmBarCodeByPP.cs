@@ -685,6 +685,7 @@ namespace BarCode
         }
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem item = cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(item))
                 return;
@@ -834,7 +835,9 @@ namespace BarCode
                 return;
 
             srs.DataSource = dt;
-            srs.StyleFileName = item.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) srs.StyleId = item.Value;
+            else srs.StyleFileName = item.Value;
             srs.ShowDesign();
             InitializeData();
             btnEditRS.Enabled = true;

@@ -509,6 +509,7 @@ namespace BarCode
         /// </summary>
         private void btnPrint_Click(object sender, EventArgs e)
         {
+            AppUtil.EndGridEdit(gvDetail);
             ComboxItem rs = cbReportStyle.SelectedItem as ComboxItem;
 
             if (_v.IsNull(rs))
@@ -589,7 +590,9 @@ namespace BarCode
             }
             
             ser.DataSource = dt;
-            ser.StyleFileName = rs.Value;
+            //在线时为服务器上的样式编号
+            if (IsOnline) ser.StyleId = rs.Value;
+            else ser.StyleFileName = rs.Value;
             ser.ShowDesign();
             // The style list is reloaded after the designer closes so new or renamed styles show
             // up.
