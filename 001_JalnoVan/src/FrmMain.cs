@@ -438,7 +438,7 @@ namespace JalnoVan
         {
             var name = new MenuItem[] { 
                 new MenuItem("文件", new MenuItem[] {
-                    new MenuItem("启动电话盒子", new EventHandler(this.PhoneOpt)),
+                    new MenuItem("关闭电话盒子", new EventHandler(this.PhoneOpt)),
                     new MenuItem("电话录音记录", new EventHandler(this.OpenSoundList)),
                     new MenuItem("显示当前连接", new EventHandler(this.ConnectView)), 
                     new MenuItem("清空显示信息", delegate (object s, EventArgs e) { this.txtmsg.Text = string.Empty; }),
@@ -640,10 +640,10 @@ namespace JalnoVan
                             break;
                         case CCHelper.BRI_EVENT_ONHOOK:
                             strMessager = "通道" + (EvData.uChannelID + 1).ToString() + "：电话机挂机";
+                            CCHelper.stoprecfile_Click(EvData.uChannelID, CurrentRecHandle);
                             CCBll.AddCall(
                                 string.IsNullOrWhiteSpace(this.CurrentPhone) ? "unknown" : this.CurrentPhone,
                                 this.CurrentFile, this.rentId, this.chainId, this.zenberexId, this.userId, State);
-                            CCHelper.stoprecfile_Click(EvData.uChannelID, CurrentRecHandle);
                             break;
                         case CCHelper.BRI_EVENT_RING:
                             strMessager = "通道" + (EvData.uChannelID + 1).ToString() + "：来电响铃";
