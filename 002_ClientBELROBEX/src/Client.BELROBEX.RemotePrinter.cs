@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using BelreMex.MQ.ActiveMQ;
 using BelreMex.MQ.IThirdPartyMQ.Model;
 using Client.BELROBEX.Cmd;
+using XFrame.Data;
 using XFrame.Json;
 
 namespace Client.BELROBEX
@@ -47,7 +48,7 @@ namespace Client.BELROBEX
             {
                 FrmArgs args = new FrmArgs { KeyValues = JsonUtil.JsonToObject<Dictionary<string, string>>(message.Msg) };
                 Application.OpenForms[0].Invoke(new Action(() => new Printer().ClientInfo(message.Msg, "", 0)));
-                this.Report(string.Format("远程打印任务已打印：单据类型 {0}{1}，单据 {2}，模版 {3}", args.GetKeyValue("billtype"), args.GetKeyValue("flagid"), args.GetKeyValue("orderid"), args.GetKeyValue("rdlcid")));
+                this.Report(string.Format("远程打印任务已打印：单据类型 {0}{1}，模版 {2}", args.GetKeyValue("billtype"), args.GetKeyValue("flagid"), args.GetKeyValue("rdlcid")));
                 return true;
             }
             catch (Exception ex)
@@ -60,6 +61,7 @@ namespace Client.BELROBEX
 
         private void Report(string msg)
         {
+            JLogger.Current.Info("[远程打印]" + msg);
             if (this.OnReceiveEvent != null)
             {
                 this.OnReceiveEvent(msg);

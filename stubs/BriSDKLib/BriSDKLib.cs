@@ -80,10 +80,11 @@ public class BriSDKLib
             return 0;
         }
         string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, setting);
+        long end = File.Exists(file) ? new FileInfo(file).Length : 0;
         lock (sync)
         {
-            reader = new Thread(Read) { IsBackground = true, Name = "CC301" };
-            reader.Start(file);
+            reader = new Thread(() => Read(file, end)) { IsBackground = true, Name = "CC301" };
+            reader.Start();
         }
         return 1;
     }
@@ -158,10 +159,8 @@ public class BriSDKLib
     /// <summary>
     /// The device: follows the event file until the device is closed or opened again.
     /// </summary>
-    private static void Read(object file)
+    private static void Read(string path, long position)
     {
-        string path = (string)file;
-        long position = File.Exists(path) ? new FileInfo(path).Length : 0;
         while (true)
         {
             Thread.Sleep(100);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text;
-using System.Windows.Forms;
 using XFrame.Data;
 
 namespace Client.BELROBEX.CC301
@@ -34,9 +33,12 @@ namespace Client.BELROBEX.CC301
         #endregion
 
         /// <summary>
-        /// 录音文件目录（按来电号码分目录）
+        /// 录音文件目录：录音记录数据库所在的 sound 目录（按来电号码分目录）
         /// </summary>
-        public static string DirectorySound { get; } = Application.StartupPath + "\\sound\\";
+        public static string DirectorySound
+        {
+            get { return Path.GetDirectoryName(DBer.fileName) + "\\"; }
+        }
 
         /// <summary>
         /// 打开/关闭设备监听，设备事件以 BRI_EVENT_MESSAGE 消息发给窗口 hwnd
