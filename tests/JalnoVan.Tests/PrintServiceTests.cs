@@ -33,7 +33,7 @@ namespace JalnoVan.Tests
             AppUtil.Token = null;
         }
 
-        private static string Request(string action, string datas)
+        internal static string Request(string action, string datas)
         {
             return JsonConvert.SerializeObject(new { action, datas });
         }
@@ -41,7 +41,7 @@ namespace JalnoVan.Tests
         /// <summary>
         /// The page's heartbeat: company and branch DES-encrypted as the ERP sends them.
         /// </summary>
-        private static string Heartbeat(string xid)
+        internal static string Heartbeat(string xid)
         {
             return JsonConvert.SerializeObject(new { action = "HEARTBEAT", datas = "1", xid, rid = Encrypt("5022"), cid = Encrypt("621"), uid = "11", tt = Token });
         }
@@ -60,7 +60,7 @@ namespace JalnoVan.Tests
         /// the ERP's print data gives it: background printing (IsRDLCPrint 2) takes a data set with its Style row,
         /// the other modes main and body tables by name.
         /// </summary>
-        private static string BillRequest(bool background)
+        internal static string BillRequest(bool background)
         {
             AppUtil.RentId = 5022;
             var info = new BLLPrint().GetPrintInfo("SS", "9001", "2", "", 0, "");
