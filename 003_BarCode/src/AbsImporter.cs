@@ -100,9 +100,11 @@ namespace BarCode
         {
             try
             {
-                // The loading window must exist before the worker starts, because Do and ShowLog
-                // call into it from the background task.
+                // The loading window and its handle must exist before the worker starts, because Do
+                // and ShowLog call into it from the background task and marshal only once the
+                // handle exists (without it they wrote to the controls from the worker thread).
                 loading = new FrmImportLoading(Title);
+                IntPtr loadingHandle = loading.Handle;
                 // The import runs off the UI thread while ShowDialog below blocks it. The dialog
                 // returns only when the user closes it after Do enables the close button.
                 Task.Factory.StartNew(() =>

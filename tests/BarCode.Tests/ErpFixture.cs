@@ -155,6 +155,16 @@ namespace BarCode.Tests
         }
 
         /// <summary>
+        /// The next modal dialog of any type (Mono's file dialog, the print dialog): a plain Then&lt;Form&gt; could take the
+        /// window that opens it when the timer ticks before the dialog shows.
+        /// </summary>
+        public Dialogs Modal(Action<Form> act)
+        {
+            _steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f.Modal, act));
+            return this;
+        }
+
+        /// <summary>
         /// Reads a message box's text and closes it.
         /// </summary>
         public Dialogs MessageBox(Action<string> seen)

@@ -85,7 +85,7 @@ namespace BarCode.Tests
                 frm.Menu.MenuItems[0].MenuItems.Cast<MenuItem>().Single(m => m.Text == menu).PerformClick();
                 FrmImportBase screen = (FrmImportBase)frm.MdiChildren.Single();
                 using (new Dialogs()
-                    .Then<Form>(f => ChooseFile(f, _sheet))
+                    .Modal(f => ChooseFile(f, _sheet))
                     .Then<FrmImportLoading>(f => CloseWhenDone(f, text => seen = text)))
                 {
                     Ui.Click(screen, "btnSelect");

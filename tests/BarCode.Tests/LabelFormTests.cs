@@ -84,7 +84,7 @@ namespace BarCode.Tests
                 // the preview's 打印 with a printer writes the labels under Printed/
                 frmPrint print = Application.OpenForms.OfType<frmPrint>().Last();
                 DateTime before = DateTime.Now.AddSeconds(-1);
-                using (new Dialogs().Then<Form>(d => { d.Controls.OfType<TextBox>().Single().Text = "Zebra-GK888t"; d.AcceptButton.PerformClick(); }))
+                using (new Dialogs().Modal(d => { d.Controls.OfType<TextBox>().Single().Text = "Zebra-GK888t"; d.AcceptButton.PerformClick(); }))
                 {
                     print.Controls.OfType<StiViewerControl>().Single().Controls.OfType<ToolStrip>().Single().Items[0].PerformClick();
                 }
