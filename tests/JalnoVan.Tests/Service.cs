@@ -132,8 +132,11 @@ namespace JalnoVan.Tests
                 {
                     f.Dispose();
                 }
+                // Mono's loops (the main one and a dialog's) outlive their disposed forms: a second loop in the process
+                // then takes the X events (a NoExpose) the next service's window waits for
+                Application.Exit();
             }));
-            ui.Join(10000);
+            Assert.True(ui.Join(20000), "the service's UI thread did not end");
         }
     }
 
