@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using BelreMex.MQ.ActiveMQ;
 using BelreMex.MQ.IThirdPartyMQ.Model;
 using Client.BELROBEX;
+using Client.Tests;
 using Client.BELROBEX.CC301;
 using Client.BELROBEX.Cmd;
 using Client.BELROBEX.Forms;

@@ -13,6 +13,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Client.BELROBEX;
+using Client.Tests;
 using Client.BELROBEX.BLL;
 using Client.BELROBEX.Forms;
 using log4net.Appender;

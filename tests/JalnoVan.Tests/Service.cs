@@ -1,16 +1,13 @@
-// Shared by JalnoVan's tests: the ERP stand-in in-process on a free port (JalnoVan's settings, this assembly's config,
-// pointed at it), the print service as the program runs it (FrmMain on its own UI thread), and a page's WebSocket.
+// Shared by JalnoVan's tests: the ERP stand-in in-process on a free port (Client.Tests' ErpFixture: JalnoVan's settings,
+// this assembly's config, pointed at it), the print service as the program runs it (FrmMain on its own UI thread), and a page's WebSocket.
 using System;
 using System.Collections.Concurrent;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
+using Client.Tests;
 using JalnoVan;
 using Xunit;
 
@@ -18,37 +15,6 @@ using Xunit;
 
 namespace JalnoVan.Tests
 {
-    public class ErpFixture : IDisposable
-    {
-        private readonly ErpServer.ErpHost host;
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "jalnovan-tests-" + Guid.NewGuid().ToString("N"));
-
-        public ErpFixture()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), @"127\.0\.0\.1:\d+", "127.0.0.1:" + port));
-            // Mono's RefreshSection does not reload: its config system keeps the loaded file in "cfg" until dropped.
-            ConfigurationManager.RefreshSection("appSettings");
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            FieldInfo loaded = system.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance);
-            if (loaded != null)
-            {
-                loaded.SetValue(system, null);
-            }
-            host = ErpServer.Program.Start(port, folder);
-        }
-
-        public void Dispose()
-        {
-            host.Stop();
-            Directory.Delete(folder, true);
-        }
-    }
-
     [CollectionDefinition("jalnovan")]
     public class JalnoVanCollection : ICollectionFixture<ErpFixture>
     {
