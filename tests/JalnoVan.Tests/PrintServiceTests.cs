@@ -211,6 +211,25 @@ namespace JalnoVan.Tests
         }
 
         [Fact]
+        public void Print_without_a_template_is_refused_and_the_service_keeps_running()
+        {
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Printed");
+            Directory.CreateDirectory(folder);
+            string[] before = Directory.GetFiles(folder);
+            using (Service service = new Service())
+            using (Page page = service.Connect())
+            {
+                page.Send(Request("PRINT", JsonConvert.SerializeObject(new { billtype = "SS", rdlcid = "0", IsRDLCPrint = "2", tabledata = "[]" })));
+                Form refusal = service.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !(f is BrowserPrintBill)));
+                service.OnUi(() => { refusal.DialogResult = DialogResult.OK; return 0; });
+                Assert.NotEqual("", page.Ask(Request("MAC", "x")));
+                Assert.True(service.Running(2000), "the print service ended");
+                Assert.Empty(service.OnUi(() => Application.OpenForms.OfType<BrowserPrintBill>().ToArray()));
+                Assert.Empty(Directory.GetFiles(folder).Except(before));
+            }
+        }
+
+        [Fact]
         public void Printwith_previews_the_bill_with_its_source_and_watermark()
         {
             using (Service service = new Service())

@@ -57,6 +57,14 @@ namespace JalnoVan.Tests
             get { return OnUi(() => ((TextBox)Field("txtmsg")).Text); }
         }
 
+        /// <summary>
+        /// Whether the window's message loop still runs after the given time.
+        /// </summary>
+        public bool Running(int ms)
+        {
+            return !ui.Join(ms);
+        }
+
         public T OnUi<T>(Func<T> f)
         {
             return (T)Main.Invoke(f);
@@ -92,7 +100,7 @@ namespace JalnoVan.Tests
         {
             // ServerClose leaves the listener open when no page is connected; the program ends with the process instead.
             ((IDisposable)Field("server")).Dispose();
-            Main.Invoke(new Action(() =>
+            if (ui.IsAlive) Main.Invoke(new Action(() =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList())
                 {

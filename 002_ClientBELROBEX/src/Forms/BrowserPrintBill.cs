@@ -177,6 +177,8 @@ namespace Client.BELROBEX.Forms
         {
             try
             {
+                //报表对象先建好：Mono在Load中关闭后仍触发Shown，Shown读取它
+                this.report = new Stimulsoft.Report.StiReport();
                 //增加判断，如果没有报表样式，不进行打印
                 if (_c.ToInt(this.RdlcId) == 0)
                 {
@@ -184,7 +186,6 @@ namespace Client.BELROBEX.Forms
                     this.Close();
                     return;
                 }
-                this.report = new Stimulsoft.Report.StiReport();
                 string printername = string.Empty;
                 DataTable reportStyle = new DataTable();
                 StringReader srDtReportStyle = null;
