@@ -473,6 +473,10 @@ namespace BarCode
             {
                 strSql.Append(" and v.chainid=" + AppUtil.CurrentChainId);
             }
+            if (!string.IsNullOrEmpty(CurrentBillType.Mid))
+            {
+                strSql.Append(" and v.id=" + CurrentBillType.Mid);
+            }
 
             string sort = string.Empty;
             if (sortColumn > 0)

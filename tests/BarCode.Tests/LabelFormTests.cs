@@ -152,7 +152,7 @@ namespace BarCode.Tests
                 using (new Dialogs().Then<frmBarCodeByST>(f =>
                 {
                     styles = Ui.Find<ComboBox>(f, "cbReportStyle").Items.Cast<object>().Select(i => i.ToString()).ToArray();
-                    Tick(Ui.Find<DataGridView>(f, "gvBill"), "cb_check", 1);
+                    Tick(Ui.Find<DataGridView>(f, "gvBill"), "cb_check", 0);
                     Ui.Click(f, "btnMerge");
                     DataGridView grid = Ui.Find<DataGridView>(f, "gvDetail");
                     lines = Column(grid, "配件编码");
@@ -163,13 +163,27 @@ namespace BarCode.Tests
                     f.Close();
                 }))
                 {
-                    new PrintMenu(ErpFixture.Token, "1051", "ST", "621").Show();
+                    new PrintMenu(ErpFixture.Token, "1052", "ST", "621").Show();
                 }
             });
             Assert.Equal(new[] { "退货标签-华东", "配件标签" }, styles);
             Assert.Equal(new[] { "BJ-3001" }, lines);
             Assert.Equal(Repeat("BJ-3001 火花塞", 2), labels);
             Assert.Equal(new[] { "2" }, printed);
+        }
+
+        [Fact]
+        public void SalesReturn_OnlineStartListsOnlyTheBillGiven()
+        {
+            string[] bills = null;
+            Ui.Run(() =>
+            {
+                using (new Dialogs().Then<frmBarCodeByST>(f => { bills = Column(Ui.Find<DataGridView>(f, "gvBill"), "单号"); f.Close(); }))
+                {
+                    new PrintMenu(ErpFixture.Token, "1051", "ST", "621").Show();
+                }
+            });
+            Assert.Equal(new[] { "ST2406001" }, bills);
         }
 
         [Fact]
