@@ -165,6 +165,9 @@ namespace BarCode
             lb_selectamt.Text = "0";
             lb_selectdec.Text = "0";
             lb_selectfamt.Text = "0";
+            labSaleAmt.Text = "0";
+            lbFamt.Text = "0";
+            lbdecAmt.Text = "0";
             string sortstr = string.Empty;
             // Columns 0 and 1 are the inserted button column and the checkbox column, neither
             // bound to data, so they never give a sort key.

@@ -129,6 +129,21 @@ namespace BarCode.Tests
         }
 
         [Fact]
+        public void Search_AnEmptyResultShowsZeroTotals()
+        {
+            string[] totals = null;
+            Ui.Run(() =>
+            {
+                EnsureTheDocking form = Search(f => Ui.Type(f, "txtDocno", "XS0000"));
+                Assert.NotEqual("0", Ui.Find<Label>(form, "labSaleAmt").Text);
+                Ui.Type(form, "txtDocno", "NOSUCH");
+                Ui.Click(form, "BtnSerch");
+                totals = new[] { "labSaleAmt", "lbFamt", "lbdecAmt" }.Select(n => Ui.Find<Label>(form, n).Text).ToArray();
+            });
+            Assert.Equal(new[] { "0", "0", "0" }, totals);
+        }
+
+        [Fact]
         public void DatabaseSetting_IsSavedAndShownAgainWhenReopened()
         {
             File.Delete(SettingFile);
