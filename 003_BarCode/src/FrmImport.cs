@@ -110,14 +110,16 @@ namespace BarCode
         {
             this.ImportAction = importAction;
             this.ImportMainFrm = mainFrm;
+            this.Click += this.OpenImport;
         }
         public string ImportAction { get; set; }
         public Form ImportMainFrm { get; set; }
         /// <summary>
         /// Each click opens a new maximized child window in the import form; repeated clicks open
-        /// more windows. ImportAction is the node's "value".
+        /// more windows. ImportAction is the node's "value". A Click handler, not an OnClick override:
+        /// the copies of the menu that Mono shows for a maximized child keep only the handlers.
         /// </summary>
-        protected override void OnClick(EventArgs e)
+        private void OpenImport(object sender, EventArgs e)
         {
             var frmImport = new FrmImportBase(this.Text, this.ImportAction);
             frmImport.MdiParent = this.ImportMainFrm;
