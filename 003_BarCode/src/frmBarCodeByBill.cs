@@ -943,6 +943,7 @@ namespace BarCode
             {
                 this.winFormPager1.Visible = false;
             }
+            e.TabPage.Show();//先显示页面：表格初次显示时会重新生成列，丢掉已设的布局
             BindDetailData();
         }
 

@@ -664,6 +664,7 @@ namespace BarCode
            if (this.comboBox1.Items.Count > 0)
                this.comboBox1.SelectedIndex = 0;//重置仓库为全部
 
+            e.TabPage.Show();//先显示页面：表格初次显示时会重新生成列，丢掉已设的布局
             BindDetailData();
         }
         /// <summary>

@@ -408,6 +408,7 @@ namespace BarCode
 
         private void tabMain_Selected(object sender, TabControlEventArgs e)
         {
+            e.TabPage.Show();//先显示页面：表格初次显示时会重新生成列，丢掉已设的布局
             // Switching tabs in either direction rebinds the detail lines of the selected
             // document.
             BindDetailData();

@@ -42,6 +42,8 @@ namespace BarCode.Tests
         {
             _dbLog.RemoveAppender(_statements);
             File.Delete(SettingFile);
+            // the folder too: under MONO_IOMAP a new file for Config/ lands in a config/ beside it (保存布局 then goes unread)
+            Directory.Delete(Path.GetDirectoryName(SettingFile));
             _erp.Dispose();
         }
 

@@ -206,6 +206,38 @@ namespace BarCode.Tests
         }
 
         [Fact]
+        public void SavedLayout_ShowsWhenTheLinesAreOpenedFromTheBillList()
+        {
+            string[] items = { "销售单", "采购入库单", "销售退货单", "退货待处理", "发货单" };
+            int[] widths = new int[items.Length];
+            try
+            {
+                Ui.Run(() =>
+                {
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        Form form = Open<Form>("单据标签", items[i]);
+                        Lines(form, 0);
+                        Ui.Find<DataGridView>(form, "gvDetail").Columns["配件编码"].Width = 180;
+                        using (new Dialogs().MessageBox(m => Assert.Equal("保存成功", m)))
+                        {
+                            Ui.Click(form, "btnSaveDisplay");
+                        }
+                        form.Close();
+                        form = Open<Form>("单据标签", items[i]);
+                        Lines(form, 0);
+                        widths[i] = Ui.Find<DataGridView>(form, "gvDetail").Columns["配件编码"].Width;
+                    }
+                });
+            }
+            finally
+            {
+                foreach (string name in new[] { "BillDetail_SS", "PPD", "STD", "TPD", "SDD" }) File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", name + ".config"));
+            }
+            Assert.Equal(new[] { 180, 180, 180, 180, 180 }, widths);
+        }
+
+        [Fact]
         public void Scrap_ListsTheLinesWithoutAssembledBillsAndPrintsTheTickedOnes()
         {
             Ui.Run(() =>
