@@ -42,6 +42,8 @@ namespace BarCode.Tests
         {
             _dbLog.RemoveAppender(_statements);
             File.Delete(SettingFile);
+            // the folder too: under MONO_IOMAP a new file for Config/ lands in a config/ beside it (保存布局 then goes unread)
+            Directory.Delete(Path.GetDirectoryName(SettingFile));
             _erp.Dispose();
         }
 
@@ -126,6 +128,21 @@ namespace BarCode.Tests
             Assert.DoesNotContain("System.Collections", message);
             Assert.Equal(1, NotInvoiced("XS00001"));
             Assert.Equal(1, NotInvoiced("XS00002"));
+        }
+
+        [Fact]
+        public void Search_AnEmptyResultShowsZeroTotals()
+        {
+            string[] totals = null;
+            Ui.Run(() =>
+            {
+                EnsureTheDocking form = Search(f => Ui.Type(f, "txtDocno", "XS0000"));
+                Assert.NotEqual("0", Ui.Find<Label>(form, "labSaleAmt").Text);
+                Ui.Type(form, "txtDocno", "NOSUCH");
+                Ui.Click(form, "BtnSerch");
+                totals = new[] { "labSaleAmt", "lbFamt", "lbdecAmt" }.Select(n => Ui.Find<Label>(form, n).Text).ToArray();
+            });
+            Assert.Equal(new[] { "0", "0", "0" }, totals);
         }
 
         [Fact]

@@ -152,7 +152,7 @@ namespace BarCode.Tests
                 using (new Dialogs().Then<frmBarCodeByST>(f =>
                 {
                     styles = Ui.Find<ComboBox>(f, "cbReportStyle").Items.Cast<object>().Select(i => i.ToString()).ToArray();
-                    Tick(Ui.Find<DataGridView>(f, "gvBill"), "cb_check", 1);
+                    Tick(Ui.Find<DataGridView>(f, "gvBill"), "cb_check", 0);
                     Ui.Click(f, "btnMerge");
                     DataGridView grid = Ui.Find<DataGridView>(f, "gvDetail");
                     lines = Column(grid, "配件编码");
@@ -163,13 +163,27 @@ namespace BarCode.Tests
                     f.Close();
                 }))
                 {
-                    new PrintMenu(ErpFixture.Token, "1051", "ST", "621").Show();
+                    new PrintMenu(ErpFixture.Token, "1052", "ST", "621").Show();
                 }
             });
             Assert.Equal(new[] { "退货标签-华东", "配件标签" }, styles);
             Assert.Equal(new[] { "BJ-3001" }, lines);
             Assert.Equal(Repeat("BJ-3001 火花塞", 2), labels);
             Assert.Equal(new[] { "2" }, printed);
+        }
+
+        [Fact]
+        public void SalesReturn_OnlineStartListsOnlyTheBillGiven()
+        {
+            string[] bills = null;
+            Ui.Run(() =>
+            {
+                using (new Dialogs().Then<frmBarCodeByST>(f => { bills = Column(Ui.Find<DataGridView>(f, "gvBill"), "单号"); f.Close(); }))
+                {
+                    new PrintMenu(ErpFixture.Token, "1051", "ST", "621").Show();
+                }
+            });
+            Assert.Equal(new[] { "ST2406001" }, bills);
         }
 
         [Fact]
@@ -189,6 +203,38 @@ namespace BarCode.Tests
                 Ui.Click(form, "btnPrint");
                 Assert.Equal(Repeat("6901001001010", 25, "6901003002001", 2), Shown());
             });
+        }
+
+        [Fact]
+        public void SavedLayout_ShowsWhenTheLinesAreOpenedFromTheBillList()
+        {
+            string[] items = { "销售单", "采购入库单", "销售退货单", "退货待处理", "发货单" };
+            int[] widths = new int[items.Length];
+            try
+            {
+                Ui.Run(() =>
+                {
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        Form form = Open<Form>("单据标签", items[i]);
+                        Lines(form, 0);
+                        Ui.Find<DataGridView>(form, "gvDetail").Columns["配件编码"].Width = 180;
+                        using (new Dialogs().MessageBox(m => Assert.Equal("保存成功", m)))
+                        {
+                            Ui.Click(form, "btnSaveDisplay");
+                        }
+                        form.Close();
+                        form = Open<Form>("单据标签", items[i]);
+                        Lines(form, 0);
+                        widths[i] = Ui.Find<DataGridView>(form, "gvDetail").Columns["配件编码"].Width;
+                    }
+                });
+            }
+            finally
+            {
+                foreach (string name in new[] { "BillDetail_SS", "PPD", "STD", "TPD", "SDD" }) File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", name + ".config"));
+            }
+            Assert.Equal(new[] { 180, 180, 180, 180, 180 }, widths);
         }
 
         [Fact]
