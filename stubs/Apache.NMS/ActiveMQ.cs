@@ -274,8 +274,9 @@ namespace Apache.NMS.ActiveMQ
 
     /// <summary>
     /// A subscription, made when the first Listener is added (dispatched on its own thread) or at the first
-    /// Receive (prefetch 1, so the broker hands over no message the caller did not take). Dispose unsubscribes:
-    /// messages not acknowledged go back to the broker and return with redelivered:true. Never NACKs.
+    /// Receive (prefetch 1; after an ACK the broker already pushes the next message). Dispose unsubscribes:
+    /// messages not acknowledged go back to the broker and return with redelivered:true, a retry only for those
+    /// that were handed to the application. Never NACKs.
     /// </summary>
     internal class MessageConsumer : IMessageConsumer
     {
@@ -307,11 +308,14 @@ namespace Apache.NMS.ActiveMQ
         {
             Subscribe("1");
             ActiveMQTextMessage m;
-            return _received.TryTake(out m, Timeout.Infinite) ? m : null;
+            if (!_received.TryTake(out m, Timeout.Infinite)) return null;
+            m.CountRedelivery();
+            return m;
         }
 
         private void Dispatch(ActiveMQTextMessage m)
         {
+            m.CountRedelivery();
             try { _listener?.Invoke(m); }
             catch (Exception) { } // left unacknowledged, as NMS does with a failing listener
         }
@@ -333,7 +337,7 @@ namespace Apache.NMS.ActiveMQ
             int priority;
             var m = new ActiveMQTextMessage { Text = f.Body, Connection = _connection, MessageId = f.Get("message-id"), AckId = _clientAck ? f.Get("ack") : null };
             if (int.TryParse(f.Get("priority"), out priority)) m.NMSPriority = (MsgPriority)priority;
-            if (f.Get("redelivered") == "true") m.CountRedelivery();
+            m.Redelivered = f.Get("redelivered") == "true";
             try { _received.Add(m); } catch (InvalidOperationException) { } // consumer already closed
         }
 

@@ -29,11 +29,12 @@ namespace Apache.NMS.ActiveMQ.Commands
 
     public class ActiveMQTextMessage : ITextMessage
     {
-        /// <summary>Redeliveries seen in this process per message-id (STOMP only says redelivered:true).</summary>
+        /// <summary>Redeliveries per message-id of the messages this process handed over and not yet acknowledged (STOMP only says redelivered:true).</summary>
         private static readonly ConcurrentDictionary<string, int> Redeliveries = new ConcurrentDictionary<string, int>();
         private readonly PrimitiveMap _properties = new PrimitiveMap();
         internal Connection Connection;
         internal string MessageId, AckId;
+        internal bool Redelivered;
 
         public string Text { get; set; }
         public MsgPriority NMSPriority { get; set; }
@@ -42,9 +43,11 @@ namespace Apache.NMS.ActiveMQ.Commands
 
         internal IEnumerable<KeyValuePair<string, object>> PropertyItems { get { return _properties; } }
 
+        /// <summary>As the message is handed to the application: a redelivery counts only if it was handed over before,
+        /// not when it comes back unseen from a closed subscription's prefetch.</summary>
         internal void CountRedelivery()
         {
-            RedeliveryCounter = Redeliveries.AddOrUpdate(MessageId, 1, (id, n) => n + 1);
+            RedeliveryCounter = Redeliveries.AddOrUpdate(MessageId, 0, (id, n) => Redelivered ? n + 1 : n);
         }
 
         /// <summary>ack:client is cumulative: acknowledges every earlier message of the subscription too.</summary>

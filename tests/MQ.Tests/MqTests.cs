@@ -122,6 +122,18 @@ namespace MQ.Tests
         }
 
         [Fact]
+        public void RetryCount_counts_only_the_times_the_handler_refused_the_message()
+        {
+            string q = NewName();
+            new Producer().SendQueue(q, "a", "r");
+            new Producer().SendQueue(q, "b", "r");
+            var seen = new List<string>();
+            var consumer = new Consumer("test", q);
+            for (int i = 0; i < 4; i++) Receive(consumer, "r", m => { seen.Add(m.Msg + "#" + m.RetryCount); return seen.Count > 2; });
+            Assert.Equal(new[] { "a#0", "a#1", "a#2", "b#0" }, seen);
+        }
+
+        [Fact]
         public void IsRushHour_reads_the_window_from_System_config()
         {
             Assert.Equal(true, RunInFolder(Window("00:00", "23:59:59"), ReadRushHour));
