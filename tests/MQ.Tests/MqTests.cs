@@ -134,6 +134,18 @@ namespace MQ.Tests
         }
 
         [Fact]
+        public void A_waiting_backlog_comes_highest_priority_first()
+        {
+            string q = NewName();
+            foreach (var p in new[] { MessagePriority.Low, MessagePriority.Normal, MessagePriority.Highest, MessagePriority.VeryLow, MessagePriority.High })
+                new Producer().SendQueue(q, p.ToString(), "p", true, p);
+            var got = new List<string>();
+            var consumer = new Consumer("test", q);
+            for (int i = 0; i < 5; i++) Receive(consumer, "p", m => { got.Add(m.Msg); return true; });
+            Assert.Equal(new[] { "Highest", "High", "Normal", "Low", "VeryLow" }, got);
+        }
+
+        [Fact]
         public void IsRushHour_reads_the_window_from_System_config()
         {
             Assert.Equal(true, RunInFolder(Window("00:00", "23:59:59"), ReadRushHour));
