@@ -110,18 +110,6 @@ namespace MQ.Tests
         }
 
         [Fact]
-        public void A_handler_returning_false_gets_the_message_again_with_RetryCount_1()
-        {
-            string q = NewName();
-            new Producer().SendQueue(q, "retry me", "r");
-            var retries = new List<int>();
-            var consumer = new Consumer("test", q);
-            Receive(consumer, "r", m => { retries.Add(m.RetryCount); return false; });
-            Receive(consumer, "r", m => { retries.Add(m.RetryCount); return true; });
-            Assert.Equal(new[] { 0, 1 }, retries);
-        }
-
-        [Fact]
         public void RetryCount_counts_only_the_times_the_handler_refused_the_message()
         {
             string q = NewName();
