@@ -28,6 +28,8 @@ namespace BarCode.Tests
             ErpFixture.Set("Rent", "5022");
             ErpFixture.Set("Chain", "621");
             ErpFixture.Set("User", "11");
+            // Mono's file dialog opens on the desktop and stops at a message box where that folder is missing (a fresh machine).
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
         }
 
         public void Dispose()
