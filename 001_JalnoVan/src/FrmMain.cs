@@ -71,6 +71,11 @@ namespace JalnoVan
             {
                 socket.OnOpen = () =>
                 {
+                    if (!IsErpPage(socket.ConnectionInfo.Origin))
+                    {
+                        socket.Close();
+                        return;
+                    }
                     this._sockets.Add(socket);
                     this.ShowMessage("连接成功！当前连接数：" + this._sockets.Count);
                 };
@@ -90,6 +95,18 @@ namespace JalnoVan
                 };
             });
             this.ShowMessage("打印服务已成功启动！");
+        }
+
+        /// <summary>
+        /// 浏览器页面须来自ERP站点（BarCode.SOA.URL 的主机）；非浏览器客户端不带 Origin
+        /// </summary>
+        private bool IsErpPage(string origin)
+        {
+            Uri page, erp;
+            return string.IsNullOrEmpty(origin)
+                || (Uri.TryCreate(origin, UriKind.Absolute, out page)
+                && Uri.TryCreate(System.Configuration.ConfigurationManager.AppSettings["BarCode.SOA.URL"], UriKind.Absolute, out erp)
+                && string.Equals(page.Host, erp.Host, StringComparison.OrdinalIgnoreCase));
         }
         #endregion
         #region 重启服务
@@ -127,11 +144,7 @@ namespace JalnoVan
         public void ServerClose()
         {
             this.ShowMessage("关闭监听服务");
-            if (_sockets == null || this._sockets.Count == 0)
-            {
-                return;
-            }
-            for (int i = 0; i < this._sockets.Count; i++)
+            for (int i = 0; _sockets != null && i < this._sockets.Count; i++)
             {
                 _sockets[i].Close();
             }
@@ -249,14 +262,15 @@ namespace JalnoVan
                         break;
                     case "STARTCC301":
                         {
+                            int hwnd = (int)this.Invoke(new Func<int>(() => (int)this.Handle));
                             var OC301 = new ThreadStart(() => {
-                                CCHelper.monitorPhoneOpt(false, (int)this.Handle);
+                                CCHelper.monitorPhoneOpt(false, hwnd);
                             });
                             Thread ThreadMonitorOld = new Thread(OC301);
                             ThreadMonitorOld.Start();
-                            ThreadMonitorOld.Join(5);
+                            ThreadMonitorOld.Join();
 
-                            CCHelper.monitorPhoneOpt(true, (int)this.Handle);
+                            CCHelper.monitorPhoneOpt(true, hwnd);
                             this.ShowMessage("启动电话监听设备！");
                         }
                         break;
@@ -417,6 +431,11 @@ namespace JalnoVan
         #region 退出按钮状态
         private void FrmMain_FormClosing(Object sender, FormClosingEventArgs e)
         {
+            //注销、关机等照常关闭，用户关闭窗口时最小化
+            if (e.CloseReason != CloseReason.UserClosing)
+            {
+                return;
+            }
             this.WindowState = FormWindowState.Minimized;
             e.Cancel = true;
         }

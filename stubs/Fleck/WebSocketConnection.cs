@@ -20,6 +20,7 @@ namespace Fleck
     public interface IWebSocketConnectionInfo
     {
         IDictionary<string, string> Cookies { get; }
+        string Origin { get; }
     }
 
     internal class Connection : IWebSocketConnection, IWebSocketConnectionInfo
@@ -32,6 +33,7 @@ namespace Fleck
         public Action<string> OnMessage { get; set; } = m => { };
         public IWebSocketConnectionInfo ConnectionInfo { get { return this; } }
         public IDictionary<string, string> Cookies { get; } = new Dictionary<string, string>();
+        public string Origin { get; internal set; }
 
         public void Send(string message)
         {
@@ -64,6 +66,7 @@ namespace Fleck
 
         protected override void OnOpen()
         {
+            Connection.Origin = Context.Origin;
             foreach (WebSocketSharp.Net.Cookie cookie in Context.CookieCollection)
             {
                 Connection.Cookies[cookie.Name] = cookie.Value;

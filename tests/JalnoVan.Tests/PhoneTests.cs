@@ -195,15 +195,24 @@ namespace JalnoVan.Tests
         [Fact]
         public void Startcc301_starts_monitoring_again()
         {
-            using (Service service = new Service())
-            using (Page page = service.Connect())
+            bool was = Control.CheckForIllegalCrossThreadCalls;
+            Control.CheckForIllegalCrossThreadCalls = true; // as .NET has it under a debugger: a window's handle only on its own thread
+            try
             {
-                page.Send(PrintServiceTests.Heartbeat("7"));
-                service.OnUi(() => { PhoneMenu(service, 0).PerformClick(); return 0; });
-                page.Send(PrintServiceTests.Request("STARTCC301", "1"));
-                page.Sync();
-                Device("CALLERID 0 013800138000");
-                Assert.Equal("{'action':'phone','phone':'13800138000'}", page.Reply());
+                using (Service service = new Service())
+                using (Page page = service.Connect())
+                {
+                    page.Send(PrintServiceTests.Heartbeat("7"));
+                    service.OnUi(() => { PhoneMenu(service, 0).PerformClick(); return 0; });
+                    page.Send(PrintServiceTests.Request("STARTCC301", "1"));
+                    page.Sync();
+                    Device("CALLERID 0 013800138000");
+                    Assert.Equal("{'action':'phone','phone':'13800138000'}", page.Reply());
+                }
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = was;
             }
         }
 

@@ -2,12 +2,14 @@
 // fallback, the session a HEARTBEAT hands on, and what Printer opens for a print request.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -143,6 +145,34 @@ namespace JalnoVan.Tests
                 Assert.Equal("success", page.Ask(Request("ping", "x")));
                 Assert.Contains("连接成功！当前连接数：1", service.Log);
                 Assert.Contains("打印服务已成功启动！", service.Log);
+            }
+        }
+
+        [Fact]
+        public void A_page_from_another_site_is_closed_and_the_ERP_sites_page_is_served()
+        {
+            using (Service service = new Service())
+            using (Page other = service.Connect("http://shop.example.com"))
+            using (Page erp = service.Connect(new Uri(ConfigurationManager.AppSettings["BarCode.SOA.URL"]).GetLeftPart(UriPartial.Authority)))
+            {
+                Assert.True(other.Closed(10000), "the other site's page stays connected");
+                Assert.Equal("success", erp.Ask(Request("ping", "x")));
+                Assert.Contains("连接成功！当前连接数：1", service.Log);
+                Assert.DoesNotContain("当前连接数：2", service.Log);
+            }
+        }
+
+        [Fact]
+        public void Closing_the_window_minimises_it_but_a_logoff_or_shutdown_closes_it()
+        {
+            using (Service service = new Service())
+            {
+                service.OnUi(() => { service.Main.Close(); return 0; });
+                Assert.True(service.Running(1000), "the print service ended");
+                Assert.True(service.OnUi(() => service.Main.Visible)); // minimised (Xvfb has no window manager to show it)
+                FormClosingEventArgs shutdown = new FormClosingEventArgs(CloseReason.WindowsShutDown, false);
+                service.OnUi(() => typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service.Main, new object[] { shutdown }));
+                Assert.False(shutdown.Cancel, "the window stops Windows from ending the session");
             }
         }
 

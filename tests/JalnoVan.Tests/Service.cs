@@ -88,7 +88,15 @@ namespace JalnoVan.Tests
 
         public Page Connect()
         {
-            return new Page(Port);
+            return new Page(Port, null);
+        }
+
+        /// <summary>
+        /// A browser's page from the given site (its Origin header).
+        /// </summary>
+        public Page Connect(string origin)
+        {
+            return new Page(Port, origin);
         }
 
         private object Field(string name)
@@ -98,7 +106,7 @@ namespace JalnoVan.Tests
 
         public void Dispose()
         {
-            // ServerClose leaves the listener open when no page is connected; the program ends with the process instead.
+            // the program's 退出 closes the listener (ServerClose) and ends the process; here only the listener is closed
             ((IDisposable)Field("server")).Dispose();
             if (ui.IsAlive) Main.Invoke(new Action(() =>
             {
@@ -121,11 +129,14 @@ namespace JalnoVan.Tests
     {
         private readonly WebSocketSharp.WebSocket socket;
         private readonly BlockingCollection<string> replies = new BlockingCollection<string>();
+        private readonly ManualResetEvent closed = new ManualResetEvent(false);
 
-        public Page(int port)
+        public Page(int port, string origin)
         {
             socket = new WebSocketSharp.WebSocket("ws://127.0.0.1:" + port);
+            socket.Origin = origin;
             socket.OnMessage += (s, e) => replies.Add(e.Data);
+            socket.OnClose += (s, e) => closed.Set();
             socket.Connect();
             Assert.Equal(WebSocketSharp.WebSocketState.Open, socket.ReadyState);
         }
@@ -154,6 +165,14 @@ namespace JalnoVan.Tests
         public void Sync()
         {
             Assert.Equal("success", Ask("{\"action\":\"sync\",\"datas\":\"x\"}"));
+        }
+
+        /// <summary>
+        /// Whether the service closes the connection within the given time.
+        /// </summary>
+        public bool Closed(int ms)
+        {
+            return closed.WaitOne(ms);
         }
 
         public void Dispose()
