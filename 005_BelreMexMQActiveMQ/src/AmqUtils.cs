@@ -33,7 +33,7 @@ namespace BelreMex.MQ.ActiveMQ
                         Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(exeConfigurationFileMap, ConfigurationUserLevel.None);
                         var val = configuration.AppSettings.Settings["activemq_host_url"];
                         // If the key is absent, val is null. The resulting exception is caught and
-                        // turns into an empty result.
+                        // thrown on with the setting it concerns.
                         if (!string.IsNullOrEmpty(val.Value))
                         {
                             hostUrl = val.Value;
@@ -41,9 +41,9 @@ namespace BelreMex.MQ.ActiveMQ
                     }
                     catch (Exception ex)
                     {
-                        // Any failure, such as a missing file or key, yields an empty string
-                        // rather than an exception.
-                        hostUrl = string.Empty;
+                        // Any failure, such as a missing file or key, is thrown on to the caller
+                        // rather than yielding an empty address.
+                        throw new ConfigurationErrorsException("消息队列地址读取失败：Config\\System.config 的 activemq_host_url", ex);
                     }
                 }
                 return hostUrl;

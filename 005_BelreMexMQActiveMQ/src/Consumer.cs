@@ -131,7 +131,7 @@ namespace BelreMex.MQ.ActiveMQ
 
             // The consumer and its session are not kept, so they stay open until the connection
             // closes; each call adds another consumer on the same queue.
-            IMessageConsumer consumer = CreateConsumerFilter(filter, AcknowledgementMode.ClientAcknowledge);
+            IMessageConsumer consumer = CreateConsumerFilter(filter, AcknowledgementMode.IndividualAcknowledge);
             consumer.Listener += ConsumerListener;
         }
 
@@ -178,8 +178,9 @@ namespace BelreMex.MQ.ActiveMQ
                     //回复确认成功
                     if (receiveCallback)
                     {
-                        // With ClientAcknowledge, acknowledging one message also acknowledges
-                        // every earlier unacknowledged message received on the same session.
+                        // A queue's listener acknowledges only this message (IndividualAcknowledge), so
+                        // an earlier refused one stays unacknowledged; a topic's (ClientAcknowledge)
+                        // also acknowledges every earlier message received on the same session.
                         activeMQTextMessage.Acknowledge();
                     }
                 }

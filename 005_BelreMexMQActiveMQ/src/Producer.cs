@@ -23,17 +23,11 @@ namespace BelreMex.MQ.ActiveMQ
 
 		#region 构造函数
 		/// <summary>
-		/// Failures reading the config are swallowed, so the producer can end up with an empty host
-		/// URL; sends then do nothing.
+		/// A failure reading the host URL is thrown; failures reading the credentials are swallowed.
 		/// </summary>
 		public Producer()
 		{
-			try
-			{
-				this._hostUrl = AmqUtils.HostUrl;
-			}
-			catch (Exception e)
-			{ }
+			this._hostUrl = AmqUtils.HostUrl;
 
 			try
 			{
@@ -65,18 +59,18 @@ namespace BelreMex.MQ.ActiveMQ
 		}
 
 		/// <summary>
-		/// Each empty argument falls back to its configured value. One try block covers all three,
-		/// so a failure partway through leaves the later fields unset.
+		/// Each empty argument falls back to its configured value. A failure reading the host URL is
+		/// thrown; one try block covers the credentials, so a failure there leaves the password unset.
 		/// </summary>
 		public Producer(string hostUrl, string userName, string pwd)
 		{
+			if (!string.IsNullOrEmpty(hostUrl))
+				this._hostUrl = hostUrl;
+			else
+				this._hostUrl = AmqUtils.HostUrl;
+
 			try
 			{
-				if (!string.IsNullOrEmpty(hostUrl))
-					this._hostUrl = hostUrl;
-				else
-					this._hostUrl = AmqUtils.HostUrl;
-
 				if (!string.IsNullOrEmpty(userName))
 					this.ConnectUserName = userName;
 				else

@@ -231,7 +231,8 @@ namespace Apache.NMS.ActiveMQ
 
         public IMessageConsumer CreateConsumer(IDestination destination, string selector)
         {
-            return new MessageConsumer(_connection, ((ActiveMQDestination)destination).Path, selector, _mode == AcknowledgementMode.ClientAcknowledge);
+            string ack = _mode == AcknowledgementMode.ClientAcknowledge ? "client" : _mode == AcknowledgementMode.IndividualAcknowledge ? "client-individual" : "auto";
+            return new MessageConsumer(_connection, ((ActiveMQDestination)destination).Path, selector, ack);
         }
 
         public IMessageProducer CreateProducer(IDestination destination)
@@ -281,15 +282,15 @@ namespace Apache.NMS.ActiveMQ
     internal class MessageConsumer : IMessageConsumer
     {
         private readonly Connection _connection;
-        private readonly string _id, _path, _selector;
+        private readonly string _id, _path, _selector, _ack;
         private readonly bool _clientAck;
         private readonly BlockingCollection<ActiveMQTextMessage> _received = new BlockingCollection<ActiveMQTextMessage>();
         private Action<IMessage> _listener;
         private bool _subscribed;
 
-        public MessageConsumer(Connection connection, string path, string selector, bool clientAck)
+        public MessageConsumer(Connection connection, string path, string selector, string ack)
         {
-            _connection = connection; _path = path; _selector = selector; _clientAck = clientAck;
+            _connection = connection; _path = path; _selector = selector; _ack = ack; _clientAck = ack != "auto";
             _id = connection.NextId("sub");
         }
 
@@ -324,7 +325,7 @@ namespace Apache.NMS.ActiveMQ
         {
             if (_subscribed) return false;
             _subscribed = true;
-            var h = new Dictionary<string, string> { { "id", _id }, { "destination", _path }, { "ack", _clientAck ? "client" : "auto" } };
+            var h = new Dictionary<string, string> { { "id", _id }, { "destination", _path }, { "ack", _ack } };
             if (_selector != null) h["selector"] = _selector;
             if (prefetch != null) h["activemq.prefetchSize"] = prefetch;
             _connection.Register(_id, this);

@@ -50,7 +50,8 @@ namespace Apache.NMS.ActiveMQ.Commands
             RedeliveryCounter = Redeliveries.AddOrUpdate(MessageId, 0, (id, n) => Redelivered ? n + 1 : n);
         }
 
-        /// <summary>ack:client is cumulative: acknowledges every earlier message of the subscription too.</summary>
+        /// <summary>ack:client is cumulative: acknowledges every earlier message of the subscription too; ack:client-individual
+        /// (IndividualAcknowledge) only this one.</summary>
         public void Acknowledge()
         {
             if (AckId == null) return;

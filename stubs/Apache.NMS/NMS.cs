@@ -3,7 +3,7 @@ using System;
 
 namespace Apache.NMS
 {
-    public enum AcknowledgementMode { AutoAcknowledge, ClientAcknowledge }
+    public enum AcknowledgementMode { AutoAcknowledge, ClientAcknowledge, IndividualAcknowledge }
 
     public enum MsgDeliveryMode { Persistent, NonPersistent }
 

@@ -56,6 +56,27 @@ namespace MQ.Tests
         }
 
         [Fact]
+        public void ListenQueue_keeps_a_refused_message_for_redelivery_when_a_later_one_is_taken()
+        {
+            string q = NewName();
+            new Producer().SendQueue(q, "a", "r");
+            new Producer().SendQueue(q, "b", "r");
+            var got = new BlockingCollection<QueueMessage>();
+            var consumer = new Consumer("test", q);
+            consumer.ListenQueue("r", m => { got.Add(m); return m.Msg != "a"; });
+            try
+            {
+                Assert.Equal("a", Next(got)?.Msg);
+                Assert.Equal("b", Next(got)?.Msg);
+                Assert.Null(Next(got, 500));
+            }
+            finally { consumer.CloseConnection(); }
+            var seen = new List<string>();
+            Receive(new Consumer("test", q), "r", m => { seen.Add(m.Msg + "#" + m.RetryCount); return true; });
+            Assert.Equal(new[] { "a#1" }, seen);
+        }
+
+        [Fact]
         public void ListenTopic_gets_the_topic_message()
         {
             string t = NewName();
@@ -141,10 +162,10 @@ namespace MQ.Tests
         }
 
         [Fact]
-        public void A_Producer_without_host_url_sends_nothing_and_throws_nothing()
+        public void A_Producer_without_host_url_sends_nothing_and_says_which_setting_it_lacks()
         {
             string q = NewName();
-            RunInFolder(null, SendWithoutConfig, q);
+            Assert.Contains("activemq_host_url", (string)RunInFolder(null, SendWithoutConfig, q));
             new Producer().SendQueue(q, "real");
             var got = new List<string>();
             Receive(new Consumer("test", q), "default", m => { got.Add(m.Msg); return true; });
@@ -183,7 +204,14 @@ namespace MQ.Tests
         private static void SendWithoutConfig()
         {
             string q = (string)AppDomain.CurrentDomain.GetData("queue");
-            new Producer().SendQueue(q, "lost");
+            try
+            {
+                new Producer().SendQueue(q, "lost");
+            }
+            catch (Exception e)
+            {
+                AppDomain.CurrentDomain.SetData("result", e.Message);
+            }
         }
         #endregion
     }
