@@ -91,7 +91,7 @@ namespace Client.BELROBEX
             }
             //文件名称产生方式
             fileName = $"{Coder.GenerateUniqueCode()}.{FileUtil.GetExtName(fileName)}";
-            string objectKey = string.Format("{0}/{1}", uploadFoldPath.TrimStart('/'), fileName);
+            string objectKey = string.Format("{0}/{1}", uploadFoldPath.TrimStart('/'), fileName).TrimStart('/');
             try
             {
                 OssClienter.PutObject(Bucket, objectKey, fs, objectMeta);
@@ -165,9 +165,9 @@ namespace Client.BELROBEX
                 //图片不存在视为成功
                 return true;
             }
-            // The URL is lower-cased before the prefix is removed, so the derived key is lower
-            // case too, and a key with capitals will not match the stored object.
-            string objectKey = url.ToLower().Replace($"https://{Bucket}.oss-cn-qingdao.aliyuncs.com/".ToLower(), "");
+            // The host prefix is matched without regard to case; the key keeps its case, as stored.
+            string host = $"https://{Bucket}.oss-cn-qingdao.aliyuncs.com/";
+            string objectKey = url.StartsWith(host, StringComparison.OrdinalIgnoreCase) ? url.Substring(host.Length) : url;
             // An unchanged length means the URL is not under this bucket's host; that case counts
             // as success without deleting anything.
             if (objectKey.Length == url.Length)
@@ -200,9 +200,9 @@ namespace Client.BELROBEX
             //文件名称产生方式
             fileName = $"{Coder.GenerateUniqueCode()}.{FileUtil.GetExtName(fileName)}";
 
-            // Unlike ImageUpload, a leading "/" is kept, so a folder starting with "/" yields a
-            // key starting with "/". The remark parameter is not used.
-            string objectKey = string.Format("{0}/{1}", uploadFoldPath, fileName);
+            // A leading "/" is dropped, as OSS refuses keys starting with it. The remark parameter
+            // is not used.
+            string objectKey = string.Format("{0}/{1}", uploadFoldPath, fileName).TrimStart('/');
             try
             {
                 OssClienter.PutObject(Bucket, objectKey, fs, objectMeta);

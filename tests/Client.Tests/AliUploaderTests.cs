@@ -35,6 +35,32 @@ namespace Client.Tests
             Assert.Equal(bytes, File.ReadAllBytes(stored));
             Assert.True(shared.ImageDelete(url));
             Assert.False(File.Exists(stored));
+
+            // a folder named with capitals keeps them in the key, and deleting finds that key
+            url = shared.ImageUpload("Parts/2024", "part.png", "image/png", new MemoryStream(bytes));
+            stored = Path.Combine(root, "shared", url.Replace("https://shared.oss-cn-qingdao.aliyuncs.com/", ""));
+            Assert.True(File.Exists(stored));
+            Assert.True(shared.ImageDelete(url));
+            Assert.False(File.Exists(stored));
+        }
+
+        [Fact]
+        public void Uploads_into_the_bucket_root_when_no_folder_or_a_folder_with_a_leading_slash_is_given()
+        {
+            byte[] bytes = { 0x89, 0x50, 0x4E, 0x47, 4, 5, 6 };
+            AliUploader uploader = new AliUploader();
+            string[] links =
+            {
+                uploader.ImageUpload("", "part.png", "image/png", new MemoryStream(bytes)),
+                uploader.Upload("", "part.png", "配件图", "image/png", new MemoryStream(bytes)),
+                uploader.Upload("/files/2024", "part.png", "配件图", "image/png", new MemoryStream(bytes))
+            };
+            foreach (string link in links)
+            {
+                Assert.NotEqual("", link);
+                Assert.Equal(bytes, new WebClient().DownloadData(link));
+            }
+            Assert.Contains("/files/2024/", links[2]);
         }
     }
 }
