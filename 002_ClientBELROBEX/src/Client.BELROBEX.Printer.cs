@@ -29,10 +29,14 @@ namespace Client.BELROBEX
             };
             args.KeyValues["source"] = source;
             args.KeyValues["watermark"] = watermark.ToString();
-            //打印样式管理（关闭时自行释放）
+            //打印样式管理（关闭时自行释放；未查询时构造中已提示并释放，不再显示）
             if ("edit".Equals(args.GetKeyValue("action").Trim(), StringComparison.CurrentCultureIgnoreCase))
             {
-                new StyleList(args).Show();
+                StyleList styleList = new StyleList(args);
+                if (!styleList.IsDisposed)
+                {
+                    styleList.Show();
+                }
                 return;
             }
             using (BrowserPrintBill frmPrint = new BrowserPrintBill(args))

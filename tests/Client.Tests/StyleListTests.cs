@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
@@ -6,6 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using Client.BELROBEX;
 using Client.BELROBEX.Forms;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Client.Tests
@@ -73,6 +75,28 @@ namespace Client.Tests
             {
                 Assert.NotNull(Row(form, 2));
             }
+
+            // the barcode-print view (isview 3) lists the bill type's barcode templates
+            erp.Scalar("insert into print_style (rentid, flagid, isview, reportname, printername, remotemac) values (5022, 'SS', 3, '条码标签', '', '')");
+            using (StyleList form = Open(Session.Args("flagid", Encrypt("SS"), "orderid", Encrypt("9001"), "isencrypt", "1", "isview", "3", "parameterid", "9001")))
+            {
+                Assert.Contains(Grid(form).Rows.Cast<DataGridViewRow>(), r => (string)r.Cells[1].Value == "条码标签");
+            }
+        }
+
+        [Fact]
+        public void Print_flag_without_a_parameter_id_is_refused_with_a_message_and_opens_no_window()
+        {
+            AppUtil.RentId = 5022;
+            AppUtil.ChainId = 621;
+            AppUtil.ErpUserId = 11;
+            AppUtil.Token = Session.Token;
+            string datas = JsonConvert.SerializeObject(new Dictionary<string, string>
+            {
+                { "action", "edit" }, { "flagid", "SS" }, { "orderid", "9001" }, { "isencrypt", "0" }, { "billtype", "SS" }, { "printflag", "1" }, { "parameterid", "" }
+            });
+            Ui.Run(() => new Printer().ClientInfo(datas, "", 0), message => message.Close());
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is StyleList);
         }
 
         [Fact]
@@ -109,6 +133,21 @@ namespace Client.Tests
 
                 Assert.Equal("Kyocera 仓库", Row(form, 2)["默认打印机"]);
                 Assert.Equal("00:1A:2B:3C:4D:5E", Row(form, 2)["远程打印机"]);
+
+                // as the list shows a source table without printername: the remote printer is still offered and kept
+                typeof(StyleList).GetProperty("HasPrinterNameColumn").SetValue(form, false);
+                DataTable list = ((DataTable)Grid(form).DataSource).Copy();
+                list.Columns.Remove("默认打印机");
+                Grid(form).DataSource = list;
+                Select(form, 2);
+                string offered = null;
+                Ui.Run(() => Ui.Click(form, "打印机设置"), dialog =>
+                {
+                    offered = ((FrmPrintSet)dialog).PrintRemote;
+                    Ui.Click(dialog, "确定");
+                });
+                Assert.Equal("00:1A:2B:3C:4D:5E", offered);
+                Assert.Equal("00:1A:2B:3C:4D:5E", erp.Scalar("select remotemac from print_style where reportid = 2"));
             }
         }
 

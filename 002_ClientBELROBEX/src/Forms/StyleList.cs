@@ -45,6 +45,7 @@ namespace Client.BELROBEX.Forms
                 IsView = "1";
                 PrintFlag = _c.IfNull(args.GetKeyValue("printflag"));
                 ParameterId = _c.IfNull(args.GetKeyValue("parameterid"));
+                // Close disposes the form, which has no handle yet, so the caller does not show it.
                 // Returning here also skips the isview override and the decryption below.
                 if (string.IsNullOrEmpty(ParameterId))
                 {
@@ -82,17 +83,18 @@ namespace Client.BELROBEX.Forms
                 }
             }
             // This block runs after decryption, so in mode 3 BillId is replaced by the raw
-            // parameterid. BillType is replaced by the raw moduleid or flagid whenever either is
-            // non-blank.
+            // parameterid. BillType is replaced by the raw moduleid when it is non-blank, and a
+            // non-blank flagid keeps its value from above (decrypted when encrypted).
             if (_c.ToInt(IsView) == 3)//条码打印连接
             {
+                string flagid = BillType;
                 BillId=ParameterId = _c.IfNull(args.GetKeyValue("parameterid"));
                 if (!String.IsNullOrWhiteSpace(args.GetKeyValue("moduleid")))
                     BillType = args.GetKeyValue("moduleid");
 
                 // flagid is assigned after moduleid, so it wins when both are given.
                 if (!String.IsNullOrWhiteSpace(args.GetKeyValue("flagid")))
-                    BillType = args.GetKeyValue("flagid");
+                    BillType = flagid;
             }
         }
 
@@ -505,10 +507,10 @@ namespace Client.BELROBEX.Forms
                 if (HasPrinterNameColumn)
                 {
                     defprinter = _c.IfNull(((DataRowView)dGridView.CurrentCell.OwningRow.DataBoundItem)["默认打印机"]);
-                    // The remote printer is read only when the printer column exists. Otherwise an
-                    // empty value is offered in the dialog.
-                    remotemac = _c.IfNull(((DataRowView)dGridView.CurrentCell.OwningRow.DataBoundItem)["远程打印机"]);
                 }
+                // The remote printer column is always listed, so it is read with or without the
+                // printer column.
+                remotemac = _c.IfNull(((DataRowView)dGridView.CurrentCell.OwningRow.DataBoundItem)["远程打印机"]);
             }
             else
             {
@@ -519,8 +521,8 @@ namespace Client.BELROBEX.Forms
                 if (HasPrinterNameColumn)
                 {
                     defprinter = _c.IfNull(((DataRowView)dGridView.SelectedRows[0].DataBoundItem)["默认打印机"]);
-                    remotemac = _c.IfNull(((DataRowView)dGridView.SelectedRows[0].DataBoundItem)["远程打印机"]);
                 }
+                remotemac = _c.IfNull(((DataRowView)dGridView.SelectedRows[0].DataBoundItem)["远程打印机"]);
             }
             // The id is parsed as a number here, and ids at or below zero are rejected.
             if (repid <= 0)
