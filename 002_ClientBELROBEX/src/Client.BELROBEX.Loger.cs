@@ -97,12 +97,11 @@ namespace Client.BELROBEX
 
         /// <summary>
         /// Logs locally first, then posts to the server. Returns true only when the server reports
-        /// State &gt; 0; a failed send returns false. A State of zero or less with no exception
-        /// still returns true.
+        /// State &gt; 0; a failed send or a State of zero or less returns false.
         /// </summary>
         public static bool WriteServerLog(string log, string action, Exception ex, params string[] parameter)
         {
-            bool flag = true;
+            bool flag = false;
             JLogger.Current.Error(log, ex);
 
             try
@@ -368,12 +367,14 @@ namespace Client.BELROBEX
                             }
                         }
                     }
+                    instances.Dispose();
                 }
                 wmiPath.Path = new ManagementPath("Win32_OperatingSystem");
+                using (ManagementObjectCollection osInstances = wmiPath.GetInstances())
                 {
                     // MoveNext's result is not checked; if there is no instance, Current throws,
                     // and the catch keeps whatever was collected.
-                    var mo = wmiPath.GetInstances().GetEnumerator();
+                    var mo = osInstances.GetEnumerator();
                     mo.MoveNext();
                     {
                         var getDbgInfo = mo.Current;
@@ -384,6 +385,10 @@ namespace Client.BELROBEX
             catch (Exception ex)
             {
                 JLogger.Current.Error("操作日志方法GetCompuerUnCode异常", ex);
+            }
+            finally
+            {
+                wmiPath.Dispose();
             }
             return returnDatas;
         }

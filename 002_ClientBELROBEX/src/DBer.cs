@@ -60,7 +60,7 @@ namespace Client.BELROBEX
                     CreateSoundListSql += " \u00A0) ";
                     SQLiteCommand cmd = sconn.CreateCommand();
                     cmd.CommandText = CreateSoundListSql;
-                    cmd.ExecuteReader();
+                    cmd.ExecuteNonQuery();
                 }
             }
         }

@@ -241,9 +241,12 @@ namespace Client.BELROBEX.Forms
                         this.report.RegData(ds_Print);
                     }
                     // Layout bytes come from the first style row's "reports" column and are loaded
-                    // after the data has been registered.
-                    byte[] rdlcData_client = (byte[])reportStyle.Rows[0]["reports"];
-                    this.report.Load(rdlcData_client);
+                    // after the data has been registered. A missing layout skips Load, as below.
+                    if (!reportStyle.Rows[0]["reports"].ToString().Equals(""))
+                    {
+                        byte[] rdlcData_client = (byte[])reportStyle.Rows[0]["reports"];
+                        this.report.Load(rdlcData_client);
+                    }
                 }
                 else
                 {
