@@ -26,7 +26,7 @@ namespace BarCode
         /// Reads a positional argument array that needs at least six entries. Short form: 0 token,
         /// 1 bill type, 2 bill id, 4 encrypted flag, 5 chain id. The long form (more than seven
         /// entries) reads 0 bill type, 1 bill id, 3 print flag, 4 parameter id, 6 chain id, 7 token
-        /// and 8 user code.
+        /// and, when given, 8 user code.
         /// </summary>
         public StyleList(string[] args)
         {
@@ -51,7 +51,8 @@ namespace BarCode
                 this.ParamsIsEncrypted = "0";
                 this.ChainId = _c.IfNull(args[6]);
                 this.Token = _c.IfNull(args[7]);
-                AppUtil.CurrentUserCode = _c.IfNull(args[8]);
+                if (args.Length > 8)
+                    AppUtil.CurrentUserCode = _c.IfNull(args[8]);
             }
 
             // If decryption throws, the message is shown and construction goes on. BillType keeps

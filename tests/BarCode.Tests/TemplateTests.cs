@@ -222,6 +222,12 @@ namespace BarCode.Tests
         }
 
         [Fact]
+        public void StyleList_TheLongFormWithoutTheUserCodeListsTheBillTypesTemplates()
+        {
+            Ui.Run(() => Assert.Equal(new[] { 1, 4, 2 }, Ids(Open(new[] { "SS", "9001", "", "3", "", "0", "621", ErpFixture.Token }))));
+        }
+
+        [Fact]
         public void PrintBill_CachesTheServersTemplateWithItsEditdate()
         {
             new BLLBarCode().CheckUserByToken(ErpFixture.Token, "621");
