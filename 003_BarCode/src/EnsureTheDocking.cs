@@ -473,7 +473,8 @@ namespace BarCode
             BLLEnsurethe bll = new BLLEnsurethe();
             fm.Hide();
             // The server is told which documents were invoiced only after the local save succeeds.
-            // The refresh and success message come only when the server state is zero or above.
+            // The refresh and success message come only when the server state is zero or above;
+            // otherwise the server's message is shown.
             if (bll.Save(entrance))
             {
                 BelreMexERPServerCaller caller = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
@@ -491,6 +492,7 @@ namespace BarCode
                     this.BtnSerch_Click(null, null);
                     return;
                 }
+                MessageBox.Show(retPakSync.Message);
             }
             else
             {
