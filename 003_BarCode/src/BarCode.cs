@@ -137,23 +137,6 @@ namespace BarCode
                     }
                 }
 
-                // Main and body data are registered under the names the server returns, which the
-                // template's data sources refer to.
-                if (this.IsView == 0)
-                {
-                    report.RegData(_c.ToString(response.GetResultItemValue("main_name")), response.GetResultItemValue("main_data") as DataTable);
-                    report.RegData(_c.ToString(response.GetResultItemValue("body_name")), response.GetResultItemValue("body_data") as DataTable);
-                }
-                else
-                {
-                    // 同 StyleEdit：数据集的表依次注册为 Datatable_Report、Datatable_Report1…
-                    DataSet ds = response.GetResultItemValue("ds") as DataSet;
-                    report.RegData("Datatable_Report", ds.Tables[0]);
-                    for (int i = 1; i < ds.Tables.Count; i++)
-                    {
-                        report.RegData("Datatable_Report" + i, ds.Tables[i]);
-                    }
-                }
                 if (bt3.Length > 0)
                 {
                     report.Load(bt3);
@@ -170,11 +153,11 @@ namespace BarCode
                 // exists, it replaces the report object just built.
                 string successCompileReportPath = Path.Combine(cacheReportPath, report.GetReportAssemblyCacheName());
 
-                if (System.IO.File.Exists(successCompileReportPath))
+                if (System.IO.File.Exists(Application.StartupPath + successCompileReportPath))
                 {
                     // 说明之前缓存成功，直接读取缓存文件
                     Application.DoEvents();
-                    report = Stimulsoft.Report.StiReport.GetReportFromAssembly(successCompileReportPath);
+                    report = Stimulsoft.Report.StiReport.GetReportFromAssembly(Application.StartupPath + successCompileReportPath);
                 }
                 else
                 {
@@ -185,6 +168,25 @@ namespace BarCode
                         System.IO.Directory.CreateDirectory(Application.StartupPath + "\\ReportStyle\\");
                     }
                     report.Compile(Application.StartupPath + successCompileReportPath);
+                }
+
+                // Main and body data are registered under the names the server returns, which the
+                // template's data sources refer to. This follows the cache step, whose compiled
+                // report replaces the one loaded above.
+                if (this.IsView == 0)
+                {
+                    report.RegData(_c.ToString(response.GetResultItemValue("main_name")), response.GetResultItemValue("main_data") as DataTable);
+                    report.RegData(_c.ToString(response.GetResultItemValue("body_name")), response.GetResultItemValue("body_data") as DataTable);
+                }
+                else
+                {
+                    // 同 StyleEdit：数据集的表依次注册为 Datatable_Report、Datatable_Report1…
+                    DataSet ds = response.GetResultItemValue("ds") as DataSet;
+                    report.RegData("Datatable_Report", ds.Tables[0]);
+                    for (int i = 1; i < ds.Tables.Count; i++)
+                    {
+                        report.RegData("Datatable_Report" + i, ds.Tables[i]);
+                    }
                 }
 
                 // This lets pending window messages run before the render call.
