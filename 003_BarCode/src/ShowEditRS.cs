@@ -87,13 +87,13 @@ namespace BarCode
             }
             else if (System.IO.File.Exists(StyleFileName))
             {
+                report.Load(StyleFileName);
                 string CompiledPath = FileUtil.CombinePath(EnvironmentUtil.FolderPath4App, "CompiledReports");
                 string fileFullPath = FileUtil.CombinePath(CompiledPath, report.GetReportAssemblyCacheName());
                 if (System.IO.File.Exists(fileFullPath))
                 {
                     System.IO.File.Delete(fileFullPath);
                 }
-                report.Load(StyleFileName);
             }
             else
                 MessageBox.Show("File \"" + StyleFileName + "\" not found");
