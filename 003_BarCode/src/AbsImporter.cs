@@ -260,9 +260,9 @@ namespace BarCode
                     {
                         if (rule.Required && string.IsNullOrEmpty(_c.IfNull(row[rule.Name])))
                         {
-                            // This assignment overwrites any earlier message on the row, unlike
-                            // the format checks below, which prepend to the existing text.
-                            row["导入结果"] = rule.Name + "不能为空;";
+                            // Like the format checks below, this prepends to any earlier message
+                            // on the row.
+                            row["导入结果"] = rule.Name + "不能为空;" + _c.IfNull(row["导入结果"]);
                         }
                         // Empty values skip the format checks, so an optional column may be left
                         // blank.

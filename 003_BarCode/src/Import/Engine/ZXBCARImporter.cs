@@ -41,7 +41,7 @@ namespace BarCode.Import.Engine
                     new ColumnRule(){ Name="车主手机" ,Field="custmobile",VerificationCode=ColumnRuleCode.String,Required=true},
                     new ColumnRule(){ Name="保险公司" ,Field="safecompanyname",VerificationCode=ColumnRuleCode.String},
                     new ColumnRule(){ Name="保险日期" ,Field="begindate",VerificationCode=ColumnRuleCode.Dates},
-                    new ColumnRule(){ Name="保险到期" ,Field="enddate",VerificationCode=ColumnRuleCode.String},
+                    new ColumnRule(){ Name="保险到期" ,Field="enddate",VerificationCode=ColumnRuleCode.Dates},
                     new ColumnRule(){ Name="备注" ,Field="remark" ,VerificationCode=ColumnRuleCode.String}
 
                 };
