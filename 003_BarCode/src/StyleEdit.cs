@@ -193,9 +193,11 @@ namespace BarCode
                 }
                 catch (Exception ex)
                 {
-                    // After a failure InitReport still runs; if BillId fails, BillType is already
-                    // decrypted.
+                    // After a failure the form closes without querying the server with values
+                    // that are still, or only half, encrypted.
                     MessageBox.Show(ex.Message);
+                    this.Close();
+                    return;
                 }
             }
             InitReport();

@@ -55,8 +55,8 @@ namespace BarCode
                     AppUtil.CurrentUserCode = _c.IfNull(args[8]);
             }
 
-            // If decryption throws, the message is shown and construction goes on. BillType keeps
-            // its decrypted value if only the BillId step failed.
+            // If decryption throws, the message is shown and the program ends as after a failed
+            // login, so no template is listed or saved under a still-encrypted bill type.
             if ("1".Equals(this.ParamsIsEncrypted))
             {
                 try
@@ -74,6 +74,7 @@ namespace BarCode
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                    this.btnClose_Click(null, null);
                 }
             }
             // A result of 0 means the token and chain id were rejected.
