@@ -152,7 +152,7 @@ namespace BarCode
         public string PrinterName
         {
             get { return this.cbPrinterName.Text; }
-            set { this.cbPrinterName.SelectedText = value; }
+            set { this.cbPrinterName.Text = value; }
         }
         
          
