@@ -297,7 +297,9 @@ namespace BarCode
         void tsCompany_Click(object sender, EventArgs e)
         {
             frmCompanys frmC = new frmCompanys();
-            if (frmC.ShowDialog() == DialogResult.OK)
+            DialogResult chosen = frmC.ShowDialog();
+            frmC.Dispose();
+            if (chosen == DialogResult.OK)
             {
 
                 // A selection is accepted only when the chosen id is positive.
@@ -369,6 +371,7 @@ namespace BarCode
                     break;
             }
             form.ShowDialog();
+            form.Dispose();
         }
 
         private void PrintMenu_Load(object sender, EventArgs e)
