@@ -530,7 +530,9 @@ namespace BarCode
                 case "SE":
                 case "SK":
                     {
-                        if (dtSource.Columns.Contains(field) || !dtSource.Columns.Contains("bznumber"))
+                        if (dtSource.Columns.Contains("bznumber")
+                            && (dtSource.Columns.Contains(field)
+                                || (field.Equals("pageqty", StringComparison.CurrentCultureIgnoreCase) && dtSource.Columns.Contains("printNumber"))))
                         {
                             foreach (DataRow dr in dtSource.Rows)
                             {
@@ -539,7 +541,19 @@ namespace BarCode
                                 {
                                     packetNum = 1;
                                 }
-                                dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[field]) / packetNum);
+                                //同 ResetDetailPrintNumber：数量/包装数、数量取 printNumber 的绝对值
+                                if (field.Equals("pageqty", StringComparison.CurrentCultureIgnoreCase))
+                                {
+                                    dr["打印张数"] = Math.Ceiling(Math.Abs(_c.ToDecimal(dr["printNumber"]) / packetNum));
+                                }
+                                else if (field.Equals("printnumber", StringComparison.CurrentCultureIgnoreCase))
+                                {
+                                    dr["打印张数"] = Math.Ceiling(Math.Abs(_c.ToDecimal(dr["printNumber"])));
+                                }
+                                else
+                                {
+                                    dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[field]) / packetNum);
+                                }
                             }
                         }
                     }
@@ -838,7 +852,7 @@ namespace BarCode
             StringBuilder code = new StringBuilder();
             if (!string.IsNullOrEmpty(this.txtVendor.Text))
             {
-                code.Append(string.Format(" and ( v.供应商名称 like '%" + this.txtVendor.Text.Replace("'", "''") + "%' or lower(v.customerpycode) like '%" + this.txtVendor.Text.ToLower().Replace("'", "''") + "%')"));
+                code.Append(string.Format(" and ( v.供应商名称 like '%{0}%' or lower(v.customerpycode) like '%{1}%')", this.txtVendor.Text.Replace("'", "''"), this.txtVendor.Text.ToLower().Replace("'", "''")));
             }
             if (this.txtBillCode.Text != "")
             {
@@ -883,14 +897,20 @@ namespace BarCode
                     }
                 }
             }
-            DataSet ds
-                = new BLLBarCode()
+            DataSet ds;
+            try
+            {
+                ds = new BLLBarCode()
                     .GetBarCodeMasterInFo(this.CurrentBillType.Code,
                                           code.ToString(), "",
                                           this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, order);
+            }
+            finally
+            {
+                this.btnSearch.Enabled = true;
+                loading.Close();
+            }
             this.winFormPager1.RecordCount = 0;
-            this.btnSearch.Enabled = true;
-            loading.Hide();
             if (ds == null)
             {
                 this.gvBill.DataSource = null;
@@ -1098,7 +1118,7 @@ namespace BarCode
             this.Invoke(new Action(() => btnEditRS.Enabled = false));
             ShowEditRS show = new ShowEditRS(this.CurrentBillType);
             DataTable dt = (DataTable)this.gvDetail.DataSource;
-            if (!dt.Columns.Contains("usercode"))
+            if (dt != null && !dt.Columns.Contains("usercode"))
             {
                 DataColumn barCode = new DataColumn("usercode")
                 {
@@ -1187,7 +1207,7 @@ namespace BarCode
         }
         private void txtBZ_Leave(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(this.txtBZ.Text)) return;
+            if (string.IsNullOrEmpty(this.txtBZ.Text) || this.gvDetail.SelectedRows.Count <= 0) return;
             decimal barCodeVolume = _c.ToDecimal(this.txtBZ.Text);
             decimal printNumber = this.nudPrintCnt.Value;
             this.gvDetail.SelectedRows[0].Cells["打印张数"].Value =
@@ -1272,9 +1292,10 @@ namespace BarCode
         private void gvDetail_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             if (e.ColumnIndex == 0
-                && this.gvDetail.Rows.Count > 0)
+                && this.gvDetail.Rows.Count > 0
+                && this.gvDetail.Columns.Contains("cb_checks"))
             {
-                this.gvDetail.CurrentCell.OwningColumn.Selected = false;
+                if (this.gvDetail.CurrentCell != null) this.gvDetail.CurrentCell.OwningColumn.Selected = false;
                 if (_c.ToBoolean(this.gvDetail.Rows[0].Cells["cb_checks"].Value))
                 {
                     foreach (DataGridViewRow item in this.gvDetail.Rows)

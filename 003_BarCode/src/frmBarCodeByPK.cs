@@ -162,13 +162,20 @@ namespace BarCode
                 }
             }
 
-            DataSet ds = new BLLBarCode().GetBarCodeMasterInFo(this.CurrentBillType.Code,sbWhere.ToString(), "", this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, sort);
+            DataSet ds;
+            // The loading form is closed and the button enabled again also when the query throws.
+            try
+            {
+                ds = new BLLBarCode().GetBarCodeMasterInFo(this.CurrentBillType.Code,sbWhere.ToString(), "", this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, sort);
+            }
+            finally
+            {
+                btnSearch.Enabled = true;
+                frmLoading.Close();
+            }
             // The count is cleared first, so a null result does not leave the previous total on
             // the pager.
             this.winFormPager1.RecordCount = 0;
-
-            btnSearch.Enabled = true;
-            frmLoading.Hide();
 
             if (ds == null)
             {
@@ -328,8 +335,8 @@ namespace BarCode
             ShowEditRS sr = new ShowEditRS(CurrentBillType);
             DataTable dt = (DataTable)gvBill.DataSource;
             // The column is added to the grid's own table, only once, and each row gets the
-            // current user's code as its default value.
-            if (!dt.Columns.Contains("usercode"))
+            // current user's code as its default value. Without a table ShowDesign says so.
+            if (dt != null && !dt.Columns.Contains("usercode"))
             {
                 System.Data.DataColumn dc = new System.Data.DataColumn("usercode");
                 dc.DefaultValue = AppUtil.CurrentUserCode;

@@ -315,7 +315,7 @@ namespace BarCode
                     break;
                 case "SE":
                 case "SK":
-                    if (dt.Columns.Contains(curSelected) || !dt.Columns.Contains("bznumber"))
+                    if (dt.Columns.Contains(curSelected) && dt.Columns.Contains("bznumber"))
                     {
                         foreach (DataRow row in dt.Rows)
                         {
@@ -572,7 +572,7 @@ namespace BarCode
             StringBuilder condition = new StringBuilder();
             if (!string.IsNullOrEmpty(txtVendor.Text))
             {
-                condition.Append(string.Format(" and ( v.供应商名称 like '%" + txtVendor.Text.Replace("'", "''") + "%' or lower(v.customerpycode) like '%" + txtVendor.Text.ToLower().Replace("'", "''") + "%')", txtVendor.Text));
+                condition.Append(string.Format(" and ( v.供应商名称 like '%{0}%' or lower(v.customerpycode) like '%{1}%')", txtVendor.Text.Replace("'", "''"), txtVendor.Text.ToLower().Replace("'", "''")));
             }
             if (this.txtBillCode.Text != "")
             {
@@ -825,7 +825,7 @@ namespace BarCode
 
             ShowEditRS srs = new ShowEditRS(CurrentBillType);
             DataTable dt = (DataTable)gvDetail.DataSource;
-            if (!dt.Columns.Contains("usercode"))
+            if (dt != null && !dt.Columns.Contains("usercode"))
             {
                 DataColumn dc = new DataColumn("usercode");
                 dc.DefaultValue = AppUtil.CurrentUserCode;
@@ -833,7 +833,10 @@ namespace BarCode
             }
             ComboxItem item = cbReportStyle.SelectedItem as ComboxItem;
             if (_v.IsNull(item))
+            {
+                btnEditRS.Enabled = true;
                 return;
+            }
 
             srs.DataSource = dt;
             //在线时为服务器上的样式编号

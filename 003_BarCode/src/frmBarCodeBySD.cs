@@ -378,6 +378,11 @@ namespace BarCode
 
             winFormPager1.RecordCount = dtCount.Rows[0]["cn"].ToInt();
             winFormPager1.InitPageInfo();
+            // As in OnRead: header clicks re-query the server instead of sorting only this page.
+            foreach (DataGridViewColumn column in gvBill.Columns)
+            {
+                column.SortMode = DataGridViewColumnSortMode.Programmatic;
+            }
             // Rebinding the DataSource rebuilds the columns, so the sort glyph has to be set again
             // after binding.
             if (sortColumn > 0)
@@ -421,7 +426,7 @@ namespace BarCode
             DataTable dtSource = (DataTable)gvDetail.DataSource;
             // A usercode column holding the current user is added so the report designer can use
             // it. DefaultValue fills the rows that already exist.
-            if (!dtSource.Columns.Contains("usercode"))
+            if (dtSource != null && !dtSource.Columns.Contains("usercode"))
             {
                 DataColumn cUserCode = new DataColumn("usercode");
                 cUserCode.DefaultValue = AppUtil.CurrentUserCode;

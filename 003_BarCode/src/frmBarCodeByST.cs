@@ -431,19 +431,19 @@ namespace BarCode
 
             if (!String.IsNullOrEmpty(txtCustomer.Text))
             {
-                strSql.Append(string.Format(" and ( v.客户名称 like '%" + txtCustomer.Text.Replace("'", "''") + "%'or lower(v.customerpycode) like '%" + txtCustomer.Text.ToLower().Replace("'", "''") + "%')"));
+                strSql.Append(string.Format(" and ( v.客户名称 like '%{0}%'or lower(v.customerpycode) like '%{1}%')", txtCustomer.Text.Replace("'", "''"), txtCustomer.Text.ToLower().Replace("'", "''")));
             }
             if (!String.IsNullOrEmpty(ddlPayment.Text))
             {
-                strSql.Append(string.Format(" and v.结算方式 = '" + ddlPayment.Text.Trim().Replace("'", "''") + "'"));
+                strSql.Append(string.Format(" and v.结算方式 = '{0}'", ddlPayment.Text.Trim().Replace("'", "''")));
             }
             if (!String.IsNullOrEmpty(ddlRoute.Text))
             {
-                strSql.Append(string.Format(" and v.线路 = '" + ddlRoute.Text.Trim().Replace("'", "''") + "'"));
+                strSql.Append(string.Format(" and v.线路 = '{0}'", ddlRoute.Text.Trim().Replace("'", "''")));
             }
             if (!String.IsNullOrEmpty(txtCreater.Text))
             {
-                strSql.Append(string.Format(" and v.建立人名称 like '%" + txtCreater.Text.Replace("'", "''") + "%'"));
+                strSql.Append(string.Format(" and v.建立人名称 like '%{0}%'", txtCreater.Text.Replace("'", "''")));
             }
 
             #region 日期
@@ -626,9 +626,9 @@ namespace BarCode
         private void gvDetail_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             //点击第一列全选
-            if (e.ColumnIndex == 0 && gvDetail.Rows.Count > 0)
+            if (e.ColumnIndex == 0 && gvDetail.Rows.Count > 0 && gvDetail.Columns.Contains("cb_checks"))
             {
-                gvDetail.CurrentCell.OwningColumn.Selected = false;
+                if (gvDetail.CurrentCell != null) gvDetail.CurrentCell.OwningColumn.Selected = false;
                 if (_c.ToBoolean(gvDetail.Rows[0].Cells["cb_checks"].Value))
                 {
                     foreach (DataGridViewRow dr in gvDetail.Rows)
@@ -700,6 +700,12 @@ namespace BarCode
             else
             {
                 printHelper.DataSource = gvDetail.DataSource as DataTable;
+                if (printHelper.DataSource == null)
+                {
+                    MessageBox.Show("没有要打印的数据！");
+                    btnPrint.Enabled = true;
+                    return;
+                }
             }
             if (IsOnline)
             {
@@ -748,7 +754,7 @@ namespace BarCode
             DataTable dt = (DataTable)gvDetail.DataSource;
             // The usercode column is added to the live grid table, with the current user as its
             // default. This lets the designer bind to it, and it stays on the table afterwards.
-            if (!dt.Columns.Contains("usercode"))
+            if (dt != null && !dt.Columns.Contains("usercode"))
             {
                 DataColumn dcNew = new DataColumn("usercode");
                 dcNew.DefaultValue = AppUtil.CurrentUserCode;
@@ -828,11 +834,11 @@ namespace BarCode
         private void txtBZ_Leave(object sender, EventArgs e)
         {
             decimal decBZ = _c.ToDecimal(txtBZ.Text);//包装数
-            decimal decPrint = nudPrintCnt.Value;//打印张数
-            if (gvDetail.SelectedRows.Count > 0)
+            if (gvDetail.SelectedRows.Count > 0 && gvDetail.Columns.Contains("数量"))
             {
-                //包装数改变之后打印张数重新计算
-                gvDetail.SelectedRows[0].Cells["打印张数"].Value = decBZ == 0 ? 0 : Math.Ceiling(decPrint / decBZ);
+                decimal decQty = _c.ToDecimal(gvDetail.SelectedRows[0].Cells["数量"].Value);//数量
+                //包装数改变之后打印张数按数量重新计算
+                gvDetail.SelectedRows[0].Cells["打印张数"].Value = decBZ == 0 ? 0 : Math.Ceiling(decQty / decBZ);
             }
 
         }

@@ -573,7 +573,7 @@ namespace BarCode
             ShowEditRS ser = new ShowEditRS(CurrentBillType);
 
             DataTable dt = (DataTable)gvDetail.DataSource;
-            if (!dt.Columns.Contains("usercode"))
+            if (dt != null && !dt.Columns.Contains("usercode"))
             {
                 // A usercode column is added with the current user as default, so the designer has
                 // a value for every row.
@@ -671,12 +671,12 @@ namespace BarCode
         private void txtBZ_Leave(object sender, EventArgs e)
         {
             decimal bz = _c.ToDecimal(txtBZ.Text);
-            decimal count = nudPrintCnt.Value;
 
-            if (gvDetail.SelectedRows.Count > 0)
+            if (gvDetail.SelectedRows.Count > 0 && gvDetail.Columns.Contains("数量"))
             {
-                // Here the label count is divided by the pack size, e.g. count 10 and pack 3 gives
-                // 4. A pack of 0 or unreadable text gives 0.
+                decimal count = _c.ToDecimal(gvDetail.SelectedRows[0].Cells["数量"].Value);
+                // Here the line's quantity is divided by the pack size, e.g. quantity 10 and pack
+                // 3 gives 4. A pack of 0 or unreadable text gives 0.
                 gvDetail.SelectedRows[0].Cells["打印张数"].Value = (bz == 0 ? 0 : Math.Ceiling(count / bz));
             }
         }

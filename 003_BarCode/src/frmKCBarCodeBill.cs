@@ -597,10 +597,7 @@ namespace BarCode
             bool b = gvStkDetail.Columns[e.ColumnIndex].DataPropertyName == "打印张数";
             if (b)
             {
-                foreach (DataGridViewRow dr in gvStkDetail.Rows)
-                {
-                    dr.Cells["cb_check"].Value = false;
-                }
+                gvStkDetail.Rows[e.RowIndex].Cells["cb_check"].Value = false;
             }
             
         }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Stimulsoft.Report.Viewer;
 using Xunit;
@@ -53,6 +54,36 @@ namespace BarCode.Tests
         private static string[] Repeat(params object[] valueCount)
         {
             return Enumerable.Range(0, valueCount.Length / 2).SelectMany(i => Enumerable.Repeat((string)valueCount[2 * i], (int)valueCount[2 * i + 1])).ToArray();
+        }
+
+        /// <summary>
+        /// The user clicks a column's header.
+        /// </summary>
+        private static void HeaderClick(DataGridView grid, int column)
+        {
+            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+        }
+
+        /// <summary>
+        /// Types into a box and moves the focus on (its Leave handler runs).
+        /// </summary>
+        private static void TypeAndLeave(Form form, string name, string text)
+        {
+            TextBox box = Ui.Find<TextBox>(form, name);
+            box.Text = text;
+            typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Searches a bill number that matches nothing and opens the (empty) lines page.
+        /// </summary>
+        private static void NoLines(Form form)
+        {
+            Ui.Type(form, "txtBillCode", "XX");
+            Ui.Click(form, "btnSearch");
+            Assert.Equal(0, Ui.Find<DataGridView>(form, "gvBill").Rows.Count);
+            Ui.Find<TabControl>(form, "tabMain").SelectTab(1);
         }
 
         private static void Lines(Form form, int bill)
@@ -238,6 +269,74 @@ namespace BarCode.Tests
         }
 
         [Fact]
+        public void WithoutLines_PackSizeChangesNothingAndEditStyleSaysThereIsNoData()
+        {
+            string[] items = { "盘点调整单", "销售退货单", "退货待处理" };
+            Ui.Run(() =>
+            {
+                foreach (string item in items)
+                {
+                    Form form = Open<Form>("单据标签", item);
+                    NoLines(form);
+                    TypeAndLeave(form, "txtBZ", "005");
+                    Button edit = Ui.Find<Button>(form, "btnEditRS");
+                    edit.Visible = true; // a double click on the lines page shows it
+                    using (new Dialogs().MessageBox(m => Assert.Equal("没有数据无法进行编辑！", m)))
+                    {
+                        Ui.Click(form, "btnEditRS");
+                    }
+                    Assert.True(edit.Enabled, item);
+                    form.Close();
+                }
+            });
+        }
+
+        [Fact]
+        public void PackSize_LeavingTheBoxRecountsTheSelectedLineFromItsQuantity()
+        {
+            Ui.Run(() =>
+            {
+                frmBarCodeByST returns = Open<frmBarCodeByST>("单据标签", "销售退货单");
+                Lines(returns, 0);
+                DataGridView lines = Ui.Find<DataGridView>(returns, "gvDetail");
+                Assert.Equal(new[] { "1", "1" }, Column(lines, "打印张数")); // 7 / 10, 1 / 5
+                TypeAndLeave(returns, "txtBZ", "002");
+                TypeAndLeave(returns, "txtBZ", "002");
+                Assert.Equal(new[] { "4", "1" }, Column(lines, "打印张数"));
+
+                frmBarCodeByTP pending = Open<frmBarCodeByTP>("单据标签", "退货待处理");
+                Lines(pending, 0);
+                lines = Ui.Find<DataGridView>(pending, "gvDetail");
+                Assert.Equal(new[] { "3", "2" }, Column(lines, "打印张数")); // 25 / 10, 2 / 1
+                TypeAndLeave(pending, "txtBZ", "005");
+                TypeAndLeave(pending, "txtBZ", "005");
+                Assert.Equal(new[] { "5", "2" }, Column(lines, "打印张数"));
+            });
+        }
+
+        [Fact]
+        public void Search_LeavesNoLoadingWindowAndAFailedOneGivesTheButtonBack()
+        {
+            Ui.Run(() =>
+            {
+                frmBarCodeByPK scrap = Open<frmBarCodeByPK>("单据标签", "配件报损单");
+                Ui.Click(scrap, "btnSearch");
+                frmBarCodeByBill sales = Open<frmBarCodeByBill>("单据标签", "销售单");
+                Ui.Click(sales, "btnSearch");
+                Ui.Click(sales, "btnSearch");
+                Assert.Empty(Application.OpenForms.OfType<frmLoading>());
+
+                ErpFixture.Set("BarCode.SOA.URL", "http://127.0.0.1:1/soa"); // the ERP can't be reached
+                foreach (Form form in new Form[] { scrap, sales })
+                {
+                    Assert.Throws<TimeoutException>(() => Ui.Click(form, "btnSearch"));
+                    Assert.True(Ui.Find<Button>(form, "btnSearch").Enabled);
+                }
+                Assert.Empty(Application.OpenForms.OfType<frmLoading>());
+            });
+        }
+
+        [Fact]
         public void Scrap_ListsTheLinesWithoutAssembledBillsAndPrintsTheTickedOnes()
         {
             Ui.Run(() =>
@@ -269,6 +368,24 @@ namespace BarCode.Tests
         }
 
         [Fact]
+        public void Delivery_AfterASearchEachHeaderClickSortsAllBillsTheOtherWay()
+        {
+            Ui.Run(() =>
+            {
+                frmBarCodeBySD form = Open<frmBarCodeBySD>("单据标签", "发货单");
+                Ui.Click(form, "btnSearch");
+                DataGridView bills = Ui.Find<DataGridView>(form, "gvBill");
+                int number = bills.Columns["单号"].Index;
+                HeaderClick(bills, number);
+                Assert.Equal(new[] { "SD2406001", "SD2406002" }, Column(bills, "单号"));
+                HeaderClick(bills, number);
+                Assert.Equal(new[] { "SD2406002", "SD2406001" }, Column(bills, "单号"));
+                HeaderClick(bills, number);
+                Assert.Equal(new[] { "SD2406001", "SD2406002" }, Column(bills, "单号"));
+            });
+        }
+
+        [Fact]
         public void Stock_RightMatchFindsTheOldCodeAndReprintsOneLabel()
         {
             Ui.Run(() =>
@@ -285,6 +402,25 @@ namespace BarCode.Tests
                 Ui.Click(form, "btnPrint");
                 Assert.Equal(new[] { "6901003002001" }, Shown());
                 Assert.Equal(new[] { "是" }, Column(stock, "是否重打"));
+            });
+        }
+
+        [Fact]
+        public void Stock_ClearingTheTickedRowsZeroesEachOfThemAndEditingACountKeepsTheOtherTicks()
+        {
+            Ui.Run(() =>
+            {
+                frmKCBarCodeBill form = Open<frmKCBarCodeBill>("配件标签", "补打条码");
+                Ui.Type(form, "txtProdCode", "BJ-");
+                Ui.Click(form, "BtnSerch");
+                DataGridView stock = Ui.Find<DataGridView>(form, "gvStkDetail");
+                string[] counts = Column(stock, "打印张数");
+                Tick(stock, "cb_check", 0, 1, 2);
+                stock.Rows[3].Cells["打印张数"].Value = 5;
+                Assert.Equal(new[] { "True", "True", "True" }, Column(stock, "cb_check").Take(3));
+                Ui.Click(form, "button1"); // 清理选择
+                Assert.Equal(new[] { "0", "0", "0", "5" }.Concat(counts.Skip(4)), Column(stock, "打印张数"));
+                Assert.DoesNotContain("True", Column(stock, "cb_check"));
             });
         }
 

@@ -66,6 +66,24 @@ namespace BarCode.Tests
             Assert.Equal(counts.Split(','), shown);
         }
 
+        [Theory]
+        [InlineData(3, "1,1")] // 数量/包装数 of the difference: |-3/10|, 2/5
+        [InlineData(4, "3,2")] // 数量: |-3|, 2
+        public void CountBasis_ChosenBeforeTheStocktakeLinesOpenGivesTheSameLabels(int basis, string counts)
+        {
+            string[] shown = null;
+            Ui.Run(() =>
+            {
+                new PrintMenu(ErpFixture.Token, "5022", "621");
+                frmBarCodeByBill form = new frmBarCodeByBill { Parameter = "SK", Text = "SK" };
+                form.Show();
+                Ui.Find<ComboBox>(form, "cbCntField").SelectedIndex = basis;
+                Ui.Find<TabControl>(form, "tabMain").SelectTab(1);
+                shown = LabelFormTests.Column(Ui.Find<DataGridView>(form, "gvDetail"), "打印张数");
+            });
+            Assert.Equal(counts.Split(','), shown);
+        }
+
         [Fact]
         public void ShowPrint_RefusesNoRowsAndCountsThatRoundToNothing()
         {
