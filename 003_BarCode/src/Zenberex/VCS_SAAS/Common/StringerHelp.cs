@@ -20,8 +20,13 @@ namespace Zenberex.VCS_SAAS.Common
             char[] sArray = s.ToCharArray();
             for (int i = 0; i < sArray.Length; i++)
             {
+                if (sArray[i] == ' ')
+                {
+                    sArray[i] = '\u3000';
+                    continue;
+                }
                 byte[] bArray = System.Text.Encoding.Unicode.GetBytes(sArray, i, 1);
-                if ((bArray.Length == 2) && (bArray[1] == 0))
+                if ((bArray.Length == 2) && (bArray[1] == 0) && (bArray[0] > 32) && (bArray[0] < 127))
                 {
                     bArray[0] -= 32;
                     bArray[1] = 0xff;
@@ -43,8 +48,13 @@ namespace Zenberex.VCS_SAAS.Common
             char[] array = s.ToCharArray();
             for (int i = 0; i < array.Length; i++)
             {
+                if (array[i] == '\u3000')
+                {
+                    array[i] = ' ';
+                    continue;
+                }
                 byte[] bArray = System.Text.Encoding.Unicode.GetBytes(array, i, 1);
-                if ((bArray.Length == 2) && (bArray[1] == 0xff))
+                if ((bArray.Length == 2) && (bArray[1] == 0xff) && (bArray[0] > 0) && (bArray[0] < 0x5f))
                 {
                     bArray[0] += 32;
                     bArray[1] = 0;
@@ -202,9 +212,9 @@ namespace Zenberex.VCS_SAAS.Common
         public static int GetStringCount(string[] stringArray, string findString)
         {
             int count = 0;
-            string sourceString = GetArrayString(stringArray);
+            string sourceString = GetArrayString(stringArray) ?? "";
             string source2 = sourceString;
-            while (source2.IndexOf(findString) >= 0)
+            while (findString.Length > 0 && source2.IndexOf(findString) >= 0)
             {
                 source2 = source2.Substring(source2.IndexOf(findString) + findString.Length);
                 count++;
@@ -222,7 +232,7 @@ namespace Zenberex.VCS_SAAS.Common
             int count = 0;
             int fsLength = findString.Length;
             string source2 = sourceString;
-            while (source2.IndexOf(findString) >= 0)
+            while (fsLength > 0 && source2.IndexOf(findString) >= 0)
             {
                 source2 = source2.Substring(source2.IndexOf(findString) + fsLength);
                 count++;
@@ -279,18 +289,24 @@ namespace Zenberex.VCS_SAAS.Common
             {
                 return string.Empty;
             }
-            text = text.Replace("'", "");
-            text = Regex.Replace(text, @"<script[^>]*?>.*?</script>", "", RegexOptions.IgnoreCase);
-            text = Regex.Replace(text, "drop", "", RegexOptions.IgnoreCase);
-            text = Regex.Replace(text, "delete", "", RegexOptions.IgnoreCase);
-            text = Regex.Replace(text, "truncate", "", RegexOptions.IgnoreCase);
-            text = text.Replace(">", "");
-            text = text.Replace("*", "");
-            text = text.Replace("--", "");
-            text = text.Replace("?", "");
-            text = text.Replace("_", "");
-            text = text.Replace("/", "");
-            text = text.Replace(";", "");
+            string before;
+            do
+            {
+                before = text;
+                text = text.Replace("'", "");
+                text = Regex.Replace(text, @"<script[^>]*?>.*?</script>", "", RegexOptions.IgnoreCase);
+                text = Regex.Replace(text, "drop", "", RegexOptions.IgnoreCase);
+                text = Regex.Replace(text, "delete", "", RegexOptions.IgnoreCase);
+                text = Regex.Replace(text, "truncate", "", RegexOptions.IgnoreCase);
+                text = text.Replace(">", "");
+                text = text.Replace("*", "");
+                text = text.Replace("--", "");
+                text = text.Replace("?", "");
+                text = text.Replace("_", "");
+                text = text.Replace("/", "");
+                text = text.Replace(";", "");
+            }
+            while (text != before);
             return text;
         }
 
