@@ -68,6 +68,7 @@ namespace BarCode
                     }
                 }
                 Focus();
+                m_lf.Hide();
             }
         }
 
@@ -165,14 +166,13 @@ namespace BarCode
 
         private Point Point2Form()
         {
-            Point tempPoint = new Point();
-            tempPoint.X = (this.Location.X + this.Parent.Location.X);
-            tempPoint.Y = (this.Location.Y + this.Parent.Location.Y);
+            Point tempPoint = this.FindForm().PointToClient(this.Parent.PointToScreen(this.Location));
             return tempPoint;
         }
 
         private void m_lstShowChoice_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
         {
+            if (e.Index < 0) return;
             e.Graphics.FillRectangle(new SolidBrush(e.BackColor), e.Bounds);
             StringFormat sf = new StringFormat();
             sf.LineAlignment = StringAlignment.Center;
@@ -341,6 +341,7 @@ namespace BarCode
                     int pos = this.SelectionStart;
                     if (s != this.m_strOldText)
                     {
+                        this.m_strOldText = s;
                         this.Text = s;
                         if (pos > this.Text.Length)
                         {
@@ -373,6 +374,7 @@ namespace BarCode
         /// <param name="e"></param>
         private void TextBoxExt_Leave(object sender, EventArgs e)
         {
+            if (this.m_lstShowChoice != null && this.FindForm().ActiveControl == this.m_lstShowChoice) return;
             if (ChoicOnly)
             {
                 int count = -1;

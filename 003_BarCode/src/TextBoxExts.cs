@@ -85,6 +85,7 @@ namespace BarCode
                         }
                     }
                     this.Focus();
+                    lst.Hide();
                 }
             }
 
@@ -192,11 +193,10 @@ namespace BarCode
             System.Drawing.Point p = this.Location;
             Y = p.Y;
             Control ctrl = this.Parent;
-            // This walks up the containers, adding each one's Y position and left padding until a
-            // Form is reached. X offsets of the containers are not added.
-            while (ctrl != null && !ctrl.GetType().IsAssignableFrom(typeof(Form)))
+            // This walks up the containers, adding each one's position until a Form is reached.
+            while (ctrl != null && !typeof(Form).IsAssignableFrom(ctrl.GetType()))
             {
-                offsetX += ctrl.Padding.Left;
+                offsetX += ctrl.Location.X;
                 Y += ctrl.Location.Y;
                 ctrl = ctrl.Parent;
             }
@@ -204,6 +204,10 @@ namespace BarCode
         }
         private void m_lstShowChoice_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
         {
+            if (e.Index < 0)
+            {
+                return;
+            }
             e.Graphics.FillRectangle(new SolidBrush(e.BackColor), e.Bounds);
             StringFormat sf = new StringFormat();
             sf.LineAlignment = StringAlignment.Center;
@@ -394,6 +398,7 @@ namespace BarCode
                         // from m_strOldText.
                         if (newText != m_strOldText)
                         {
+                            m_strOldText = newText;
                             this.Text = newText;
                             if (newPos > this.Text.Length)
                             {
@@ -430,6 +435,11 @@ namespace BarCode
         #region ** TextBoxExt_Leave 失去焦点事件 **
         private void TextBoxExt_Leave(System.Object sender, EventArgs e)
         {
+            // Focus moving to the list is a click on a choice: the list stays for its MouseUp.
+            if (m_lstShowChoice != null && this.FindForm().ActiveControl == m_lstShowChoice)
+            {
+                return;
+            }
             // With ChoicOnly, leaving the box clears any text that matches no choice's
             // DisplayText. The match is exact and case-sensitive.
             if (this.ChoicOnly == true)
