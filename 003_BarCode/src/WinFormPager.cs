@@ -289,6 +289,8 @@ namespace BarCode
         {
             this._currentPage = 1;
 
+            // The handler answers the user's choice: binding the list and showing the page size leave it out.
+            cbPageSize.SelectedIndexChanged -= new System.EventHandler(this.cbPageSize_SelectedIndexChanged);
             cbPageSize.DisplayMember = "Text";
             cbPageSize.ValueMember = "Value";
 
@@ -299,6 +301,7 @@ namespace BarCode
             };
 
             InitPageInfo();
+            cbPageSize.SelectedIndexChanged += new System.EventHandler(this.cbPageSize_SelectedIndexChanged);
         }
 
 
@@ -467,9 +470,9 @@ namespace BarCode
                 int CurrentPage;
                 try
                 {
-                    // Non-numeric text and values beyond the Int16 range both throw here and get
+                    // Non-numeric text and values beyond the Int32 range both throw here and get
                     // the same message.
-                    CurrentPage = Convert.ToInt16(this.txtCurrentPage.Text);
+                    CurrentPage = Convert.ToInt32(this.txtCurrentPage.Text);
                 }
                 catch (Exception)
                 {
