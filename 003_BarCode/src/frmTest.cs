@@ -15,7 +15,7 @@ namespace BarCode
             InitializeComponent();
             StiReport report = new StiReport();
       
-            report.Design();
+            this.stiDesignerControl1.Report = report;
          
         }
 
@@ -41,6 +41,8 @@ namespace BarCode
                
 
                 DataTable data = response.GetResultItemValue("table") as DataTable;
+                string text = comboBox1.Text;
+                int pos = comboBox1.SelectionStart;
 
                 // Items cannot be cleared while a DataSource is bound, so the binding is removed
                 // first.
@@ -53,6 +55,9 @@ namespace BarCode
 
                 // Opens the list so suggestions show while typing.
                 comboBox1.DroppedDown = true;
+                // Binding selects the first row: the user's text and caret come back.
+                comboBox1.Text = text;
+                comboBox1.SelectionStart = pos;
             }
         }
 
