@@ -125,7 +125,7 @@ namespace BarCode
         /// </summary>
         public ListBox ListBoxUiti()
         {
-            if ((this.m_lstShowChoice == null) && (this.Parent != null))
+            if ((this.m_lstShowChoice == null) && (this.FindForm() != null))
             {
                 this.m_lstShowChoice = new ListBox();
                 this.m_lstShowChoice.Parent = this.Parent;

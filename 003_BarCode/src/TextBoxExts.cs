@@ -51,7 +51,7 @@ namespace BarCode
         {
             if (!string.IsNullOrEmpty(this.Text.Trim()))
             {
-                // The list is created lazily on first text entry and only once a Parent exists;
+                // The list is created lazily on first text entry and only once the box is on a form;
                 // until then m_lstShowChoice stays null and the key handlers skip it.
                 ListBoxUiti();
                 // Typing resets the left/right paging to the first page.
@@ -140,7 +140,7 @@ namespace BarCode
         {
             if (m_lstShowChoice == null)
             {
-                if (this.Parent != null)
+                if (this.FindForm() != null)
                 {
                     m_lstShowChoice = new System.Windows.Forms.ListBox();
                     m_lstShowChoice.Visible = false;

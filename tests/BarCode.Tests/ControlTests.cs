@@ -112,6 +112,18 @@ namespace BarCode.Tests
 
                 // TextBoxExts at (20, 30) in a panel at (100, 50): its list 10 below the box's top
                 Assert.Equal(new Point(120, 90), OnHostForm().ListBoxUiti().Location);
+
+                // text set while the box's panel is not on a form yet: the list comes once it is
+                Panel loose = new Panel { Location = new Point(100, 50), Size = new Size(400, 300) };
+                TextBoxExts early = new TextBoxExts { Location = new Point(20, 30), Width = 200 };
+                loose.Controls.Add(early);
+                early.Text = "N";
+                Assert.Null(ListOf(early));
+                HostForm later = new HostForm();
+                later.Controls.Add(loose);
+                later.Show();
+                early.Text = "NG";
+                Assert.Equal(new Point(120, 90), ListOf(early).Location);
             });
         }
 
