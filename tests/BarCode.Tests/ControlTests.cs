@@ -48,29 +48,14 @@ namespace BarCode.Tests
         }
 
         /// <summary>
-        /// Raises a control's event as the window system does (OnKeyUp, OnMouseUp, OnDrawItem…).
-        /// </summary>
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            try
-            {
-                control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
-            }
-            catch (TargetInvocationException ex)
-            {
-                throw ex.InnerException;
-            }
-        }
-
-        /// <summary>
         /// Types a key in a box: the box has focus, its text becomes text, then the key goes down and up.
         /// </summary>
         private static void Type(TextBox box, string text)
         {
             box.Focus();
             box.Text = text;
-            Raise(box, "OnKeyDown", new KeyEventArgs(Keys.X));
-            Raise(box, "OnKeyUp", new KeyEventArgs(Keys.X));
+            Ui.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.X));
+            Ui.Raise(box, "OnKeyUp", new KeyEventArgs(Keys.X));
         }
 
         /// <summary>
@@ -84,7 +69,7 @@ namespace BarCode.Tests
 
         private static void Release(ListBox list)
         {
-            Raise(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Ui.Raise(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
         }
 
         private static void AssertRightUnder(TextBox box, ListBox list)
@@ -177,7 +162,7 @@ namespace BarCode.Tests
                     Assert.Empty(list.Items);
                     using (Graphics g = list.CreateGraphics())
                     {
-                        Raise(list, "OnDrawItem", new DrawItemEventArgs(g, list.Font, new Rectangle(0, 0, list.Width, 20), -1, DrawItemState.Focus));
+                        Ui.Raise(list, "OnDrawItem", new DrawItemEventArgs(g, list.Font, new Rectangle(0, 0, list.Width, 20), -1, DrawItemState.Focus));
                     }
                 }
             });

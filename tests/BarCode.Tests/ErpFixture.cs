@@ -101,6 +101,21 @@ namespace BarCode.Tests
             if (error != null) throw new Exception("UI: " + error.Message, error);
         }
 
+        /// <summary>
+        /// Raises a control's event as the window system does (OnKeyUp, OnLeave, OnColumnHeaderMouseClick…).
+        /// </summary>
+        public static void Raise(Control control, string method, EventArgs e)
+        {
+            try
+            {
+                control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+
         public static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Stimulsoft.Report.Viewer;
 using Xunit;
@@ -61,8 +60,7 @@ namespace BarCode.Tests
         /// </summary>
         private static void HeaderClick(DataGridView grid, int column)
         {
-            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+            Ui.Raise(grid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(column, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
         }
 
         /// <summary>
@@ -72,7 +70,7 @@ namespace BarCode.Tests
         {
             TextBox box = Ui.Find<TextBox>(form, name);
             box.Text = text;
-            typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+            Ui.Raise(box, "OnLeave", EventArgs.Empty);
         }
 
         /// <summary>
