@@ -86,15 +86,10 @@ namespace JalnoVan.Tests
             throw new TimeoutException("not found: " + typeof(T).Name);
         }
 
-        public Page Connect()
-        {
-            return new Page(Port, null);
-        }
-
         /// <summary>
-        /// A browser's page from the given site (its Origin header).
+        /// A page; a browser's from the given site (its Origin header), else a client that sends no Origin.
         /// </summary>
-        public Page Connect(string origin)
+        public Page Connect(string origin = null)
         {
             return new Page(Port, origin);
         }
