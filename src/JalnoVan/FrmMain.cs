@@ -52,7 +52,7 @@ namespace JalnoVan
         /// <summary>
         /// 深睡 
         /// </summary>
-        private System.Timers.Timer timer2;
+        private System.Timers.Timer deepSleepTimer;
 
         private int rentId;
         private int chainId;
@@ -133,8 +133,8 @@ namespace JalnoVan
             {
                 this._port = 26660;
             }
-            string port = "ws://127.0.0.1:" + this._port;
-            this.server = new WebSocketServer(port);
+            string location = "ws://127.0.0.1:" + this._port;
+            this.server = new WebSocketServer(location);
             server.RestartAfterListenError = true;
             server.ListenerSocket.NoDelay = true;
             this._sockets = new List<IWebSocketConnection>();
@@ -263,10 +263,10 @@ namespace JalnoVan
                     case "STARTCC301":
                         {
                             int hwnd = (int)this.Invoke(new Func<int>(() => (int)this.Handle));
-                            var OC301 = new ThreadStart(() => {
+                            var closeOldMonitor = new ThreadStart(() => {
                                 CCHelper.monitorPhoneOpt(false, hwnd);
                             });
-                            Thread ThreadMonitorOld = new Thread(OC301);
+                            Thread ThreadMonitorOld = new Thread(closeOldMonitor);
                             ThreadMonitorOld.Start();
                             ThreadMonitorOld.Join();
 
@@ -300,9 +300,9 @@ namespace JalnoVan
                         break;
                     case "REMOTEPRINTER":
                         {
-                            var _rmtPrter = new RemotePrinter();
-                            _rmtPrter.OnReceiveEvent += ShowMessage;
-                            string result = _rmtPrter.PrintListen(datas);
+                            var remotePrinter = new RemotePrinter();
+                            remotePrinter.OnReceiveEvent += ShowMessage;
+                            string result = remotePrinter.PrintListen(datas);
                             this.ShowMessage("启动远程主机打印监听！"+result);
                         }
                         break;
@@ -345,9 +345,9 @@ namespace JalnoVan
             this.BeginInvoke(new Action(() => this.WindowState = FormWindowState.Minimized));
             if (GetOsVersion())
             {
-                this.timer2 = new System.Timers.Timer(4 * 60 * 60 * 1000);
-                this.timer2.Elapsed += new System.Timers.ElapsedEventHandler(this.DeepSleep);
-                this.timer2.Start();
+                this.deepSleepTimer = new System.Timers.Timer(4 * 60 * 60 * 1000);
+                this.deepSleepTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.DeepSleep);
+                this.deepSleepTimer.Start();
             }
 
         }
@@ -455,7 +455,7 @@ namespace JalnoVan
         #region 菜单
         private void CreateMainMenu()
         {
-            var name = new MenuItem[] { 
+            var menuItems = new MenuItem[] { 
                 new MenuItem("文件", new MenuItem[] {
                     new MenuItem("关闭电话盒子", new EventHandler(this.PhoneOpt)),
                     new MenuItem("电话录音记录", new EventHandler(this.OpenSoundList)),
@@ -464,7 +464,7 @@ namespace JalnoVan
                     new MenuItem("退出", new EventHandler(this.menuQuit_Click)) }), 
                 new MenuItem("工具", new MenuItem[] { 
                     new MenuItem("条码打印工具", new EventHandler(this.OpenPrinterMenuItem_Click)),
-                    new MenuItem("网络监测", new EventHandler(this.PingDomian)),
+                    new MenuItem("网络监测", new EventHandler(this.PingDomain)),
                     new MenuItem("本地调试", new EventHandler(this.PrintTest)),
                     new MenuItem("本机MAC地址", new EventHandler(this.GetLocalMac)),
                     new MenuItem("测试电话盒子", delegate (object s, EventArgs e) {
@@ -477,7 +477,7 @@ namespace JalnoVan
                     new MenuItem("关于", new EventHandler(this.HelpAboutCommand)),
                     new MenuItem("本机标识码", new EventHandler(this.GetLocalUniqueCode))})
             };
-            base.Menu = new MainMenu(name);
+            base.Menu = new MainMenu(menuItems);
         }
         #region 设置
         /// <summary>
@@ -577,7 +577,7 @@ namespace JalnoVan
         }
         #endregion
         #region 网络监测
-        private void PingDomian(Object sender, EventArgs e)
+        private void PingDomain(Object sender, EventArgs e)
         {
             FrmPing Ping = new FrmPing();
             Ping.Show();
@@ -651,10 +651,10 @@ namespace JalnoVan
                                 CCHelper.startrecfile_Click(EvData.uChannelID, directorysound, ref CurrentRecHandle);
                                 this.CurrentFile = directorysound;
                             }
-                            catch (Exception xx)
+                            catch (Exception ex)
                             {
-                                Loger.WriteErrorLog("【录音盒子】DefWndProc.BRI_EVENT_MESSAGE：" + xx.Message, xx);
-                                MessageBox.Show(xx.Message);
+                                Loger.WriteErrorLog("【录音盒子】DefWndProc.BRI_EVENT_MESSAGE：" + ex.Message, ex);
+                                MessageBox.Show(ex.Message);
                             }
                             break;
                         case CCHelper.BRI_EVENT_ONHOOK:
