@@ -213,24 +213,22 @@ namespace JalnoVan
                 switch (action.ToUpper())
                 {
                     case "PRINTWITH":
-                        Action action2 = () =>
+                        this.BeginInvoke((Action)(() =>
                         {
                             string source = jo.Value<string>("source").IfNull();
                             int Watermark = 1;
                             this._printer.ClientInfo(datas, source, Watermark);
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
-                        };
-                        this.BeginInvoke(action2);
+                        }));
                         break;
                     case "PRINT":
-                        Action action3 = () =>
+                        this.BeginInvoke((Action)(() =>
                         {
                             this._printer.ClientInfo(datas, "", 0);
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
-                        };
-                        this.BeginInvoke(action3);
+                        }));
                         break;
                     case "MAC":
                         {
@@ -323,15 +321,14 @@ namespace JalnoVan
         #region 在控制器上输出信息
         public void ShowMessage(string msg)
         {
-            Action action = () =>
+            this.Invoke((Action)(() =>
             {
                 if (this.txtmsg.TextLength > 5600)
                 {
                     this.txtmsg.Text = string.Empty;
                 }
                 this.txtmsg.AppendText(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + ":" + msg + "\r\n");
-            };
-            this.Invoke(action);
+            }));
         }
         #endregion
         #region 主窗体显示动作
