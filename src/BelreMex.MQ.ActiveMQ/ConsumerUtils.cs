@@ -38,11 +38,11 @@ namespace BelreMex.MQ.ActiveMQ
 
                 // A time-only string parses to today's date. For example, "07:30" becomes 07:30
                 // today, so the window does not wrap past midnight. Both ends are inclusive.
-                DateTime t1 = Convert.ToDateTime(begin);
-                DateTime t2 = Convert.ToDateTime(end);
+                DateTime beginTime = Convert.ToDateTime(begin);
+                DateTime endTime = Convert.ToDateTime(end);
                 DateTime now = DateTime.Now;
 
-                return DateTime.Compare(now, t1) >= 0 && DateTime.Compare(now, t2) <= 0;
+                return DateTime.Compare(now, beginTime) >= 0 && DateTime.Compare(now, endTime) <= 0;
 			}
 		}
 	}
