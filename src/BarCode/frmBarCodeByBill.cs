@@ -20,7 +20,7 @@ namespace BarCode
     {
         private BillType _bt;
         private int sortColumn;
-        private int sortingcolumn;
+        private int detailSortColumn;
         private SortOrder gvDirection;
         private SortOrder gvDetailDirection;
         //按原字段排序（不做拼音排序）的列
@@ -188,17 +188,17 @@ namespace BarCode
                 {
                     DataTable dt = new BLLBarCode().GetReportStyle(this.CurrentBillType.Code);
 
-                    foreach (DataRow barCode in dt.Rows)
+                    foreach (DataRow styleRow in dt.Rows)
                     {
-                        this.cbReportStyle.Items.Add(new ComboxItem() { Text = _c.ToString(barCode["reportname"]), Value = _c.ToString(barCode["id"]) });
+                        this.cbReportStyle.Items.Add(new ComboxItem() { Text = _c.ToString(styleRow["reportname"]), Value = _c.ToString(styleRow["id"]) });
                     }
                 }
                 else
                 {
-                    List<System.IO.FileInfo> barCodeStyle = AppUtil.GetPrintStyles(this.CurrentBillType);
-                    foreach (var barCode in barCodeStyle)
+                    List<System.IO.FileInfo> styleFiles = AppUtil.GetPrintStyles(this.CurrentBillType);
+                    foreach (var styleFile in styleFiles)
                     {
-                        this.cbReportStyle.Items.Add(new ComboxItem() { Text = barCode.Name, Value = barCode.FullName });
+                        this.cbReportStyle.Items.Add(new ComboxItem() { Text = styleFile.Name, Value = styleFile.FullName });
                     }
                 }
 
@@ -214,10 +214,10 @@ namespace BarCode
         /// </summary>
         private void OnRead()
         {
-            StringBuilder code = new StringBuilder();
+            StringBuilder condition = new StringBuilder();
             if (this.txtBillCode.Text != "")
             {
-                code.Append(" and upper(v.单号) like '%" + this.txtBillCode.Text.Trim().ToUpper().Replace("'", "''") + "%'");
+                condition.Append(" and upper(v.单号) like '%" + this.txtBillCode.Text.Trim().ToUpper().Replace("'", "''") + "%'");
             }
 
             string beginDate =
@@ -226,32 +226,32 @@ namespace BarCode
             string endDate = this.dtpDateEnd.Value.Date.ToString("yyyy-MM-dd");
             if (CurrentBillType.Code.Equals("PD", StringComparison.OrdinalIgnoreCase) || CurrentBillType.Code.Equals("PK", StringComparison.OrdinalIgnoreCase))
             {
-                code.Append(" and to_char(v.单据日期,'yyyy-mm-dd')>= '" + beginDate + "'");
-                code.Append(" and to_char(v.单据日期,'yyyy-mm-dd')<= '" + endDate + "'");
+                condition.Append(" and to_char(v.单据日期,'yyyy-mm-dd')>= '" + beginDate + "'");
+                condition.Append(" and to_char(v.单据日期,'yyyy-mm-dd')<= '" + endDate + "'");
             }
             else
             {
-                code.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + beginDate + "'");
-                code.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + endDate + "'");
+                condition.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + beginDate + "'");
+                condition.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + endDate + "'");
             }
             
             if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
-                code.Append(" and v.rentid=" + AppUtil.CurrentRentId);
+                condition.Append(" and v.rentid=" + AppUtil.CurrentRentId);
             }
 
             if (!string.IsNullOrEmpty(AppUtil.CurrentChainId.ToString()))
             {
-                code.Append(" and v.chainid=" + AppUtil.CurrentChainId);
+                condition.Append(" and v.chainid=" + AppUtil.CurrentChainId);
             }
 
             if (!string.IsNullOrEmpty(this.CurrentBillType.Mid))
             {
-                code.Append(" and v.id=" + this.CurrentBillType.Mid);
+                condition.Append(" and v.id=" + this.CurrentBillType.Mid);
             }
 
             DataSet ds =            
-                new BLLBarCode().GetBarCodeMasterInFo(this.CurrentBillType.Code, code.ToString(), "", this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, "");
+                new BLLBarCode().GetBarCodeMasterInFo(this.CurrentBillType.Code, condition.ToString(), "", this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, "");
             this.winFormPager1.RecordCount = 0;
             if (ds == null)
             {
@@ -458,9 +458,9 @@ namespace BarCode
         /// <param name="prodCode">商品编码</param>
         /// <param name="prodName">商品名称</param>
         /// <param name="barCode">基本条码</param>
-        /// <param name="prodAre">产地</param>
+        /// <param name="prodArea">产地</param>
         /// <param name="prodCar">适用车型</param>
-        private void BindDetailData(string prodCode = "", string prodName = "", string barCode = "", string prodAre = "", string prodCar = "")
+        private void BindDetailData(string prodCode = "", string prodName = "", string barCode = "", string prodArea = "", string prodCar = "")
         {
             if (this.gvBill.SelectedRows.Count == 0)
             {
@@ -485,25 +485,25 @@ namespace BarCode
             {
                 where += " and v.适用车型 like '%" + prodCar.Replace("'", "''") + "%'";
             }
-            if (!string.IsNullOrEmpty(prodAre))
+            if (!string.IsNullOrEmpty(prodArea))
             {
-                where += " and v.产地 like '%" + prodAre.Replace("'", "''") + "%'";
+                where += " and v.产地 like '%" + prodArea.Replace("'", "''") + "%'";
             }
 
             string order = string.Empty;
             {
-                if (this.sortingcolumn > 0)
+                if (this.detailSortColumn > 0)
                 {
-                    if (orderByArr.Contains(this.CurrentBillType.Code + this.gvDetail.Columns[this.sortingcolumn].Name))
+                    if (orderByArr.Contains(this.CurrentBillType.Code + this.gvDetail.Columns[this.detailSortColumn].Name))
                     {
-                        order = this.gvDetail.Columns[this.sortingcolumn].Name;
+                        order = this.gvDetail.Columns[this.detailSortColumn].Name;
                     }
                     else
                     {
                         order = string.Format("nlssort({0},'NLS_SORT=SCHINESE_PINYIN_M')",
-                            this.gvDetail.Columns[this.sortingcolumn].Name);
+                            this.gvDetail.Columns[this.detailSortColumn].Name);
                         //解决包装数转换字符串后，进行比大小异常
-                        if (this.gvDetail.Columns[this.sortingcolumn].Name.Equals("包装数", StringComparison.OrdinalIgnoreCase))
+                        if (this.gvDetail.Columns[this.detailSortColumn].Name.Equals("包装数", StringComparison.OrdinalIgnoreCase))
                         {
                             order=" cast(v.包装数 as number)";
                         }
@@ -800,15 +800,15 @@ namespace BarCode
                 }
 
             }
-            if (this.sortingcolumn > 0)
+            if (this.detailSortColumn > 0)
             {
                 if (this.gvDetailDirection == SortOrder.Descending)
                 {
-                    this.gvDetail.Columns[this.sortingcolumn].HeaderCell.SortGlyphDirection = SortOrder.Descending;
+                    this.gvDetail.Columns[this.detailSortColumn].HeaderCell.SortGlyphDirection = SortOrder.Descending;
                 }
                 else
                 {
-                    this.gvDetail.Columns[this.sortingcolumn].HeaderCell.SortGlyphDirection = SortOrder.Ascending;
+                    this.gvDetail.Columns[this.detailSortColumn].HeaderCell.SortGlyphDirection = SortOrder.Ascending;
                 }
             }
 
@@ -847,16 +847,16 @@ namespace BarCode
         private void btnSearch_Click(object sender, EventArgs e)
         {
             frmLoading loading = new frmLoading();
-            this.Invoke(new EventHandler((dj, s) => { loading.Show(); btnSearch.Enabled = false; Application.DoEvents(); }));
+            this.Invoke(new EventHandler((o, s) => { loading.Show(); btnSearch.Enabled = false; Application.DoEvents(); }));
 
-            StringBuilder code = new StringBuilder();
+            StringBuilder condition = new StringBuilder();
             if (!string.IsNullOrEmpty(this.txtVendor.Text))
             {
-                code.Append(string.Format(" and ( v.供应商名称 like '%{0}%' or lower(v.customerpycode) like '%{1}%')", this.txtVendor.Text.Replace("'", "''"), this.txtVendor.Text.ToLower().Replace("'", "''")));
+                condition.Append(string.Format(" and ( v.供应商名称 like '%{0}%' or lower(v.customerpycode) like '%{1}%')", this.txtVendor.Text.Replace("'", "''"), this.txtVendor.Text.ToLower().Replace("'", "''")));
             }
             if (this.txtBillCode.Text != "")
             {
-                code.Append(" and upper(v.单号) like '%" + this.txtBillCode.Text.Trim().ToUpper().Replace("'", "''") + "%'");
+                condition.Append(" and upper(v.单号) like '%" + this.txtBillCode.Text.Trim().ToUpper().Replace("'", "''") + "%'");
             }
 
             string beginDate =
@@ -865,23 +865,23 @@ namespace BarCode
             string endDate = this.dtpDateEnd.Value.Date.ToString("yyyy-MM-dd");
             if (CurrentBillType.Code.Equals("PD", StringComparison.OrdinalIgnoreCase) || CurrentBillType.Code.Equals("PK", StringComparison.OrdinalIgnoreCase))
             {
-                code.Append(" and to_char(v.单据日期,'yyyy-mm-dd')>= '" + beginDate + "'");
-                code.Append(" and to_char(v.单据日期,'yyyy-mm-dd')<= '" + endDate + "'");
+                condition.Append(" and to_char(v.单据日期,'yyyy-mm-dd')>= '" + beginDate + "'");
+                condition.Append(" and to_char(v.单据日期,'yyyy-mm-dd')<= '" + endDate + "'");
             }
             else
             {
-                code.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + beginDate + "'");
-                code.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + endDate + "'");
+                condition.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + beginDate + "'");
+                condition.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + endDate + "'");
             }
 
             if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
-                code.Append(" and v.rentid=" + AppUtil.CurrentRentId);
+                condition.Append(" and v.rentid=" + AppUtil.CurrentRentId);
             }
 
             if (!string.IsNullOrEmpty(AppUtil.CurrentChainId.ToString()))
             {
-                code.Append(" and v.chainid=" + AppUtil.CurrentChainId);
+                condition.Append(" and v.chainid=" + AppUtil.CurrentChainId);
             }
 
             string order = string.Empty;
@@ -902,7 +902,7 @@ namespace BarCode
             {
                 ds = new BLLBarCode()
                     .GetBarCodeMasterInFo(this.CurrentBillType.Code,
-                                          code.ToString(), "",
+                                          condition.ToString(), "",
                                           this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, order);
             }
             finally
@@ -976,8 +976,8 @@ namespace BarCode
         {
             if (this.gvDetail.SelectedRows.Count > 0)
             {
-                string baseBarCode = this.gvDetail.SelectedRows[0].Cells["包装数"].Value.ToString();
-                this.txtBZ.Text = string.IsNullOrEmpty(baseBarCode) ? "001" : baseBarCode;
+                string packetNum = this.gvDetail.SelectedRows[0].Cells["包装数"].Value.ToString();
+                this.txtBZ.Text = string.IsNullOrEmpty(packetNum) ? "001" : packetNum;
                 this.txtBaseBarCode.Text = this.gvDetail.SelectedRows[0].Cells["基本条码"].Value.ToString();
             }
         }
@@ -1019,16 +1019,16 @@ namespace BarCode
                     {
                         if (_c.ToBoolean(gvDetail.Rows[i].Cells["cb_checks"].Value))
                         {
-                            string bc = string.Empty;
+                            string batchCode = string.Empty;
                             if (existsBatchcode)
                             {
-                                bc = _c.IfNull(gvDetail.Rows[i].Cells["batchcode"].Value);
+                                batchCode = _c.IfNull(gvDetail.Rows[i].Cells["batchcode"].Value);
                             }
                             var datarows = new DataRow[] { };
-                            if (CurrentBillType.Code == "OI" && !string.IsNullOrWhiteSpace(bc.ToString()))
+                            if (CurrentBillType.Code == "OI" && !string.IsNullOrWhiteSpace(batchCode.ToString()))
                             {
                                 datarows = source.Select(string.Format("detailId='{0}' and batchcode='{1}'",
-                                    _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value), bc.ToString()));
+                                    _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value), batchCode.ToString()));
                             }
                             else
                             {
@@ -1073,7 +1073,7 @@ namespace BarCode
             }
 
             //调用更改状态存储过程
-            var arr = new System.Text.StringBuilder(256);
+            var prodList = new System.Text.StringBuilder(256);
 
             foreach (DataRow dr in show.DataSource.Rows)
             {
@@ -1088,21 +1088,21 @@ namespace BarCode
                     case "PD":
                     case "PK":
                     case "OO":
-                        arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["whid"]));
+                        prodList.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["whid"]));
                         break;
                     case "SM":
-                        arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["outwhid"]));
-                        arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["inwhid"]));
+                        prodList.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["outwhid"]));
+                        prodList.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["inwhid"]));
                         break;
                     case "SL":
                         {
-                            arr.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["outwhid"]));
+                            prodList.AppendFormat("{0}_{1},", _c.ToInt(dr["prodid"]), _c.ToInt(dr["outwhid"]));
                         }
                         break;
                 }
             }
 
-            new BLLBarCode().UpdateIsReplay(arr.ToString());
+            new BLLBarCode().UpdateIsReplay(prodList.ToString());
 
             btnPrint.Enabled = true;
             show.ShowPrint();
@@ -1120,11 +1120,11 @@ namespace BarCode
             DataTable dt = (DataTable)this.gvDetail.DataSource;
             if (dt != null && !dt.Columns.Contains("usercode"))
             {
-                DataColumn barCode = new DataColumn("usercode")
+                DataColumn userCodeColumn = new DataColumn("usercode")
                 {
                     DefaultValue = AppUtil.CurrentUserCode
                 };
-                dt.Columns.Add(barCode);
+                dt.Columns.Add(userCodeColumn);
             }
 
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
@@ -1159,13 +1159,13 @@ namespace BarCode
 
         private void btnSetEmpty_Click(object sender, EventArgs e)
         {
-            var cc = this.gvDetail.CurrentCell;
+            var currentCell = this.gvDetail.CurrentCell;
             this.gvDetail.CurrentCell = null;
             foreach (DataGridViewRow item in this.gvDetail.Rows)
             {
                 item.Cells["打印张数"].Value = 0;
             }
-            this.gvDetail.CurrentCell = cc;
+            this.gvDetail.CurrentCell = currentCell;
         }
 
         /// <summary>
@@ -1208,10 +1208,10 @@ namespace BarCode
         private void txtBZ_Leave(object sender, EventArgs e)
         {
             if (string.IsNullOrEmpty(this.txtBZ.Text) || this.gvDetail.SelectedRows.Count <= 0) return;
-            decimal barCodeVolume = _c.ToDecimal(this.txtBZ.Text);
+            decimal packetNum = _c.ToDecimal(this.txtBZ.Text);
             decimal printNumber = this.nudPrintCnt.Value;
             this.gvDetail.SelectedRows[0].Cells["打印张数"].Value =
-                barCodeVolume == 0 ? 0 : Math.Ceiling(printNumber / barCodeVolume);
+                packetNum == 0 ? 0 : Math.Ceiling(printNumber / packetNum);
         }
 
         /// <summary>
@@ -1314,7 +1314,7 @@ namespace BarCode
             }
             if (e.ColumnIndex > 0)
             {
-                this.sortingcolumn = e.ColumnIndex;
+                this.detailSortColumn = e.ColumnIndex;
                 if (this.gvDetail.Columns[e.ColumnIndex].HeaderCell.SortGlyphDirection
                     == SortOrder.Ascending)
                 {
@@ -1364,9 +1364,9 @@ namespace BarCode
         /// <param name="e"></param>
         private void btnSaveDisplay_Click(object sender, EventArgs e)
         {
-            bool flag = AppUtil.SaveDisplayConfig(this.gvDetail, "BillDetail_" + this.CurrentBillType.Code);
+            bool saved = AppUtil.SaveDisplayConfig(this.gvDetail, "BillDetail_" + this.CurrentBillType.Code);
 
-            if (flag)
+            if (saved)
             {
                 MessageBox.Show("保存成功");
             }
