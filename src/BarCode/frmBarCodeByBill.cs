@@ -1025,10 +1025,10 @@ namespace BarCode
                                 batchCode = _c.IfNull(gvDetail.Rows[i].Cells["batchcode"].Value);
                             }
                             var datarows = new DataRow[] { };
-                            if (CurrentBillType.Code == "OI" && !string.IsNullOrWhiteSpace(batchCode.ToString()))
+                            if (CurrentBillType.Code == "OI" && !string.IsNullOrWhiteSpace(batchCode))
                             {
                                 datarows = source.Select(string.Format("detailId='{0}' and batchcode='{1}'",
-                                    _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value), batchCode.ToString()));
+                                    _c.IfNull(gvDetail.Rows[i].Cells["detailId"].Value), batchCode));
                             }
                             else
                             {
