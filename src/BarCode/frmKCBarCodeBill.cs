@@ -132,12 +132,12 @@ namespace BarCode
         private void btnSerch_Click(object sender, EventArgs e)
         {
             string strWhere = " and v.storeflag=1";
-            string str = AppUtil.GetSystemUerParamenters("IsRemoveFieldSpace4Search");
+            string removeSpace = AppUtil.GetSystemUerParamenters("IsRemoveFieldSpace4Search");
 
             if (this.txtProdCode.Text != "")
             {
                 string prodCode = _c.ConvertQuotation(txtProdCode.Text.ToUpper());
-                if (_c.ToInt(str) > 0)
+                if (_c.ToInt(removeSpace) > 0)
                 {
                     prodCode = _c.ConvertQuotation(txtProdCode.Text.Trim().Replace(" ", "").ToUpper());
                     switch (cbbProdCodeOpera.SelectedIndex)
@@ -179,7 +179,7 @@ namespace BarCode
             }
             //图号
             string drawingNo = _c.ConvertQuotation(txtDRAWINGNO.Text).ToUpper();
-            if (_c.ToInt(str) > 0)
+            if (_c.ToInt(removeSpace) > 0)
             {
                 drawingNo = _c.ConvertQuotation(txtDRAWINGNO.Text.Trim().Replace(" ", "").ToUpper());
                 if (!string.IsNullOrWhiteSpace(drawingNo))
@@ -372,27 +372,27 @@ namespace BarCode
                 gvStkDetail.Columns["单价"].Visible = false;
             }
             DataTable dtUsercfg = AppUtil.UserParameters;
-            bool exist = false;
+            bool showPriceLevel = false;
             {
                 if (dtUsercfg != null && dtUsercfg.Rows.Count > 0)
                 {
-                    DataRow[] drr1 = dtUsercfg.Select("key='VendorSecret'");
-                    if (drr1.Length > 0 && gvStkDetail.Columns["供应商"] != null)
+                    DataRow[] vendorSecretRows = dtUsercfg.Select("key='VendorSecret'");
+                    if (vendorSecretRows.Length > 0 && gvStkDetail.Columns["供应商"] != null)
                     {
                         gvStkDetail.Columns["供应商"].Visible = true;
                     }
-                    DataRow[] drr2 = dtUsercfg.Select("key='IsSelectPurPrice'");
-                    if (drr2.Length > 0)
+                    DataRow[] purPriceRows = dtUsercfg.Select("key='IsSelectPurPrice'");
+                    if (purPriceRows.Length > 0)
                     {
                         gvStkDetail.Columns["单价"].Visible = true;
                         gvStkDetail.Columns["金额"].Visible = true;
                     }
-                    DataRow[] drr3 = dtUsercfg.Select("key='PurchaseShowPriceLevel'");
-                    if (drr3.Length > 0)
+                    DataRow[] priceLevelRows = dtUsercfg.Select("key='PurchaseShowPriceLevel'");
+                    if (priceLevelRows.Length > 0)
                     {
-                        exist = true;
+                        showPriceLevel = true;
                     }
-                    if(drr2.Length>0 && drr3.Length>0)
+                    if(purPriceRows.Length>0 && priceLevelRows.Length>0)
                     {
                         gvStkDetail.Columns["金额"].Visible = true;
                     }
@@ -402,13 +402,13 @@ namespace BarCode
                     }
                 }
             }
-            if (!exist)
+            if (!showPriceLevel)
             {
                 for (int i = 0; i < gvStkDetail.Columns.Count; i++)
                 {
                     if (gvStkDetail.Columns[i].HeaderText.Contains("价"))
                     {
-                        gvStkDetail.Columns[i].Visible = exist;
+                        gvStkDetail.Columns[i].Visible = showPriceLevel;
                     }
                 }
             }
@@ -448,8 +448,8 @@ namespace BarCode
             }));
 
             ShowEditRS edit = new ShowEditRS(BillType);
-            DataTable dt0 = gvStkDetail.DataSource as DataTable;
-            if (dt0 == null)
+            DataTable source = gvStkDetail.DataSource as DataTable;
+            if (source == null)
             {
                 MessageBox.Show("没有要打印的数据！");
                 btnPrint.Enabled = true;
@@ -458,16 +458,16 @@ namespace BarCode
 
 
             DataTable dt = new DataTable();
-            DataRow dr = dt0.NewRow();
-            if (dt0 != null && dt0.Rows.Count > 0)
+            DataRow dr = source.NewRow();
+            if (source != null && source.Rows.Count > 0)
             {
-                dt = dt0.Clone();
+                dt = source.Clone();
                 for (int i = 0; i < gvStkDetail.Rows.Count; i++)
                 {
                     if (_c.ToBoolean(gvStkDetail.Rows[i].Cells["cb_check"].Value))
                     {
                         var whprodid = _c.IfNull(gvStkDetail.Rows[i].Cells["whprodid"].Value);
-                        var whprods = dt0.Select("whprodid='" + whprodid+ "'");
+                        var whprods = source.Select("whprodid='" + whprodid+ "'");
                         if (whprods.Length > 0)
                         {
                             dr = whprods[0];
@@ -630,8 +630,8 @@ namespace BarCode
             {
                 foreach (DataRow drr in dtSource.Rows)
                 {
-                    int isbatchcontroll= _c.ToInt(drr["isbatchcontrol_"]);
-                    if (isbatchcontroll.Equals(1))
+                    int isbatchcontrol= _c.ToInt(drr["isbatchcontrol_"]);
+                    if (isbatchcontrol.Equals(1))
                     {
                         drr["打印张数"] = Math.Ceiling(_c.ToDecimal(drr["printNumberBatch"]));
                     }
