@@ -584,18 +584,15 @@ namespace BarCode
 
         private void btn_checkAll_Click(object sender, EventArgs e)
         {
-            object bln;
             foreach (DataGridViewRow dr in gvStkDetail.Rows)
             {
-                bln = dr.Cells["cb_check"].Value;
-                dr.Cells["cb_check"].Value = !_c.ToBoolean(bln);
+                dr.Cells["cb_check"].Value = !_c.ToBoolean(dr.Cells["cb_check"].Value);
             }
         }
 
         private void gvStkDetail_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            bool b = gvStkDetail.Columns[e.ColumnIndex].DataPropertyName == "打印张数";
-            if (b)
+            if (gvStkDetail.Columns[e.ColumnIndex].DataPropertyName == "打印张数")
             {
                 gvStkDetail.Rows[e.RowIndex].Cells["cb_check"].Value = false;
             }
