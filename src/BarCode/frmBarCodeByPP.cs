@@ -203,7 +203,7 @@ namespace BarCode
             gvDetail.CurrentCell = null;
             gvDetail.CurrentCell = dgvc;
         }
-        private void BindDetailData(string prodCode = "", string prodName = "", string barCode = "", string prodAre = "", string prodCar = "", string orderBy = "", bool isSort = false)
+        private void BindDetailData(string prodCode = "", string prodName = "", string barCode = "", string prodArea = "", string prodCar = "", string orderBy = "", bool isSort = false)
         {
             if (gvBill.SelectedRows.Count == 0) return;
 
@@ -241,9 +241,9 @@ namespace BarCode
             {
                 condition += " and v.适用车型 like '%" + prodCar.Replace("'", "''") + "%'";
             }
-            if (!string.IsNullOrEmpty(prodAre))
+            if (!string.IsNullOrEmpty(prodArea))
             {
-                condition += " and v.产地 like '%" + prodAre.Replace("'", "''") + "%'";
+                condition += " and v.产地 like '%" + prodArea.Replace("'", "''") + "%'";
             }
             
             if (_c.ToInt(cbIsPrint.SelectedValue)>=0)
@@ -357,24 +357,24 @@ namespace BarCode
             //设置价格列、金额列(价格必须根据授权设置)
             if (gvDetail.Columns["单价"] != null) gvDetail.Columns["单价"].Visible = false;
             if (gvDetail.Columns["金额"] != null) gvDetail.Columns["金额"].Visible = false;
-            DataTable agent = AppUtil.UserParameters;
+            DataTable userParameters = AppUtil.UserParameters;
             DataRow[] rows;
             DataRow[] levelRows;
-            bool isshowpriceleve = false;
+            bool showPriceLevel = false;
 
-            if (agent != null && agent.Rows.Count > 0)
+            if (userParameters != null && userParameters.Rows.Count > 0)
             {
-                rows = agent.Select("key='IsSelectPurPrice'");
+                rows = userParameters.Select("key='IsSelectPurPrice'");
                 if (rows.Length > 0)
                 {
                     gvDetail.Columns["单价"].Visible = true;
                     gvDetail.Columns["金额"].Visible = true;
                 }
 
-                levelRows = agent.Select("key='PurchaseShowPriceLevel'");
+                levelRows = userParameters.Select("key='PurchaseShowPriceLevel'");
                 if (levelRows.Length > 0)
                 {
-                    isshowpriceleve = true;
+                    showPriceLevel = true;
                     gvDetail.Columns["金额"].Visible = true;
                 }
 
@@ -388,13 +388,13 @@ namespace BarCode
                 }
             }
 
-            if (!isshowpriceleve)//如果不显示价格等级权限，则把价格等级列改为不可见
+            if (!showPriceLevel)//如果不显示价格等级权限，则把价格等级列改为不可见
             {
                 for (int j = 0; j < gvDetail.Columns.Count; j++)
                 {
                     if (gvDetail.Columns[j].HeaderText.Contains("价"))
                     {
-                        gvDetail.Columns[j].Visible = isshowpriceleve;
+                        gvDetail.Columns[j].Visible = showPriceLevel;
                     }
                 }
             }
@@ -543,12 +543,12 @@ namespace BarCode
             if (gvBill.Columns["订货金额"] != null)  gvBill.Columns["订货金额"].Visible = false;
             if (gvBill.Columns["总金额"] != null)  gvBill.Columns["总金额"].Visible = false;
 
-            DataTable agent = AppUtil.UserParameters;
+            DataTable userParameters = AppUtil.UserParameters;
             {
                 DataRow[] rows;
-                if (agent != null && agent.Rows.Count > 0)
+                if (userParameters != null && userParameters.Rows.Count > 0)
                 {
-                    rows = agent.Select("key='IsSelectPurPrice'");
+                    rows = userParameters.Select("key='IsSelectPurPrice'");
                     if (rows.Length > 0)
                     {
                         if (gvBill.Columns["订货金额"] != null) gvBill.Columns["订货金额"].Visible = true;
@@ -703,7 +703,7 @@ namespace BarCode
             }
             DataTable dtResult = new DataTable();
 
-            DataRow drClone = dt.NewRow();
+            DataRow matchedRow = dt.NewRow();
             if (dt != null && dt.Rows.Count > 0)
             {   
                 dtResult = dt.Clone();
@@ -721,24 +721,24 @@ namespace BarCode
                                 select += string.Format(" and batchcode='{0}'", batchcode);
                             } 
                         }
-                        DataRow[] dr_clone = dt.Select(select);
+                        DataRow[] matchedRows = dt.Select(select);
                         
-                        if (dr_clone.Length > 0)
+                        if (matchedRows.Length > 0)
                         {
-                            drClone = dr_clone[0];
-                            string id = _c.ToString(gvDetail.Rows[i].Cells["rowflagid"].Value);
-                            if (!string.IsNullOrEmpty(id))
+                            matchedRow = matchedRows[0];
+                            string rowFlagId = _c.ToString(gvDetail.Rows[i].Cells["rowflagid"].Value);
+                            if (!string.IsNullOrEmpty(rowFlagId))
                             {
-                                for (int j = 0; j < dr_clone.Length; j++)
+                                for (int j = 0; j < matchedRows.Length; j++)
                                 {
-                                    if (id.Equals(_c.ToString(dr_clone[j]["rowflagid"])))
+                                    if (rowFlagId.Equals(_c.ToString(matchedRows[j]["rowflagid"])))
                                     {
-                                        drClone = dr_clone[j];
+                                        matchedRow = matchedRows[j];
                                     }
                                 }
                             }
                             
-                            dtResult.ImportRow(drClone);
+                            dtResult.ImportRow(matchedRow);
 
                         }
                     }
@@ -763,7 +763,7 @@ namespace BarCode
 
             StringBuilder sb = new StringBuilder(256);
             List<string> lstBatchCode=new List<string>();
-            List<object> batch_product = new List<object>();
+            List<object> batchProducts = new List<object>();
             foreach (DataRow row in srs.DataSource.Rows)
             {
                 if (_c.ToInt(row["打印张数"]) != 0)
@@ -776,7 +776,7 @@ namespace BarCode
                     }
                     //记录打印的批次条码
                     if(!string.IsNullOrEmpty(row["批次条码"].ToString())){
-                        batch_product.Add(new {
+                        batchProducts.Add(new {
                             detailid = _c.ToInt(row["detailId"]),//明细id
                             prodbarcode = row["批次条码"],
                             printtimes = _c.ToInt(row["打印张数"]),
@@ -789,11 +789,11 @@ namespace BarCode
             BLLBarCode bl = new BLLBarCode();
             if (CurrentBillType.Code.Equals("PP", StringComparison.OrdinalIgnoreCase))
             {
-                string lbc = JsonUtil.ObjectToJson(lstBatchCode);
-                if (bl.UpdatePrintNumByPP(sb.ToString(), lbc) == 1)
+                string batchCodesJson = JsonUtil.ObjectToJson(lstBatchCode);
+                if (bl.UpdatePrintNumByPP(sb.ToString(), batchCodesJson) == 1)
                 {
-                    if (batch_product != null && batch_product.Count > 0) {
-                        bl.UpdatePrintNumByPPProduct(sb.ToString(), JsonUtil.ObjectToJson(batch_product));
+                    if (batchProducts != null && batchProducts.Count > 0) {
+                        bl.UpdatePrintNumByPPProduct(sb.ToString(), JsonUtil.ObjectToJson(batchProducts));
                     } 
 
                     BindDetailData(txtProdCode.Text, txtProdName.Text, txtBarCode.Text, txtProdarea.Text, txtProdCar.Text, "", true);
@@ -881,9 +881,9 @@ namespace BarCode
             txtBZ.SelectionStart = txtBZ.Text.Length;
 
             //打印条码：修改最后三位
-            string newBZ = gvDetail.SelectedRows[0].Cells["条形码"].Value.ToString();
-            newBZ = newBZ.Substring(0, newBZ.Length - 3);
-            gvDetail.SelectedRows[0].Cells["条形码"].Value = (newBZ + packageCnt);
+            string barcode = gvDetail.SelectedRows[0].Cells["条形码"].Value.ToString();
+            barcode = barcode.Substring(0, barcode.Length - 3);
+            gvDetail.SelectedRows[0].Cells["条形码"].Value = (barcode + packageCnt);
 
             //修改包装数
             gvDetail.SelectedRows[0].Cells["包装数"].Value = packageCnt;
