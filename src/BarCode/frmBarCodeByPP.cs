@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using XFrame.Json;
 using XFrame.Util;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -941,7 +940,7 @@ namespace BarCode
         {
             foreach (DataGridViewRow row in gvDetail.Rows)
             {
-                row.Cells["打印张数"].Value = Math.Ceiling(nudPrintCnt.Value); ;
+                row.Cells["打印张数"].Value = Math.Ceiling(nudPrintCnt.Value);
             }
         }
         private void cbCntField_SelectedIndexChanged(object sender, EventArgs e)
