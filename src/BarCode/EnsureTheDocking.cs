@@ -20,7 +20,7 @@ namespace BarCode
     {
         int sortColumn = 0;
         SortOrder gvDirection = SortOrder.None;
-        Dictionary<string, string> condtions;
+        Dictionary<string, string> conditions;
         EnsureCustomer FrmCustomer;
         bool SelectCustomer = false;
         public EnsureTheDocking()
@@ -59,12 +59,12 @@ namespace BarCode
                 }
             }
 
-            DataTable type1 = new BLLBarCode().GetDiliverType();
-            if (type1 != null)
+            DataTable deliverTypes = new BLLBarCode().GetDiliverType();
+            if (deliverTypes != null)
             {
-                DataRow nr1 = type1.NewRow();
-                type1.Rows.InsertAt(nr1, 0);
-                ddlDeliver.DataSource = type1;
+                DataRow nr1 = deliverTypes.NewRow();
+                deliverTypes.Rows.InsertAt(nr1, 0);
+                ddlDeliver.DataSource = deliverTypes;
                 ddlDeliver.DisplayMember = "name";
                 ddlDeliver.ValueMember = "id";
             }
@@ -99,57 +99,57 @@ namespace BarCode
         private void BtnSerch_Click(object sender, EventArgs e)
         {
             Invoke(new Action(() => { BtnSerch.Enabled = false; }));
-            Dictionary<string, string> condtions = new Dictionary<string, string>();
+            Dictionary<string, string> conditions = new Dictionary<string, string>();
             if (txtBeginDate.Text.Trim() != "")
             {
-                condtions["begin"] = txtBeginDate.Text.Trim();
+                conditions["begin"] = txtBeginDate.Text.Trim();
             }
             if (txtEndDate.Text.Trim() != "")
             {
-                condtions["endt"] = txtEndDate.Text.Trim();
+                conditions["endt"] = txtEndDate.Text.Trim();
             }
             if (!string.IsNullOrEmpty(_c.IfNull(ddlTransactiontype.SelectedValue)))
             {
-                condtions["dnotype"] = ddlTransactiontype.SelectedValue.ToString();
+                conditions["dnotype"] = ddlTransactiontype.SelectedValue.ToString();
             }
             if (txtDocno.Text.Trim() != "")
             {
-                condtions["docno"] = txtDocno.Text.Trim();
+                conditions["docno"] = txtDocno.Text.Trim();
             }
             if (!string.IsNullOrEmpty(txtInvoiceunit.Text))
             {
-                condtions["invoiceunit"] = txtInvoiceunit.Text.Trim();
+                conditions["invoiceunit"] = txtInvoiceunit.Text.Trim();
             }
             if (!string.IsNullOrEmpty(txtEmp.Text))
             {
-                condtions["empname"] = txtEmp.Text.Trim();
+                conditions["empname"] = txtEmp.Text.Trim();
             }
             if (txtCustomer.Text.Trim() != "")
             {
-                condtions["custname"] = txtCustomer.Text.Trim();
+                conditions["custname"] = txtCustomer.Text.Trim();
                 // The exact-match flag only goes with a customer name. Without a name it is
                 // ignored.
-                condtions["ischeck"] = ischeck.Checked ? "1" : "0";
+                conditions["ischeck"] = ischeck.Checked ? "1" : "0";
             }
             if (_c.ToInt(ddlDeliver.SelectedValue) > 0)
             {
-                condtions["deliverid"] = ddlDeliver.SelectedValue.ToString();
+                conditions["deliverid"] = ddlDeliver.SelectedValue.ToString();
             }
             if (_c.ToInt(ddlplayment.SelectedValue) > 0)
             {
-                condtions["paymentid"] = ddlplayment.SelectedValue.ToString();
+                conditions["paymentid"] = ddlplayment.SelectedValue.ToString();
             }
             if (!string.IsNullOrEmpty(_c.IfNull(ddlMakeinvoice.SelectedValue)))
             {
-                condtions["hastax"] = _c.ToInt(ddlMakeinvoice.SelectedValue).ToString();
+                conditions["hastax"] = _c.ToInt(ddlMakeinvoice.SelectedValue).ToString();
             }
             if (txtRemarks.Text.Trim() != "")
             {
-                condtions["remarks"] = txtRemarks.Text.Trim();
+                conditions["remarks"] = txtRemarks.Text.Trim();
             }
             // Paging and sorting reuse this stored set, so later page changes keep the filters
             // from the last search.
-            this.condtions = condtions;
+            this.conditions = conditions;
             // A new search always starts again from page 1.
             winFormPager1.CurrentPage = 1;
             DataBind();
@@ -181,15 +181,15 @@ namespace BarCode
             DataTable detail = null;
             // The first returned table holds the page rows. The second holds one row of totals
             // over the whole result, not just this page.
-            DataSet ds = new BLLBarCode().GetEnsureTheDockingDnocno(ref recordcount, JsonUtil.ObjectToJson(this.condtions), this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, sortstr);
+            DataSet ds = new BLLBarCode().GetEnsureTheDockingDnocno(ref recordcount, JsonUtil.ObjectToJson(this.conditions), this.winFormPager1.CurrentPage, (int)this.winFormPager1.PageSize, sortstr);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 detail = ds.Tables[0];
 
-                DataTable list = ds.Tables[1];
-                labSaleAmt.Text = _c.ToDecimal(list.Rows[0]["tlamt"]).ToString();
-                lbFamt.Text = _c.ToDecimal(list.Rows[0]["tlfamt"]).ToString();
-                lbdecAmt.Text = _c.ToDecimal(list.Rows[0]["autamt"]).ToString();
+                DataTable totals = ds.Tables[1];
+                labSaleAmt.Text = _c.ToDecimal(totals.Rows[0]["tlamt"]).ToString();
+                lbFamt.Text = _c.ToDecimal(totals.Rows[0]["tlfamt"]).ToString();
+                lbdecAmt.Text = _c.ToDecimal(totals.Rows[0]["autamt"]).ToString();
             }
             gvDetail.DataSource = detail;
             this.winFormPager1.RecordCount = recordcount;
@@ -287,7 +287,7 @@ namespace BarCode
         /// </summary>
         public void TotalSelectRows()
         {
-            decimal t1 = 0, t2 = 0, t3 = 0;
+            decimal tlamt = 0, tlfamt = 0, autamt = 0;
             for (int i = 0; i < gvDetail.Rows.Count; i++)
             {
                 // EditedFormattedValue includes a checkbox edit not yet committed, so a click
@@ -296,14 +296,14 @@ namespace BarCode
                 {
                     // With the button column at 0, cell 9 is TLAMT, 12 is TLFAMT and 11 is AUTAMT.
                     // Moving or adding designer columns changes these positions.
-                    t1 += _c.ToDecimal(gvDetail.Rows[i].Cells[9].Value);
-                    t2 += _c.ToDecimal(gvDetail.Rows[i].Cells[12].Value);
-                    t3 += _c.ToDecimal(gvDetail.Rows[i].Cells[11].Value);
+                    tlamt += _c.ToDecimal(gvDetail.Rows[i].Cells[9].Value);
+                    tlfamt += _c.ToDecimal(gvDetail.Rows[i].Cells[12].Value);
+                    autamt += _c.ToDecimal(gvDetail.Rows[i].Cells[11].Value);
                 }
             }
-            lb_selectamt.Text = t1.ToString();
-            lb_selectdec.Text = t3.ToString();
-            lb_selectfamt.Text = t2.ToString();
+            lb_selectamt.Text = tlamt.ToString();
+            lb_selectdec.Text = autamt.ToString();
+            lb_selectfamt.Text = tlfamt.ToString();
         }
 
         /// <summary>
@@ -313,21 +313,21 @@ namespace BarCode
         {
             // Totals only the rows bound on the current page, from the data table rather than the
             // grid cells.
-            decimal t1 = 0, t2 = 0, t3 = 0;
+            decimal tlamt = 0, tlfamt = 0, autamt = 0;
 
             DataTable dt = gvDetail.DataSource as DataTable;
             if (dt != null && dt.Rows.Count > 0)
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    t1 += _c.ToDecimal(dt.Rows[i]["tlamt"]);
-                    t2 += _c.ToDecimal(dt.Rows[i]["tlfamt"]);
-                    t3 += _c.ToDecimal(dt.Rows[i]["autamt"]);
+                    tlamt += _c.ToDecimal(dt.Rows[i]["tlamt"]);
+                    tlfamt += _c.ToDecimal(dt.Rows[i]["tlfamt"]);
+                    autamt += _c.ToDecimal(dt.Rows[i]["autamt"]);
                 }
             }
-            labSaleAmt.Text = t1.ToString();
-            lbFamt.Text = t2.ToString();
-            lbdecAmt.Text = t3.ToString();
+            labSaleAmt.Text = tlamt.ToString();
+            lbFamt.Text = tlfamt.ToString();
+            lbdecAmt.Text = autamt.ToString();
         }
 
         private void EnsureTheDocking_Load(object sender, EventArgs e)
@@ -366,25 +366,25 @@ namespace BarCode
                 MessageBox.Show("请先完成配置数据库");
                 return;
             }
-            frmLoading fm = new frmLoading();
+            frmLoading loading = new frmLoading();
             // Invoke runs this on the UI thread before continuing. DoEvents lets the loading form
             // paint before the long loop.
             this.Invoke(new EventHandler((s, i) =>
             {
-                fm.Show();
+                loading.Show();
                 this.BtnAdd.Enabled = false;
                 Application.DoEvents();
             }));
-            List<EnsureThe> entrance = new List<EnsureThe>();
-            List<Dictionary<string, string>> lst_autoorder = new List<Dictionary<string, string>>();
+            List<EnsureThe> taxBills = new List<EnsureThe>();
+            List<Dictionary<string, string>> invoicedBills = new List<Dictionary<string, string>>();
             foreach (DataGridViewRow row in this.gvDetail.Rows)
             {
                 var datas = row.DataBoundItem as DataRowView;
-                var Cell = (row.Cells[this.colChecked.Name] as DataGridViewCheckBoxCell);
-                if (datas != null && Cell != null && _c.ToBoolean(Cell.Value))
+                var checkCell = (row.Cells[this.colChecked.Name] as DataGridViewCheckBoxCell);
+                if (datas != null && checkCell != null && _c.ToBoolean(checkCell.Value))
                 {
                     int id = _c.ToInt(datas["Id"]);
-                    string dnotype = _c.IfNull(datas["docno"]);
+                    string billNo = _c.IfNull(datas["docno"]);
                     string custname = "";
                     // When "以开票单位" is checked, the invoice unit is used as the name and wins over
                     // any name from the dialog. The row's customer name is the fallback when the
@@ -411,9 +411,9 @@ namespace BarCode
                     string invoice_bank = SelectCustomer ? _c.IfNull(FrmCustomer.INVOICE_BANK) : _c.IfNull(datas["invoice_bank"]);
                     string invoice_bankno = SelectCustomer ? _c.IfNull(FrmCustomer.INVOICE_BANKNO) : _c.IfNull(datas["invoice_bankno"]);
                     string invoiceunit = SelectCustomer ? _c.IfNull(FrmCustomer.INVOICEUNIT) : _c.IfNull(datas["invoiceunit"]);
-                    EnsureThe rq = new EnsureThe
+                    EnsureThe taxBill = new EnsureThe
                     {
-                        XSDH = dnotype,
+                        XSDH = billNo,
                         KHDM = custcode,
                         KHMC = custname,
                         BZ = string.Empty,
@@ -429,7 +429,7 @@ namespace BarCode
                     };
                     // The id and type are queued for the server update before the detail check.
                     // Either way, nothing is saved unless every checked document passes.
-                    lst_autoorder.Add(new Dictionary<string, string> { { "id", id.ToString() }, { "bt", typ.ToString() } });
+                    invoicedBills.Add(new Dictionary<string, string> { { "id", id.ToString() }, { "bt", typ.ToString() } });
                     DataTable dtdetail = new BLLBarCode().GetEnsureTheDetail(id, typ);
                     // One checked document without line items aborts the whole batch. Nothing is
                     // saved, and the loading form and button are restored.
@@ -437,13 +437,13 @@ namespace BarCode
                     {
                         SelectCustomer = false;
                         MessageBox.Show("无明细数据");
-                        fm.Hide();
+                        loading.Hide();
                         this.BtnAdd.Enabled = true;
                         return;
                     }
                     foreach (DataRow d in dtdetail.Rows)
                     {
-                        rq.Items.Add(new EnsureTheItem
+                        taxBill.Items.Add(new EnsureTheItem
                         {
                             CPDM = _c.IfNull(d["prodcode"]),
                             cpmc = _c.IfNull(d["prodname"]),
@@ -464,22 +464,22 @@ namespace BarCode
                             packnumber = _c.IfNull(d["packnumber"])
                         });
                     }
-                    entrance.Add(rq);
+                    taxBills.Add(taxBill);
                 }
             }
             // Cleared so a later press of the toolbar 开票 button uses row data, not the last
             // dialog's values.
             SelectCustomer = false;
             BLLEnsurethe bll = new BLLEnsurethe();
-            fm.Hide();
+            loading.Hide();
             // The server is told which documents were invoiced only after the local save succeeds.
             // The refresh and success message come only when the server state is zero or above;
             // otherwise the server's message is shown.
-            if (bll.Save(entrance))
+            if (bll.Save(taxBills))
             {
                 BelreMexERPServerCaller caller = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
                 RequestPacket pak = new RequestPacket("BarCodeAction.UpdateEnsureThe");
-                pak.SetParameter("bills", JsonUtil.ObjectToJson(lst_autoorder));
+                pak.SetParameter("bills", JsonUtil.ObjectToJson(invoicedBills));
                 pak.SetParameter("rentid", AppUtil.CurrentRentId);
                 pak.SetParameter("chainid", AppUtil.CurrentChainId);
                 var retPakSync = caller.Entrance(pak);
@@ -519,7 +519,7 @@ namespace BarCode
         {
             // A page change before any search has no stored filters, so it runs a full search from
             // the current controls instead.
-            if (this.condtions == null)
+            if (this.conditions == null)
             {
                 this.BtnSerch_Click(sender, e);
                 return;
