@@ -39,17 +39,17 @@ namespace BarCode.DAO
                             ADD billdate datetime null;");
             }
             DB.TransactionStart();
-            double once = 30d;
+            double batchSize = 30d;
             // Batch count rounds up, e.g. 65 records give ceiling(65 / 30.0) = 3 batches: 30, 30
             // and 5.
-            int times = _c.ToInt(Math.Ceiling(Convert.ToDouble(datas.Count / once)));
-            int starti = 0;
-            for (int j = 0; j < times; j++)
+            int batchCount = _c.ToInt(Math.Ceiling(Convert.ToDouble(datas.Count / batchSize)));
+            int start = 0;
+            for (int j = 0; j < batchCount; j++)
             {
-                starti = _c.ToInt(j * once);
+                start = _c.ToInt(j * batchSize);
                 StringBuilder strSql = new StringBuilder("declare @mid int; ");
                 strSql = strSql.AppendLine().Append("begin");
-                for (int i = starti; i < starti + once; i++)
+                for (int i = start; i < start + batchSize; i++)
                 {
                     // The last batch stops early once the records run out.
                     if (i >= datas.Count) break;
