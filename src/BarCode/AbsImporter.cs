@@ -54,7 +54,7 @@ namespace BarCode
         /// <summary>
         /// 导入器是否在运行
         /// </summary>
-        public bool RunSate
+        public bool RunState
         {
             get;
             set;
@@ -123,7 +123,7 @@ namespace BarCode
             {
                 // Run always returns true. Callers learn the result only from the messages shown
                 // in the loading window.
-                RunSate = false;
+                RunState = false;
             }
             return true;
         }
@@ -137,21 +137,21 @@ namespace BarCode
         {
             try
             {
-                // Each step's result is stored in RunSate, so a failed step leaves it false, and
+                // Each step's result is stored in RunState, so a failed step leaves it false, and
                 // the finally block clears it in every case.
-                RunSate = true;
+                RunState = true;
                 //检查列
-                if (!(RunSate = this.CheckColumns()))
+                if (!(RunState = this.CheckColumns()))
                 {
                     return false;
                 }
                 //检查数据
-                if (!(RunSate = this.CheckData()))
+                if (!(RunState = this.CheckData()))
                 {
                     return false;
                 }
                 //开始导入
-                if (!(RunSate = this.Import()))
+                if (!(RunState = this.Import()))
                 {
                     return false;
                 }
@@ -166,7 +166,7 @@ namespace BarCode
             }
             finally
             {
-                RunSate = false;
+                RunState = false;
                 // Enabling close is the only way the modal dialog in Run can be dismissed, so this
                 // must run even after an exception.
                 loading.SetBtnClose(true);
@@ -375,7 +375,7 @@ namespace BarCode
                 var response = caller.Entrance(request);
                 if (response.State == 1)
                 {
-                    Dictionary<string, string> state = JsonUtil.JsonToObject<Dictionary<string, string>>(_c.IfNull(response.GetResultItemValue("result")));
+                    Dictionary<string, string> rowResults = JsonUtil.JsonToObject<Dictionary<string, string>>(_c.IfNull(response.GetResultItemValue("result")));
 
                     for (int j = 0; j < ServerPageSize; j++)
                     {
@@ -387,8 +387,8 @@ namespace BarCode
                         DataRow dr = dataRows[j + start];
                         // The reply must contain a key for every row number sent; a missing key
                         // throws, and Do catches it, stopping the remaining batches.
-                        dr["导入结果"] = state[_c.IfNull(dr["行号"])];
-                        if (state[_c.IfNull(dr["行号"])].Equals("ok", StringComparison.OrdinalIgnoreCase))
+                        dr["导入结果"] = rowResults[_c.IfNull(dr["行号"])];
+                        if (rowResults[_c.IfNull(dr["行号"])].Equals("ok", StringComparison.OrdinalIgnoreCase))
                         {
                             success++;
                         }
@@ -421,18 +421,18 @@ namespace BarCode
             // failure here does not change the import outcome.
             Task.Factory.StartNew(() =>
             {
-                BelreMexERPServerCaller caller0 = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
-                var request0 = new Zenberex.BelreMex.Contract.Data.RequestPacket("ImporterAction.InsertImportRecord");
-                request0.SetParameter("rentId", AppUtil.CurrentRentId);
-                request0.SetParameter("chainId", AppUtil.CurrentChainId);
-                request0.SetParameter("zenberexId", AppUtil.CurrentZenberexId);
-                request0.SetParameter("userId", AppUtil.CurrentUserId);
-                request0.SetParameter("title", "从条码打印导入-" + Title);
+                BelreMexERPServerCaller recordCaller = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
+                var recordRequest = new Zenberex.BelreMex.Contract.Data.RequestPacket("ImporterAction.InsertImportRecord");
+                recordRequest.SetParameter("rentId", AppUtil.CurrentRentId);
+                recordRequest.SetParameter("chainId", AppUtil.CurrentChainId);
+                recordRequest.SetParameter("zenberexId", AppUtil.CurrentZenberexId);
+                recordRequest.SetParameter("userId", AppUtil.CurrentUserId);
+                recordRequest.SetParameter("title", "从条码打印导入-" + Title);
                 // The total here is the full row count, which matches the denominator in Do's
                 // final message.
-                request0.SetParameter("total", DataSource.Rows.Count);
-                request0.SetParameter("successCount", success);
-                caller0.Entrance(request0);
+                recordRequest.SetParameter("total", DataSource.Rows.Count);
+                recordRequest.SetParameter("successCount", success);
+                recordCaller.Entrance(recordRequest);
             });
             ShowLog("结束提交数据到服务器：" + success + "/" + dataRows.Length);
             return true;
