@@ -27,8 +27,8 @@ namespace BarCode
         {
             try
             {
-                var companyFace = new BLLBarCode();
-                var menuString = companyFace.GetImportMenus();
+                var bll = new BLLBarCode();
+                var menuString = bll.GetImportMenus();
                 var jMenus = JArray.Parse(menuString);
                 var menuItems = new List<MenuItem>();
                 foreach (JObject jMenu in jMenus)

@@ -23,7 +23,7 @@ namespace BarCode.Import.Engine
             {
                 // The list is rebuilt on every property access, and the base class reads this
                 // property many times for each row.
-                List<ColumnRule> rule = new List<ColumnRule>() { 
+                List<ColumnRule> rules = new List<ColumnRule>() { 
                     new ColumnRule(){ Name="档案号",Field="sercode",VerificationCode=ColumnRuleCode.String},
                     new ColumnRule(){ Name="车牌号"  ,Field="platenumber",VerificationCode=ColumnRuleCode.String,Required=true},
                     new ColumnRule(){ Name="VIN码"   ,Field="vin",VerificationCode=ColumnRuleCode.String},
@@ -46,7 +46,7 @@ namespace BarCode.Import.Engine
 
                 };
 
-                return rule; ;
+                return rules; ;
             }
         }
     }
