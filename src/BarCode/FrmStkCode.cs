@@ -65,12 +65,12 @@ namespace BarCode
             cbbwhname.ValueMember = "Id";
             cbbwhname.DataSource = dtstore;
 
-            ArrayList arrylist = new ArrayList();
-            arrylist.Add(new DictionaryEntry("1", "全模糊"));
-            arrylist.Add(new DictionaryEntry("2", "左匹配"));
-            arrylist.Add(new DictionaryEntry("3", "右匹配"));
-            arrylist.Add(new DictionaryEntry("4", "精确"));
-            cbbmatchrule.DataSource = arrylist;
+            ArrayList matchRules = new ArrayList();
+            matchRules.Add(new DictionaryEntry("1", "全模糊"));
+            matchRules.Add(new DictionaryEntry("2", "左匹配"));
+            matchRules.Add(new DictionaryEntry("3", "右匹配"));
+            matchRules.Add(new DictionaryEntry("4", "精确"));
+            cbbmatchrule.DataSource = matchRules;
             cbbmatchrule.DisplayMember = "Value";
             cbbmatchrule.ValueMember = "Key";
             cbbmatchrule.SelectedValue = "1";
@@ -115,10 +115,10 @@ namespace BarCode
             packet.SetParameter("orderBy", orderby);
             packet.Pager.PageSize = (int)this.winFormPager1.PageSize;
             packet.Pager.PageIndex = this.winFormPager1.CurrentPage;
-            var rBill = caller.Entrance(packet);
-            gvStkDetail.DataSource = rBill.GetResultItemValue("table");
+            var response = caller.Entrance(packet);
+            gvStkDetail.DataSource = response.GetResultItemValue("table");
             // RecordCount must be set before InitPageInfo so the pager shows the new total.
-            winFormPager1.RecordCount = _c.ToInt(rBill.GetResultItemValue("rcount"));
+            winFormPager1.RecordCount = _c.ToInt(response.GetResultItemValue("rcount"));
             winFormPager1.InitPageInfo();
             // The grid is rebuilt from the new table, so the sort arrow has to be put back on the
             // sorted column.
@@ -181,10 +181,10 @@ namespace BarCode
             {
                 this.btnPrint.Enabled = false;
             }));
-            ShowEditRS btf = new ShowEditRS(this.BillType);
-            btf.DataSource = gvStkDetail.DataSource as DataTable;
-            btf.StyleFileName = item.Value;
-            btf.ShowPrint();
+            ShowEditRS printHelper = new ShowEditRS(this.BillType);
+            printHelper.DataSource = gvStkDetail.DataSource as DataTable;
+            printHelper.StyleFileName = item.Value;
+            printHelper.ShowPrint();
 
             this.btnPrint.Enabled = true;
         }
@@ -201,14 +201,14 @@ namespace BarCode
 
         private void btnEditStyle_Click(object sender, EventArgs e)
         {
-            ShowEditRS btf = new ShowEditRS(this.BillType);
-            btf.DataSource = (DataTable)gvStkDetail.DataSource;
+            ShowEditRS printHelper = new ShowEditRS(this.BillType);
+            printHelper.DataSource = (DataTable)gvStkDetail.DataSource;
             ComboxItem item = this.cbReportStyle.SelectedItem as ComboxItem;
             if (item != null)
             {
-                btf.StyleFileName = _c.IfNull(item.Value);
+                printHelper.StyleFileName = _c.IfNull(item.Value);
             }
-            btf.ShowDesign();
+            printHelper.ShowDesign();
             // Reload the style list after the designer closes, since styles may have been added or
             // renamed.
             this.InitializeData();

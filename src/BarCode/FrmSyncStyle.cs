@@ -23,8 +23,8 @@ namespace BarCode
         {
             // 请求参数集的对象
             RequestPacket request = new RequestPacket("PlatformConfigAction.GetSystemPrintStyles");
-            DataCenterServerCaller r = new DataCenterServerCaller();
-            ResponsePacket response = r.Entrance(request); 
+            DataCenterServerCaller caller = new DataCenterServerCaller();
+            ResponsePacket response = caller.Entrance(request); 
             if (response.State <= 0)
             {
                 return false;
@@ -152,8 +152,8 @@ namespace BarCode
             // 请求参数集的对象
             RequestPacket request = new RequestPacket("PlatformConfigAction.DeleteSystemPrintStyles");
             request.SetParameter("ids", string.Join(",", ids));
-            DataCenterServerCaller r = new DataCenterServerCaller();
-            r.Entrance(request);
+            DataCenterServerCaller caller = new DataCenterServerCaller();
+            caller.Entrance(request);
             // The list is reloaded whatever the reply.
             OnRead();
         }

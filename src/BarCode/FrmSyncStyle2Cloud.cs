@@ -56,18 +56,18 @@ namespace BarCode
         {
             // The group is looked up by Code, so repeated calls for one code share a group. Its
             // Tag carries the BillType that the upload reads.
-            ListViewGroup listGroup4PA = this.lvStyles.Groups[bt.Code];
-            if (listGroup4PA == null)
+            ListViewGroup listGroup = this.lvStyles.Groups[bt.Code];
+            if (listGroup == null)
             {
-                listGroup4PA = this.lvStyles.Groups.Add(bt.Code, bt.Title);
-                listGroup4PA.Tag = bt;
+                listGroup = this.lvStyles.Groups.Add(bt.Code, bt.Title);
+                listGroup.Tag = bt;
             }
             foreach (var item in files)
             {
                 // Drops only the last extension; "label.v2.mrt" becomes "label.v2".
                 string fName = item.Name.Remove(item.Name.LastIndexOf("."));
                 var listItem = this.lvStyles.Items.Add(fName);
-                listItem.Group = listGroup4PA;
+                listItem.Group = listGroup;
                 listItem.SubItems.Add(fName);
                 listItem.Tag = item;
                 listItem.Name = item.GetHashCode().ToString();
@@ -90,7 +90,7 @@ namespace BarCode
 
             this.Invoke(new Action(() => { this.btnDownload.Enabled = false; }));
 
-            DataCenterServerCaller msc = new DataCenterServerCaller();
+            DataCenterServerCaller caller = new DataCenterServerCaller();
             foreach (ListViewItem listItem in this.lvStyles.Items)
             {
                 // Only checked items whose Tag is a FileInfo and whose group carries a BillType
@@ -127,7 +127,7 @@ namespace BarCode
 
                 // Requests go one at a time in list order; the completion message appears only
                 // after the last one returns.
-                msc.Entrance(packetRequest);
+                caller.Entrance(packetRequest);
             }
 
             this.btnDownload.Enabled = true;
