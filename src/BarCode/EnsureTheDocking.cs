@@ -429,7 +429,7 @@ namespace BarCode
                     };
                     // The id and type are queued for the server update before the detail check.
                     // Either way, nothing is saved unless every checked document passes.
-                    invoicedBills.Add(new Dictionary<string, string> { { "id", id.ToString() }, { "bt", typ.ToString() } });
+                    invoicedBills.Add(new Dictionary<string, string> { { "id", id.ToString() }, { "bt", typ } });
                     DataTable dtdetail = new BLLBarCode().GetEnsureTheDetail(id, typ);
                     // One checked document without line items aborts the whole batch. Nothing is
                     // saved, and the loading form and button are restored.

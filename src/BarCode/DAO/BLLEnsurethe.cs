@@ -42,7 +42,7 @@ namespace BarCode.DAO
             double batchSize = 30d;
             // Batch count rounds up, e.g. 65 records give ceiling(65 / 30.0) = 3 batches: 30, 30
             // and 5.
-            int batchCount = _c.ToInt(Math.Ceiling(Convert.ToDouble(datas.Count / batchSize)));
+            int batchCount = _c.ToInt(Math.Ceiling(datas.Count / batchSize));
             int start = 0;
             for (int j = 0; j < batchCount; j++)
             {

@@ -46,7 +46,7 @@ namespace BarCode.Import.Engine
 
                 };
 
-                return rules; ;
+                return rules;
             }
         }
     }
