@@ -35,11 +35,10 @@ namespace BarCode
             // Invoke blocks the calling worker until the UI thread has applied the change.
             if (this.InvokeRequired)
             {
-                Action act = () =>
+                this.Invoke(new Action(() =>
                 {
                     btn_ok.Visible = visible;
-                };
-                this.Invoke(act);
+                }));
             }
             else
             { 
@@ -51,11 +50,10 @@ namespace BarCode
         {
             if (this.InvokeRequired)
             {
-                Action act = () =>
+                this.Invoke(new Action(() =>
                 {
                     this.Close();
-                };
-                this.Invoke(act);
+                }));
             }
             else
             {
@@ -72,15 +70,14 @@ namespace BarCode
         {
             if (this.InvokeRequired)
             {
-                Action act = () =>
+                this.Invoke(new Action(() =>
                 {
                     if (!string.IsNullOrEmpty(msg))
                     {
                         txt_msg.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + ":" + msg;
                     }
                     prg_loading.Value = progress;
-                };
-                this.Invoke(act);
+                }));
             }
             else
             {

@@ -18,8 +18,7 @@ namespace BarCode.Entity
         public override string ToString()
         {
             string constr = "Data Source={0};User Id={1};Password={2};Database={3};";
-            string rs = string.Format(constr, this.Server, this.UserName, this.Passwrod, this.Database);
-            return rs;
+            return string.Format(constr, this.Server, this.UserName, this.Passwrod, this.Database);
         }
     }
 }
