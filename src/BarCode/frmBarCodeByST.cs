@@ -149,9 +149,9 @@ namespace BarCode
             }
 
             #region 日期
-            DateTime date1 = dtpDateBegin.Value.Date, date2 = dtpDateEnd.Value.Date;
-            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + date1.ToString("yyyy-MM-dd") + "'");
-            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + date2.ToString("yyyy-MM-dd") + "'");
+            DateTime stockInBegin = dtpDateBegin.Value.Date, stockInEnd = dtpDateEnd.Value.Date;
+            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + stockInBegin.ToString("yyyy-MM-dd") + "'");
+            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + stockInEnd.ToString("yyyy-MM-dd") + "'");
             if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
                 strSql.Append(" and v.rentid=" +AppUtil.CurrentRentId);
@@ -197,13 +197,13 @@ namespace BarCode
             {
                 return;
             }
-            string f = _c.IfNull(cbCntField.SelectedValue);
+            string countField = _c.IfNull(cbCntField.SelectedValue);
             switch (CurrentBillType.Code)
             {
                 case "ST":
                     if (dt.Columns.Contains("数量") && dt.Columns.Contains("bznumber"))
                     {
-                        if (f.Equals("qty", StringComparison.CurrentCultureIgnoreCase))
+                        if (countField.Equals("qty", StringComparison.CurrentCultureIgnoreCase))
                         {
                             foreach (DataRow dr in dt.Rows)
                             {
@@ -306,13 +306,13 @@ namespace BarCode
                 return;
             }
             DataTable dt = ds.Tables[0];
-            string f = _c.IfNull(cbCntField.SelectedValue);
+            string countField = _c.IfNull(cbCntField.SelectedValue);
             switch (CurrentBillType.Code)
             {
                 case "ST":
                     if (dt.Columns.Contains("数量") && dt.Columns.Contains("bznumber"))
                     {
-                        if (f.Equals("qty", StringComparison.CurrentCultureIgnoreCase))
+                        if (countField.Equals("qty", StringComparison.CurrentCultureIgnoreCase))
                         {
                             foreach (DataRow dr in dt.Rows)
                             {
@@ -348,9 +348,9 @@ namespace BarCode
                 case "SE":
                 case "SK":
                     // For SE and SK the count column is whatever cbCntField holds. cbCntField is
-                    // only filled for ST, so here f is usually empty and the block is skipped
+                    // only filled for ST, so here countField is usually empty and the block is skipped
                     // unless a column with that name exists.
-                    if (dt.Columns.Contains(f) && dt.Columns.Contains("bznumber"))
+                    if (dt.Columns.Contains(countField) && dt.Columns.Contains("bznumber"))
                     {
                         //数量/包装数，向上取整 
                         foreach (DataRow dr in dt.Rows)
@@ -363,7 +363,7 @@ namespace BarCode
                             // The count is rounded up so a partial pack still gets a label.
                             // Example: quantity 25 with pack 10 gives Ceiling(2.5) = 3 labels, and
                             // a pack of 0 or less is treated as 1.
-                            dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[f]) / bznumber);
+                            dr["打印张数"] = Math.Ceiling(_c.ToDecimal(dr[countField]) / bznumber);
                         }
                     }
                     break;
@@ -461,9 +461,9 @@ namespace BarCode
             #endregion
 
             #region 入库日期
-            DateTime date1 = dtpDateBegin.Value.Date, date2 = dtpDateEnd.Value.Date;
-            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + date1.ToString("yyyy-MM-dd") + "'");
-            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + date2.ToString("yyyy-MM-dd") + "'");
+            DateTime stockInBegin = dtpDateBegin.Value.Date, stockInEnd = dtpDateEnd.Value.Date;
+            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')>= '" + stockInBegin.ToString("yyyy-MM-dd") + "'");
+            strSql.Append(" and to_char(v.入库日期,'yyyy-mm-dd')<= '" + stockInEnd.ToString("yyyy-MM-dd") + "'");
 
             if (!string.IsNullOrEmpty(_c.IfNull(AppUtil.CurrentRentId)))
             {
@@ -607,10 +607,10 @@ namespace BarCode
         {
             if (gvDetail.SelectedRows.Count > 0)
             {
-                string BZ = gvDetail.SelectedRows[0].Cells["包装数"].Value.ToString();
+                string packSize = gvDetail.SelectedRows[0].Cells["包装数"].Value.ToString();
                 // A blank pack cell shows as "001", matching the three-digit form that txtBZ_KeyUp
                 // keeps.
-                txtBZ.Text = string.IsNullOrEmpty(BZ) ? "001" : BZ;
+                txtBZ.Text = string.IsNullOrEmpty(packSize) ? "001" : packSize;
 
                 decimal iPrintCnt = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
                 if (iPrintCnt < 0)
@@ -804,22 +804,22 @@ namespace BarCode
                 {
                     return;
                 }
-                string s = packetNum.ToString();
+                string packText = packetNum.ToString();
                 // The pack size is kept as three digits with leading zeros. For example, 5 becomes
                 // "005", and values of 1000 or more keep all their digits.
-                if (s.Length != 3)
+                if (packText.Length != 3)
                 {
-                    s = s.PadLeft(3, '0');
+                    packText = packText.PadLeft(3, '0');
                 }
-                txtBZ.Text = s;
+                txtBZ.Text = packText;
                 txtBZ.SelectionStart = txtBZ.Text.Length;
                 string barcode = gvDetail.SelectedRows[0].Cells["条形码"].Value.ToString();
                 // The last three characters of the barcode are taken to be the pack-size suffix
-                // and are replaced with s. A barcode shorter than 3 characters makes Substring
+                // and are replaced with packText. A barcode shorter than 3 characters makes Substring
                 // throw.
                 barcode = barcode.Substring(0, barcode.Length - 3);
-                gvDetail.SelectedRows[0].Cells["条形码"].Value = barcode + s;
-                gvDetail.SelectedRows[0].Cells["包装数"].Value = s;
+                gvDetail.SelectedRows[0].Cells["条形码"].Value = barcode + packText;
+                gvDetail.SelectedRows[0].Cells["包装数"].Value = packText;
             }
         }
 
@@ -946,8 +946,8 @@ namespace BarCode
 
         private void btnSaveDisplay_Click(object sender, EventArgs e)
         {
-            bool iret = AppUtil.SaveDisplayConfig(gvDetail, "STD");
-            if (iret)
+            bool saved = AppUtil.SaveDisplayConfig(gvDetail, "STD");
+            if (saved)
             {
                 MessageBox.Show("保存成功");
             }
