@@ -226,15 +226,15 @@ namespace BarCode
             
             if (gvDetail.SelectedRows.Count > 0)
             {
-                decimal c = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
+                decimal printCount = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
                 // A negative count is clamped to 0 because the spinner cannot go below 0. Its
                 // maximum is 9999.
-                if (c < 0)
+                if (printCount < 0)
                 {
-                    c = 0;
+                    printCount = 0;
                 }
 
-                nudPrintCnt.Value = c;
+                nudPrintCnt.Value = printCount;
             }
         }
 
@@ -495,12 +495,12 @@ namespace BarCode
             string bz = gvDetail.SelectedRows[0].Cells["包装数"].Value.ToString();
             // An empty pack size is shown as "001".
             txtBZ.Text = String.IsNullOrEmpty(bz) ? "001" : bz;
-            decimal di = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
-            if (di < 0)
+            decimal printCount = Math.Ceiling(_c.ToDecimal(gvDetail.SelectedRows[0].Cells["打印张数"].Value));
+            if (printCount < 0)
             {
-                di = 0;
+                printCount = 0;
             }
-            nudPrintCnt.Value = di;
+            nudPrintCnt.Value = printCount;
 
             txtBaseBarCode.Text = gvDetail.SelectedRows[0].Cells["基本条码"].Value.ToString();
         }
@@ -636,25 +636,25 @@ namespace BarCode
             if (!int.TryParse(txtBZ.Text, out packNumber)) { return; }
             // The pack count is written as three digits so it fits the barcode suffix, e.g. 5
             // becomes "005".
-            string str = packNumber.ToString();
-            if (str.Length != 3)
+            string packText = packNumber.ToString();
+            if (packText.Length != 3)
             {
-                str = str.PadLeft(3, '0');
+                packText = packText.PadLeft(3, '0');
             }
 
             // Moving the caret to the end keeps typing natural after the text is rewritten on each
             // key release.
-            txtBZ.Text = str; txtBZ.SelectionStart = txtBZ.Text.Length;
+            txtBZ.Text = packText; txtBZ.SelectionStart = txtBZ.Text.Length;
 
-            string code = gvDetail.SelectedRows[0].Cells["条形码"].Value.ToString();
+            string barcode = gvDetail.SelectedRows[0].Cells["条形码"].Value.ToString();
             // The last three characters of the barcode hold the pack count. They are cut off here
             // and replaced with the padded value, e.g. "6901234567012" with pack 24 becomes
             // "6901234567024".
-            code = code.Substring(0, code.Length - 3);
-            gvDetail.SelectedRows[0].Cells["条形码"].Value = code + str;
+            barcode = barcode.Substring(0, barcode.Length - 3);
+            gvDetail.SelectedRows[0].Cells["条形码"].Value = barcode + packText;
             // The padded string is stored, not the number, so the grid shows the same form that
             // went into the barcode.
-            gvDetail.SelectedRows[0].Cells["包装数"].Value = str;
+            gvDetail.SelectedRows[0].Cells["包装数"].Value = packText;
         }
 
         /// <summary>
@@ -683,11 +683,11 @@ namespace BarCode
 
         private void gvBill_ColumnAdded(object sender, DataGridViewColumnEventArgs e)
         {
-            string cell = e.Column.HeaderText;
+            string headerText = e.Column.HeaderText;
             // Only columns whose header matches AppUtil.REG_INCLUDE_CHN stay visible. Internal
             // fields such as bznumber, prodid and whid stay hidden but remain available for
             // printing.
-            if (!AppUtil.REG_INCLUDE_CHN.IsMatch(cell))
+            if (!AppUtil.REG_INCLUDE_CHN.IsMatch(headerText))
             {
                 e.Column.Visible = false;
             }
@@ -695,8 +695,8 @@ namespace BarCode
 
         private void gvDetail_ColumnAdded(object sender, DataGridViewColumnEventArgs e)
         {
-            string cell = e.Column.HeaderText;
-            if (!AppUtil.REG_INCLUDE_CHN.IsMatch(cell))
+            string headerText = e.Column.HeaderText;
+            if (!AppUtil.REG_INCLUDE_CHN.IsMatch(headerText))
             {
                 e.Column.Visible = false;
             }
