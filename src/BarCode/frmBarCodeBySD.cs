@@ -139,11 +139,9 @@ namespace BarCode
             if (CurrentBillType.Code == "SD")
             {
                 //创建日期
-                var bTime = dateBegins.Value;
                 // Dates are compared as zero-padded yyyy-mm-dd strings, so text order equals date
                 // order. Both ends are inclusive for the whole day.
                 sWhere.Append(" and to_char(v.创建日期,'yyyy-mm-dd')>= '" + dateBegins.Value.ToString("yyyy-MM-dd") + "'");
-                var eTime = dateEnds.Value;
                 sWhere.Append(" and to_char(v.创建日期,'yyyy-mm-dd')<= '" + dateEnds.Value.ToString("yyyy-MM-dd") + "'");
             }
 
@@ -328,9 +326,7 @@ namespace BarCode
                     }
                 }
                 //创建日期
-                var bTime = dateBegins.Value;
                 sWhere.Append(" and to_char(v.创建日期,'yyyy-mm-dd')>= '" + dateBegins.Value.ToString("yyyy-MM-dd") + "'");
-                var eTime = dateEnds.Value;
                 sWhere.Append(" and to_char(v.创建日期,'yyyy-mm-dd')<= '" + dateEnds.Value.ToString("yyyy-MM-dd") + "'");
             }
 
