@@ -185,7 +185,7 @@ namespace BarCode
             DataTable dtMain = gvDetail.DataSource as DataTable;
             if (dtMain == null) return;
             //条码件数处理
-            var PackagesField = cbCntField.SelectedValue.IfNull();
+            var countField = cbCntField.SelectedValue.IfNull();
             switch (CurrentBillType.Code)
             {
                 case "SD":
@@ -193,7 +193,7 @@ namespace BarCode
                     {
                         // When the chosen count field is "packages" itself, every line gets one
                         // label per 件数, rounded up. Otherwise the count is split by packages.
-                        if (PackagesField.Equals("packages", StringComparison.CurrentCultureIgnoreCase))
+                        if (countField.Equals("packages", StringComparison.CurrentCultureIgnoreCase))
                         {
                             foreach (DataRow dr in dtMain.Rows)
                             {
@@ -204,13 +204,13 @@ namespace BarCode
                         {
                             foreach (DataRow dr in dtMain.Rows)
                             {
-                                decimal d = dr["packages"].ToDecimal();
-                                if (d <= 0) d = 1;
+                                decimal packages = dr["packages"].ToDecimal();
+                                if (packages <= 0) packages = 1;
                                 // Lines per label: 件数 divided by packages, rounded up. For
                                 // example, 件数 10 and packages 4 give 3 labels. A packages value of
                                 // zero or less counts as 1, so the division never fails and the
                                 // line prints 件数 labels.
-                                dr["打印张数"] = Math.Ceiling(dr["件数"].ToDecimal() / d);
+                                dr["打印张数"] = Math.Ceiling(dr["件数"].ToDecimal() / packages);
                             }
                         }
                     }
@@ -241,22 +241,22 @@ namespace BarCode
             DataTable dtMain = dsResult.Tables[0];
 
             //条码件数处理
-            var PackagesField = cbCntField.SelectedValue.IfNull();
+            var countField = cbCntField.SelectedValue.IfNull();
             switch (CurrentBillType.Code)
             {
                 case "SD":
-                    if (dtMain.Columns.Contains(PackagesField) && dtMain.Columns.Contains("packages"))
+                    if (dtMain.Columns.Contains(countField) && dtMain.Columns.Contains("packages"))
                     {                  
                             foreach (DataRow dr in dtMain.Rows)
                             {
-                                decimal d = dr["packages"].ToDecimal();
-                                if (d <= 0) d = 1;
+                                decimal packages = dr["packages"].ToDecimal();
+                                if (packages <= 0) packages = 1;
                                 // Same rule as in ResetDetailPrintNumber: with "packages" chosen
                                 // every line gets one label per 件数; otherwise 件数 is split by
                                 // packages. Lines whose packages value is zero or less fall back
                                 // to a divisor of 1.
-                                dr["打印张数"] = PackagesField.Equals("packages", StringComparison.CurrentCultureIgnoreCase)
-                                    ? Math.Ceiling(dr["件数"].ToDecimal()) : Math.Ceiling(dr["件数"].ToDecimal() / d);
+                                dr["打印张数"] = countField.Equals("packages", StringComparison.CurrentCultureIgnoreCase)
+                                    ? Math.Ceiling(dr["件数"].ToDecimal()) : Math.Ceiling(dr["件数"].ToDecimal() / packages);
                             }                     
                     }
                     break;
