@@ -101,13 +101,13 @@ namespace BarCode
 
         private void btnSearch_Click(object sender, EventArgs e)
         {
-            frmLoading frmLoading = new frmLoading();
+            frmLoading loading = new frmLoading();
 
             // The loading form is shown on the UI thread. DoEvents lets it paint before the query
             // below blocks the thread.
             this.Invoke(new EventHandler((dp, s) =>
             {
-                frmLoading.Show();
+                loading.Show();
                 btnSearch.Enabled = false;
 
                 Application.DoEvents();
@@ -171,7 +171,7 @@ namespace BarCode
             finally
             {
                 btnSearch.Enabled = true;
-                frmLoading.Close();
+                loading.Close();
             }
             // The count is cleared first, so a null result does not leave the previous total on
             // the pager.
@@ -445,8 +445,8 @@ namespace BarCode
         /// </summary>
         private void btnSaveDisplay_Click(object sender, EventArgs e)
         {
-            bool flag = AppUtil.SaveDisplayConfig(this.gvBill, "BillDetail_" + this.CurrentBillType.Code);
-            if (flag)
+            bool saved = AppUtil.SaveDisplayConfig(this.gvBill, "BillDetail_" + this.CurrentBillType.Code);
+            if (saved)
             {
                 MessageBox.Show("保存成功");
             }
