@@ -182,8 +182,8 @@ namespace BarCode
         private void btnPrint_Click(object sender, EventArgs e)
         {
             AppUtil.EndGridEdit(gvStkDetail);
-            ComboxItem surrentStyle = cbReportStyle.SelectedItem as ComboxItem;
-            if (surrentStyle == null)
+            ComboxItem currentStyle = cbReportStyle.SelectedItem as ComboxItem;
+            if (currentStyle == null)
             {
                 return;
             }
@@ -199,13 +199,13 @@ namespace BarCode
                 btnPrint.Enabled = true;
                 return;
             }
-            DataTable dtMaster = new DataTable();
+            DataTable dtPrint = new DataTable();
             DataRow drDetail = dtDeList.NewRow();
             if (dtDeList != null && dtDeList.Rows.Count > 0)
             {
                 // The cloned table is separate from the grid, so the refresh on line 652 rebinds
                 // the grid without changing what gets printed.
-                dtMaster = dtDeList.Clone();
+                dtPrint = dtDeList.Clone();
                 for (int i = 0; i < gvStkDetail.Rows.Count; i++)
                 {
                     if (_c.ToBoolean(gvStkDetail.Rows[i].Cells["cb_checks"].Value))
@@ -216,40 +216,40 @@ namespace BarCode
                         if (dr.Length > 0)
                         {
                             drDetail = dr[0];
-                            dtMaster.ImportRow(drDetail);
+                            dtPrint.ImportRow(drDetail);
                         }
                     }
                 }
             }
-            if (dtMaster.Rows.Count <= 0)
+            if (dtPrint.Rows.Count <= 0)
             {
                 MessageBox.Show(@"请选择要打印的数据！");
                 btnPrint.Enabled = true;
                 return;
             }
-            showRs.DataSource = dtMaster;
-            showRs.StyleFileName = surrentStyle.Value;
-            StringBuilder str = new StringBuilder(256);
+            showRs.DataSource = dtPrint;
+            showRs.StyleFileName = currentStyle.Value;
+            StringBuilder sbPrintNum = new StringBuilder(256);
             List<string> customIds = new List<string>();
             string strJson = JsonUtil.ObjectToJson(customIds);
-            StringBuilder strPrintCount = new StringBuilder(256);
+            StringBuilder sbIsReplay = new StringBuilder(256);
             foreach (DataRow row in showRs.DataSource.Rows)
             {
 
                 // Each entry is "detailId_copies,". For example, detail 12 with 打印张数 3 gives
                 // "12_3,".
-                str.AppendFormat("{0}_{1},", _c.ToInt(row["detailId"]), _c.ToInt(row["打印张数"]));
+                sbPrintNum.AppendFormat("{0}_{1},", _c.ToInt(row["detailId"]), _c.ToInt(row["打印张数"]));
                 // Each entry is "prodid_wid," for the same selected rows.
-                strPrintCount.AppendFormat("{0}_{1},", _c.ToInt(row["prodid"]), _c.ToInt(row["wid"]));
+                sbIsReplay.AppendFormat("{0}_{1},", _c.ToInt(row["prodid"]), _c.ToInt(row["wid"]));
             }
             // The list is re-queried only when the print-count update returns 1. The labels are
             // still printed either way.
-            if (bll.UpdatePrintNumByST(str.ToString(), strJson) == 1)
+            if (bll.UpdatePrintNumByST(sbPrintNum.ToString(), strJson) == 1)
             {
                 //更新数据
                 btnSearch_Click(btnPrint, new EventArgs());
             }
-            bll.UpdateIsReplay(strPrintCount.ToString());
+            bll.UpdateIsReplay(sbIsReplay.ToString());
 
             btnPrint.Enabled = true;
             showRs.ShowPrint();
@@ -263,10 +263,10 @@ namespace BarCode
             }));
             ShowEditRS showRS = new ShowEditRS(CurrentBillType);
             showRS.DataSource = (DataTable)gvStkDetail.DataSource;
-            ComboxItem surrentStyle = cbReportStyle.SelectedItem as ComboxItem;
-            if (surrentStyle != null)
+            ComboxItem currentStyle = cbReportStyle.SelectedItem as ComboxItem;
+            if (currentStyle != null)
             {
-                showRS.StyleFileName = surrentStyle.Value;
+                showRS.StyleFileName = currentStyle.Value;
             }
             showRS.ShowDesign();
 
