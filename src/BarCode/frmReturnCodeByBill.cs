@@ -86,7 +86,7 @@ namespace BarCode
                     strOrderBy += " desc ";
                 }
             }
-            string strDateBegin = dateBegin.Text.ToString();
+            string strDateBegin = dateBegin.Text;
             // The end date is moved forward one day and passed as the upper bound, so lines from
             // the whole chosen end day are included. For example, picking 2-05 sends the next day,
             // 2-06.
@@ -363,7 +363,7 @@ namespace BarCode
                 if (_bt == null)
                 {
                     _bt = new BillType();
-                    _bt.Code = this.Parameter as string;
+                    _bt.Code = this.Parameter;
                     _bt.Title = this.Text;
                 }
                 return _bt;
