@@ -203,7 +203,7 @@ namespace BarCode
             DataRow drDetail = dtDeList.NewRow();
             if (dtDeList != null && dtDeList.Rows.Count > 0)
             {
-                // The cloned table is separate from the grid, so the refresh on line 652 rebinds
+                // The cloned table is separate from the grid, so the refresh after the count update rebinds
                 // the grid without changing what gets printed.
                 dtPrint = dtDeList.Clone();
                 for (int i = 0; i < gvStkDetail.Rows.Count; i++)
@@ -307,7 +307,7 @@ namespace BarCode
         private void gvStkDetail_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             // Column 0 (the tick box) and column 1 never sort. A sortColumn of 0 is read as "no
-            // sort", which is why line 507 tests for greater than 0.
+            // sort", which is why btnSearch_Click tests for greater than 0.
             if (e.ColumnIndex > 1)
             {
                 sortColumn = e.ColumnIndex;
