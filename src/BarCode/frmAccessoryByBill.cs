@@ -69,37 +69,37 @@ namespace BarCode
                 this.BtnSerch.Enabled = false;
             }));
 
-            bool IsSerch = false;
+            bool hasCondition = false;
             string sqlWhere = "";
             if (txtProdCode.Text != "")
             {
                 sqlWhere = sqlWhere + " and v.配件编码 like '%" + SqlText(txtProdCode.Text) + "%'";
-                IsSerch = true;
+                hasCondition = true;
             }
             if (txtProdName.Text != "")
             {
                 sqlWhere = sqlWhere + " and v.配件名称 like '%" + SqlText(txtProdName.Text) + "%'";
-                IsSerch = true;
+                hasCondition = true;
             }
             if (txtSpec.Text != "")
             {
                 sqlWhere = sqlWhere + " and v.规格 like '%" + SqlText(txtSpec.Text) + "%'";
-                IsSerch = true;
+                hasCondition = true;
             }
             if (txtDRAWINGNO.Text != "")
             {
                 sqlWhere = sqlWhere + " and v.图号 like '%" + SqlText(txtDRAWINGNO.Text) + "%'";
-                IsSerch = true;
+                hasCondition = true;
             }
             if (txtadress.Text != "")
             {
                 sqlWhere = sqlWhere + " and v.产地 like '%" + SqlText(txtadress.Text) + "%'";
-                IsSerch = true;
+                hasCondition = true;
             }
             if (txtFitcarName.Text != "")
             {
                 sqlWhere = sqlWhere + " and v.适用车型 like '%" + SqlText(txtFitcarName.Text) + "%'";
-                IsSerch = true;
+                hasCondition = true;
             }
             // Tenant and branch filters are appended whatever the user typed, but they do not
             // count as a search condition.
@@ -117,7 +117,7 @@ namespace BarCode
 
             // At least one text box must be filled; tenant and branch alone are refused, so an
             // empty form never loads the whole scope.
-            if (!IsSerch)
+            if (!hasCondition)
             {
                 MessageBox.Show("请输入条件！");
                 this.BtnSerch.Enabled = true;
@@ -158,26 +158,26 @@ namespace BarCode
 
             var cbItem = (cbReportStyle.SelectedItem as ComboxItem);
             if (cbItem == null) { this.BtnStkPrint.Enabled = true; return; }
-            ShowEditRS s = new ShowEditRS(this.BillType);
-            s.DataSource = (this.dataGridView1.DataSource as System.Data.DataTable);
-            s.StyleFileName = cbItem.Value;
+            ShowEditRS showRS = new ShowEditRS(this.BillType);
+            showRS.DataSource = (this.dataGridView1.DataSource as System.Data.DataTable);
+            showRS.StyleFileName = cbItem.Value;
 
-            s.ShowPrint();
+            showRS.ShowPrint();
 
             this.BtnStkPrint.Enabled = true;
         }
 
         private void BtnEditStyle_Click(object sender, EventArgs e)
         {
-            ShowEditRS s = new ShowEditRS(this.BillType);
-            s.DataSource = (System.Data.DataTable)this.dataGridView1.DataSource;
+            ShowEditRS showRS = new ShowEditRS(this.BillType);
+            showRS.DataSource = (System.Data.DataTable)this.dataGridView1.DataSource;
             var cbItem = (cbReportStyle.SelectedItem as ComboxItem);
             if (cbItem != null)
             {
-                s.StyleFileName = XFrame.Util._c.IfNull(cbItem.Value);
+                showRS.StyleFileName = XFrame.Util._c.IfNull(cbItem.Value);
             }
 
-            s.ShowDesign();
+            showRS.ShowDesign();
             InitializeData();
         }
 
