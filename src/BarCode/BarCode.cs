@@ -91,8 +91,8 @@ namespace BarCode
             string path = Application.StartupPath + "\\ReportStyle\\" + reportName;
             if (File.Exists(path))
             {
-                FileInfo jshfIo = new FileInfo(path);
-                RdlcVersion = jshfIo.CreationTime.ToString("yyyyMMddHHmmss");
+                FileInfo cachedFile = new FileInfo(path);
+                RdlcVersion = cachedFile.CreationTime.ToString("yyyyMMddHHmmss");
             }
             ResponsePacket response = this.IsView == 0 ? new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId,RdlcVersion)
                 : new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId, RdlcVersion, this.IsView, this.ParameterId);
@@ -100,20 +100,20 @@ namespace BarCode
             {
                 StiReport report = new StiReport();
                 DataTable dtStyle = response.GetResultItemValue("report_style") as DataTable;
-                byte[] bt3 = new byte[0];
+                byte[] styleBytes = new byte[0];
                 // Template bytes are written to the cache only when the first style row has a
-                // non-empty "reports" value. Otherwise bt3 stays empty and the cached file at path
+                // non-empty "reports" value. Otherwise styleBytes stays empty and the cached file at path
                 // is loaded instead.
                 if (dtStyle != null && dtStyle.Rows.Count > 0 && !dtStyle.Rows[0]["reports"].ToString().Equals(""))
                 {
-                    bt3 = (byte[])dtStyle.Rows[0]["reports"];
-                    if (bt3.Length > 0)
+                    styleBytes = (byte[])dtStyle.Rows[0]["reports"];
+                    if (styleBytes.Length > 0)
                     {
                         if (!Directory.Exists(Application.StartupPath + "\\ReportStyle\\"))
                         {
                             Directory.CreateDirectory(Application.StartupPath + "\\ReportStyle\\");
                         }
-                        MemoryStream ms = new MemoryStream(bt3);
+                        MemoryStream ms = new MemoryStream(styleBytes);
                         // FileMode.Create replaces any existing cached template with the same
                         // name.
                         FileStream file = new FileStream(path, FileMode.Create);
@@ -137,9 +137,9 @@ namespace BarCode
                     }
                 }
 
-                if (bt3.Length > 0)
+                if (styleBytes.Length > 0)
                 {
-                    report.Load(bt3);
+                    report.Load(styleBytes);
                 }
                 else
                 {
@@ -589,12 +589,12 @@ namespace BarCode
                 }
                 // The number of copies is the ceiling of 打印张数, so 2.3 gives 3 rows. Zero or
                 // negative gives no rows and no padding. The source table must have a 打印张数 column.
-                decimal value = System.Math.Ceiling(_c.ToDecimal(dr["打印张数"]));
-                if (value <= 0)
+                decimal copies = System.Math.Ceiling(_c.ToDecimal(dr["打印张数"]));
+                if (copies <= 0)
                 {
                     continue;
                 }
-                for (int i = 0; i < value; i++)
+                for (int i = 0; i < copies; i++)
                 {
                     rtnValue.ImportRow(dr);
 
@@ -604,7 +604,7 @@ namespace BarCode
                 if (writeSwitch == "true")
                 {
 
-                    if (value % 2 != 0)
+                    if (copies % 2 != 0)
                     {
                         rtnValue.Rows.Add(rtnValue.NewRow());
                     }
@@ -670,12 +670,12 @@ namespace BarCode
         public static void SetDisplayConfig(DataGridView gv, string configName)
         {
             string path = XFrame.Util.EnvironmentUtil.FolderPath4App + "/Config/" + configName + ".config";
-            List<ColumnItem> obj = _c.XmlFile2Object<List<ColumnItem>>(path);
-            if (obj != null && obj.Count > 0)
+            List<ColumnItem> savedColumns = _c.XmlFile2Object<List<ColumnItem>>(path);
+            if (savedColumns != null && savedColumns.Count > 0)
             {
                 for (int i = 0; i < gv.Columns.Count; i++)
                 {
-                    ColumnItem column = MatchColumnItem(obj, gv.Columns[i].Name);
+                    ColumnItem column = MatchColumnItem(savedColumns, gv.Columns[i].Name);
                     if (column != null)
                     {
                         try
