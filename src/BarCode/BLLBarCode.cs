@@ -256,8 +256,8 @@ namespace BarCode
                 {
                     FilePath = LoadFile.Trim() + "config\\update.xml";
                 }
-                string NewVoer = string.Empty;
-                string local = string.Empty;
+                string localVersion = string.Empty;
+                string serverVersion = string.Empty;
                 string WebUrl = string.Empty;
                 XmlDocument doc = new XmlDocument();
                 doc.Load(FilePath);
@@ -266,7 +266,7 @@ namespace BarCode
                 {
                     if (node.Name == "Verson")
                     {
-                        NewVoer = node.InnerText.Trim();
+                        localVersion = node.InnerText.Trim();
                     }
                 }
                 DataCenterServerCaller callServer = new DataCenterServerCaller();
@@ -275,10 +275,10 @@ namespace BarCode
                 ResponsePacket response = callServer.Entrance(request);
                 if (response.State == 1)
                 {
-                    local = _c.IfNull(response.GetResultItemValue("version"));
+                    serverVersion = _c.IfNull(response.GetResultItemValue("version"));
                     WebUrl = _c.IfNull(response.GetResultItemValue("url"));
                 }
-                if (local.Trim().Equals(NewVoer.Trim(), StringComparison.CurrentCultureIgnoreCase))
+                if (serverVersion.Trim().Equals(localVersion.Trim(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     Responsestr[0] = "N";
                 }
@@ -286,7 +286,7 @@ namespace BarCode
                 {
                     Responsestr[0] = "Y";
                 }
-                Responsestr[1] = local;
+                Responsestr[1] = serverVersion;
                 Responsestr[2] = WebUrl;
                 return Responsestr;
             }
@@ -698,9 +698,9 @@ namespace BarCode
             request.SetParameter("orderBy", orderBy);
             request.SetParameter("dataJson", dataJson);
 
-            ResponsePacket respe = callServer.Entrance(request);
-            rcount = _c.ToInt(respe.GetResultItemValue("rcount"));
-            return respe.GetResultItemValue("EnsureTheDocking") as DataSet;
+            ResponsePacket response = callServer.Entrance(request);
+            rcount = _c.ToInt(response.GetResultItemValue("rcount"));
+            return response.GetResultItemValue("EnsureTheDocking") as DataSet;
         }
 
         public DataTable GetEnsureTheDetail(int ID, string bt)
@@ -711,8 +711,8 @@ namespace BarCode
             request.SetParameter("chainid", AppUtil.CurrentChainId);
             request.SetParameter("mid", ID);
             request.SetParameter("bt", bt);
-            ResponsePacket respe = callServer.Entrance(request);
-            return respe.GetResultItemValue("GetEnsureTheDetail") as DataTable;
+            ResponsePacket response = callServer.Entrance(request);
+            return response.GetResultItemValue("GetEnsureTheDetail") as DataTable;
         }
 
         public void UpdateEnsureThe()
@@ -721,8 +721,8 @@ namespace BarCode
             RequestPacket request = new RequestPacket("BarCodeAction.UpdateEnsureThe");
             request.SetParameter("rentid", AppUtil.CurrentRentId);
             request.SetParameter("chainid", AppUtil.CurrentChainId);
-            ResponsePacket respe = callServer.Entrance(request);
-            if (respe.State >= 0)
+            ResponsePacket response = callServer.Entrance(request);
+            if (response.State >= 0)
             {
                 MessageBox.Show("");
             }
@@ -742,8 +742,8 @@ namespace BarCode
             request.SetParameter("rentid", AppUtil.CurrentRentId);
             request.SetParameter("chainid", AppUtil.CurrentChainId);
             request.SetParameter("tickets", tickets);
-            ResponsePacket respe = callServer.Entrance(request);
-            return respe.State >= 0 ? _c.ToInt(respe.GetResultItemValue("count")) : -1;
+            ResponsePacket response = callServer.Entrance(request);
+            return response.State >= 0 ? _c.ToInt(response.GetResultItemValue("count")) : -1;
         }
 
         /// <summary>
@@ -792,12 +792,12 @@ namespace BarCode
         /// 打印模版操作
         /// </summary>
         /// <param name="action">操作（add/delete/edit/rename/setdefault）</param>
-        /// <param name="printerNamer">打印机名称</param>
+        /// <param name="printerName">打印机名称</param>
         /// <param name="rdlcid">rdlc模版ID</param>
         /// <param name="typeid">模版入口ID</param>
         /// <param name="filedata">文件流</param>
         /// <returns></returns>
-        public ResponsePacket PrintStyleOperation(string action, string typeid, string printerNamer, string rdlcid, string reportname,string rguid, byte[] filedata, int isdefault,string isview="")
+        public ResponsePacket PrintStyleOperation(string action, string typeid, string printerName, string rdlcid, string reportname,string rguid, byte[] filedata, int isdefault,string isview="")
         {
             BelreMexERPServerCaller callServer = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
             RequestPacket request = new RequestPacket("");
@@ -832,7 +832,7 @@ namespace BarCode
                 request.SetParameter("rdlcid", rdlcid);
                 request.SetParameter("flagid", typeid);
                 request.SetParameter("reportname", reportname.Trim().Replace("'", ""));
-                request.SetParameter("printername", printerNamer);
+                request.SetParameter("printername", printerName);
                 if ("setdefault".Equals(action.Trim(), StringComparison.CurrentCultureIgnoreCase))
                 {
                     request.SetParameter("setdefault", "1");
