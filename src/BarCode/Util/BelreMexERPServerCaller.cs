@@ -44,14 +44,14 @@ namespace BarCode.Util
         public ResponsePacket Entrance(RequestPacket request)
         {
 
-            ECommerceServiceCaller rsp = new ECommerceServiceCaller()
+            ECommerceServiceCaller caller = new ECommerceServiceCaller()
             {
                 EndPointName = _targetUrl.ToLower().Contains("https") ? END_POINT_NAME_HTTPS : END_POINT_NAME,
                 RentId = _targetSID,
                 ServiceUrl = _targetUrl
             };
            
-            return rsp.Entrance(request); 
+            return caller.Entrance(request); 
         }
     }
 }

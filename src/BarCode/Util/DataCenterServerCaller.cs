@@ -25,12 +25,12 @@ namespace BarCode.Util
         public ResponsePacket Entrance(RequestPacket request)
         {
             string url = _c.IfNull(ConfigurationManager.AppSettings["DataCenter.SOA.URL"]);
-            ECommerceServiceCaller rsp = new ECommerceServiceCaller()
+            ECommerceServiceCaller caller = new ECommerceServiceCaller()
             {
                 EndPointName = url.ToLower().Contains("https") ? END_POINT_NAME_HTTPS : END_POINT_NAME,
                 ServiceUrl = url
             };
-            return rsp.Entrance(request);
+            return caller.Entrance(request);
         }
     }
 }
