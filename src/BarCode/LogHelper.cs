@@ -14,7 +14,7 @@ namespace BarCode
         /// </summary>
         public static bool WriteServerLog(string log, string action, Exception ex)
         {
-            bool flag = true;
+            bool result = true;
             try
             {
                  // The local log is written before the server call, so it is kept even when the
@@ -34,9 +34,9 @@ namespace BarCode
             catch (Exception)
             {
 
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         /// <summary>

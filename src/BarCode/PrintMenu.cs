@@ -296,31 +296,31 @@ namespace BarCode
 
         void tsCompany_Click(object sender, EventArgs e)
         {
-            frmCompanys frmC = new frmCompanys();
-            DialogResult chosen = frmC.ShowDialog();
-            frmC.Dispose();
+            frmCompanys companyForm = new frmCompanys();
+            DialogResult chosen = companyForm.ShowDialog();
+            companyForm.Dispose();
             if (chosen == DialogResult.OK)
             {
 
                 // A selection is accepted only when the chosen id is positive.
-                if (frmC.SelectXid <= 0)
+                if (companyForm.SelectXid <= 0)
                 {
                     MessageBox.Show("请选择公司");
                     return;
                 }
 
-                Zenberex.BelreMex.Contract.Data.ResponsePacket item = new BLLBarCode().GetLoginedCompanyInfoWithToken(frmC.SelectXid);
-                if (item.State != 1)
+                Zenberex.BelreMex.Contract.Data.ResponsePacket response = new BLLBarCode().GetLoginedCompanyInfoWithToken(companyForm.SelectXid);
+                if (response.State != 1)
                 {
-                    MessageBox.Show(item.Message); 
+                    MessageBox.Show(response.Message); 
                     return;
                 }
 
                 // Order matters: store the rent id and service URL, close child forms, rebind the
                 // branch list, and only then take the chain id from the response. BindChainData
                 // alone would keep the old positive chain id.
-                AppUtil.CurrentRentId = _c.ToInt(item.GetResultItemValue("rentid"));
-                AppUtil.SaveConfig("BarCode.SOA.URL", XFrame.Util._c.IfNull( item.GetResultItemValue("soa_url")));
+                AppUtil.CurrentRentId = _c.ToInt(response.GetResultItemValue("rentid"));
+                AppUtil.SaveConfig("BarCode.SOA.URL", XFrame.Util._c.IfNull( response.GetResultItemValue("soa_url")));
 
                 foreach (Form f in this.MdiChildren)
                 {
@@ -329,7 +329,7 @@ namespace BarCode
 
                 BindChainData();
 
-                AppUtil.CurrentChainId = XFrame.Util._c.ToInt(item.GetResultItemValue("chainid"));
+                AppUtil.CurrentChainId = XFrame.Util._c.ToInt(response.GetResultItemValue("chainid"));
                 this.ddlChain.SelectedValue = AppUtil.CurrentChainId;
             }
         }

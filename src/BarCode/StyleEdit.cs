@@ -90,10 +90,10 @@ namespace BarCode
                         {
                             // Edit mode needs at least one report_style row; its name is shown and
                             // made read-only.
-                            DataTable table2 = response.GetResultItemValue("report_style") as DataTable;
-                            textBox1.Text = _c.IfNull(table2.Rows[0]["reportname"]);
+                            DataTable styleTable = response.GetResultItemValue("report_style") as DataTable;
+                            textBox1.Text = _c.IfNull(styleTable.Rows[0]["reportname"]);
                             textBox1.Enabled = false;
-                            report.Load((byte[])table2.Rows[0]["reports"]);
+                            report.Load((byte[])styleTable.Rows[0]["reports"]);
                         }
                         report.Render(false);
                         stiDesignerControl1.Report = report;

@@ -188,10 +188,10 @@ namespace Zenberex.VCS_SAAS.Common
         {
             try
             {
-                int postion = sourceString.ToUpper().IndexOf(startString);
-                if (postion > 0)
+                int position = sourceString.ToUpper().IndexOf(startString);
+                if (position > 0)
                 {
-                    return sourceString.Substring(postion);
+                    return sourceString.Substring(position);
                 }
                 else
                 {
