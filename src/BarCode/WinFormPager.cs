@@ -212,27 +212,27 @@ namespace BarCode
         {
             add
             {
-                PageChangedEventHandler pe = this.pageChangedHandler;
-                PageChangedEventHandler se;
+                PageChangedEventHandler current = this.pageChangedHandler;
+                PageChangedEventHandler seen;
                 do
                 {
-                    se = pe;
-                    PageChangedEventHandler pe3 = (PageChangedEventHandler)Delegate.Combine(se, value);
-                    pe = System.Threading.Interlocked.CompareExchange<PageChangedEventHandler>(ref this.pageChangedHandler, pe3, se);
+                    seen = current;
+                    PageChangedEventHandler changed = (PageChangedEventHandler)Delegate.Combine(seen, value);
+                    current = System.Threading.Interlocked.CompareExchange<PageChangedEventHandler>(ref this.pageChangedHandler, changed, seen);
                 }
-                while ((object)pe != (object)se);
+                while ((object)current != (object)seen);
             }
             remove
             {
-                PageChangedEventHandler pe = this.pageChangedHandler;
-                PageChangedEventHandler se;
+                PageChangedEventHandler current = this.pageChangedHandler;
+                PageChangedEventHandler seen;
                 do
                 {
-                    se = pe;
-                    PageChangedEventHandler pe3 = (PageChangedEventHandler)Delegate.Remove(se, value);
-                    pe = System.Threading.Interlocked.CompareExchange<PageChangedEventHandler>(ref this.pageChangedHandler, pe3, se);
+                    seen = current;
+                    PageChangedEventHandler changed = (PageChangedEventHandler)Delegate.Remove(seen, value);
+                    current = System.Threading.Interlocked.CompareExchange<PageChangedEventHandler>(ref this.pageChangedHandler, changed, seen);
                 }
-                while ((object)pe != (object)se);
+                while ((object)current != (object)seen);
             }
         }
 
@@ -467,12 +467,12 @@ namespace BarCode
         {
             if (e.KeyCode == Keys.Return)
             {
-                int CurrentPage;
+                int page;
                 try
                 {
                     // Non-numeric text and values beyond the Int32 range both throw here and get
                     // the same message.
-                    CurrentPage = Convert.ToInt32(this.txtCurrentPage.Text);
+                    page = Convert.ToInt32(this.txtCurrentPage.Text);
                 }
                 catch (Exception)
                 {
@@ -480,30 +480,30 @@ namespace BarCode
                     return;
                 }
                 // Out-of-range input puts the current page back into the box before warning.
-                if (CurrentPage > _pageCount || CurrentPage < 1)
+                if (page > _pageCount || page < 1)
                 {
                     txtCurrentPage.Text = this.CurrentPage.ToString();
                     MessageBox.Show("超过页码范围！");
                     return;
                 }
                 // Entering the current page again raises no event.
-                if (CurrentPage == _currentPage)
+                if (page == _currentPage)
                 {
                     //当当前页等于与输入的页码时，直接退出
                     return;
                 }
                 else
                 {
-                    if (CurrentPage > this._pageCount)
+                    if (page > this._pageCount)
                     {
-                        CurrentPage = _pageCount;
+                        page = _pageCount;
                     }
-                    if (CurrentPage < 1)
+                    if (page < 1)
                     {
-                        CurrentPage = 1;
+                        page = 1;
                     }
 
-                    RefreshData(CurrentPage);
+                    RefreshData(page);
                 }
             }
         }
