@@ -19,7 +19,7 @@ namespace BarCode
         private ArrayList m_ForChoice = new ArrayList();
         private bool m_AllowSpace;
         private bool m_bChoiceOnly;
-        private int bPageIndex = 1;
+        private int pageIndex = 1;
         #region 事件
 
         /// <summary>
@@ -38,9 +38,9 @@ namespace BarCode
         {
             if (!string.IsNullOrEmpty(this.Text.Trim()))
             {
-                ListBoxUiti();
-                bPageIndex = 1;
-                this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.bPageIndex);
+                ListBoxInit();
+                pageIndex = 1;
+                this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.pageIndex);
             }
             else
             {
@@ -55,10 +55,10 @@ namespace BarCode
         /// <param name="e"></param>
         private void lstBox_MouseUp(object sender, MouseEventArgs e)
         {
-            ListBox m_lf = (ListBox)sender;
-            if (m_lf.SelectedIndex > -1 && !this.ReadOnly)
+            ListBox listBox = (ListBox)sender;
+            if (listBox.SelectedIndex > -1 && !this.ReadOnly)
             {
-                ValueItem oValueItem = ChoiceArray[m_lf.SelectedIndex] as ValueItem;
+                ValueItem oValueItem = ChoiceArray[listBox.SelectedIndex] as ValueItem;
                 if (oValueItem != null)
                 {
                     Text = oValueItem.DisplayText;
@@ -68,7 +68,7 @@ namespace BarCode
                     }
                 }
                 Focus();
-                m_lf.Hide();
+                listBox.Hide();
             }
         }
 
@@ -79,14 +79,14 @@ namespace BarCode
         /// <param name="e"></param>
         private void lstBox_MouseMove(object sender, MouseEventArgs e)
         {
-            ListBox m_lf = (ListBox)sender;
+            ListBox listBox = (ListBox)sender;
             Point p = new Point(e.X, e.Y);
-            int tem = m_lf.IndexFromPoint(p);
-            if (tem >= 65535)
+            int index = listBox.IndexFromPoint(p);
+            if (index >= 65535)
             { return; }
-            if (tem >= 0)
+            if (index >= 0)
             {
-                m_lf.SelectedIndex = tem;
+                listBox.SelectedIndex = index;
             }
         }
         #endregion
@@ -123,7 +123,7 @@ namespace BarCode
         /// <summary>
         /// 初始化下拉框
         /// </summary>
-        public ListBox ListBoxUiti()
+        public ListBox ListBoxInit()
         {
             if ((this.m_lstShowChoice == null) && (this.FindForm() != null))
             {
@@ -236,16 +236,16 @@ namespace BarCode
             m_nOldPos = this.SelectionStart;
             bKeyDown = true;
             if (e.KeyValue == 37) {
-                if (this.bPageIndex > 1) {
-                    this.bPageIndex += -1;
-                    this.ListBoxUiti();
-                    this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.bPageIndex);
+                if (this.pageIndex > 1) {
+                    this.pageIndex += -1;
+                    this.ListBoxInit();
+                    this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.pageIndex);
                 }                
             } else if (e.KeyValue == 39) {
                 if (this.ChoiceArray.Count > 0) {
-                    this.bPageIndex++;
-                    this.ListBoxUiti();
-                    this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.bPageIndex);
+                    this.pageIndex++;
+                    this.ListBoxInit();
+                    this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.pageIndex);
                 }
             }
         }

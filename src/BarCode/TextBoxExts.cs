@@ -24,7 +24,7 @@ namespace BarCode
         private string filed=string.Empty;
         private ArrayList m_ForChoice = new ArrayList();
         private ListBox m_lstShowChoice = null;
-        private int bPageIndex = 1;
+        private int pageIndex = 1;
         private Boolean m_AllowSpace;
         private bool m_bChoiceOnly;
         private string m_strOldText = "";
@@ -53,9 +53,9 @@ namespace BarCode
             {
                 // The list is created lazily on first text entry and only once the box is on a form;
                 // until then m_lstShowChoice stays null and the key handlers skip it.
-                ListBoxUiti();
+                ListBoxInit();
                 // Typing resets the left/right paging to the first page.
-                bPageIndex = 1;
+                pageIndex = 1;
             }
             else
             {
@@ -136,7 +136,7 @@ namespace BarCode
         }
         #endregion
 
-        public ListBox ListBoxUiti()
+        public ListBox ListBoxInit()
         {
             if (m_lstShowChoice == null)
             {
@@ -270,22 +270,22 @@ namespace BarCode
         {
             m_nOldPos = this.SelectionStart;
             bKeyDown = true;
-            // KeyValue 37 is Left and 39 is Right. They only move bPageIndex and reuse the
+            // KeyValue 37 is Left and 39 is Right. They only move pageIndex and reuse the
             // existing list.
             if (e.KeyValue == 37)
             {
-                if (bPageIndex > 1)
+                if (pageIndex > 1)
                 {
-                    bPageIndex--;
-                    ListBoxUiti();
+                    pageIndex--;
+                    ListBoxInit();
                 }
             }
             else if (e.KeyValue == 39)
             {
                 if (ChoiceArray.Count > 0)
                 {
-                    bPageIndex++;
-                    ListBoxUiti();
+                    pageIndex++;
+                    ListBoxInit();
                 }
             }
         }
@@ -444,16 +444,16 @@ namespace BarCode
             // DisplayText. The match is exact and case-sensitive.
             if (this.ChoicOnly == true)
             {
-                int txtPos = -1;
+                int count = -1;
                 foreach (object obj in this.ChoiceArray)
                 {
                     ValueItem item = obj as ValueItem;
                     if (obj != null && this.Text == item.DisplayText)
                     {
-                        txtPos += 1;
+                        count += 1;
                     }
                 }
-                if (txtPos < 0)
+                if (count < 0)
                 {
                     this.Text = "";
                 }

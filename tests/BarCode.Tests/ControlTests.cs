@@ -87,16 +87,16 @@ namespace BarCode.Tests
                 frmTest test = new frmTest { StartPosition = FormStartPosition.Manual, Location = new Point(300, 200) };
                 test.Show();
                 TextBoxExt direct = Ui.Find<TextBoxExt>(test, "textBoxExt1");
-                AssertRightUnder(direct, direct.ListBoxUiti());
+                AssertRightUnder(direct, direct.ListBoxInit());
 
                 // 采购入库单's part name box sits in the details' search row, several containers deep
                 frmBarCodeByPP form = LabelFormTests.Open<frmBarCodeByPP>("单据标签", "采购入库单");
                 Ui.Find<TabControl>(form, "tabMain").SelectTab(1);
                 TextBoxExt nested = Ui.Find<TextBoxExt>(form, "txtProdName");
-                AssertRightUnder(nested, nested.ListBoxUiti());
+                AssertRightUnder(nested, nested.ListBoxInit());
 
                 // TextBoxExts at (20, 30) in a panel at (100, 50): its list 10 below the box's top
-                Assert.Equal(new Point(120, 90), OnHostForm().ListBoxUiti().Location);
+                Assert.Equal(new Point(120, 90), OnHostForm().ListBoxInit().Location);
 
                 // text set while the box's panel is not on a form yet: the list comes once it is
                 Panel loose = new Panel { Location = new Point(100, 50), Size = new Size(400, 300) };
@@ -157,7 +157,7 @@ namespace BarCode.Tests
                 frmBarCodeByPK form = LabelFormTests.Open<frmBarCodeByPK>("单据标签", "配件报损单");
                 TextBoxExt customer = Ui.Find<TextBoxExt>(form, "txtObjectName");
                 Type(customer, "没有这个客户");
-                foreach (ListBox list in new[] { ListOf(customer), OnHostForm().ListBoxUiti() })
+                foreach (ListBox list in new[] { ListOf(customer), OnHostForm().ListBoxInit() })
                 {
                     Assert.Empty(list.Items);
                     using (Graphics g = list.CreateGraphics())
