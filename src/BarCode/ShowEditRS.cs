@@ -88,7 +88,7 @@ namespace BarCode
             else if (System.IO.File.Exists(StyleFileName))
             {
                 report.Load(StyleFileName);
-                string CompiledPath = FileUtil.CombinePath(EnvironmentUtil.FolderPath4App, "CompiledReports");
+                string CompiledPath = FileUtil.CombinePath(EnvironmentUtil.FolderPath4App, AppUtil.LABEL_MODEL_FOLDER_COMPILED);
                 string fileFullPath = FileUtil.CombinePath(CompiledPath, report.GetReportAssemblyCacheName());
                 if (System.IO.File.Exists(fileFullPath))
                 {

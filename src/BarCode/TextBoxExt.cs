@@ -235,13 +235,13 @@ namespace BarCode
         {
             m_nOldPos = this.SelectionStart;
             bKeyDown = true;
-            if (e.KeyValue == 37) {
+            if (e.KeyValue == (int)Keys.Left) {
                 if (this.pageIndex > 1) {
                     this.pageIndex += -1;
                     this.ListBoxInit();
                     this.ChoiceArray = BLLBarCode.BindTextList(this.Filed, this.Text.Trim(), this.pageIndex);
                 }                
-            } else if (e.KeyValue == 39) {
+            } else if (e.KeyValue == (int)Keys.Right) {
                 if (this.ChoiceArray.Count > 0) {
                     this.pageIndex++;
                     this.ListBoxInit();

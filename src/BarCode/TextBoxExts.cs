@@ -270,9 +270,8 @@ namespace BarCode
         {
             m_nOldPos = this.SelectionStart;
             bKeyDown = true;
-            // KeyValue 37 is Left and 39 is Right. They only move pageIndex and reuse the
-            // existing list.
-            if (e.KeyValue == 37)
+            // Left and Right only move pageIndex and reuse the existing list.
+            if (e.KeyValue == (int)Keys.Left)
             {
                 if (pageIndex > 1)
                 {
@@ -280,7 +279,7 @@ namespace BarCode
                     ListBoxInit();
                 }
             }
-            else if (e.KeyValue == 39)
+            else if (e.KeyValue == (int)Keys.Right)
             {
                 if (ChoiceArray.Count > 0)
                 {
