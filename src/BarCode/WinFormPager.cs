@@ -348,11 +348,11 @@ namespace BarCode
             // 0 pages.
             if ((this._recordCount % this._pageSize) == 0)
             {
-                this._pageCount = (int)(this._recordCount / this._pageSize);
+                this._pageCount = this._recordCount / this._pageSize;
             }
             else
             {
-                this._pageCount = (int)(this._recordCount / this._pageSize + 1);
+                this._pageCount = this._recordCount / this._pageSize + 1;
             }
 
             // Clamp down first, then up. With 0 pages the current page ends at 1, not 0.
