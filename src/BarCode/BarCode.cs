@@ -147,8 +147,7 @@ namespace BarCode
                 }
                 // 1.先查看程序运行目录 dll\\****.dll是否存在，存在直接读取它产生报表
 
-                string cacheReportPath = ".";
-                cacheReportPath = Path.Combine(cacheReportPath, "\\ReportStyle\\");
+                string cacheReportPath = Path.Combine(".", "\\ReportStyle\\");
                 // The compiled cache name comes from the loaded report. If a file of that name
                 // exists, it replaces the report object just built.
                 string successCompileReportPath = Path.Combine(cacheReportPath, report.GetReportAssemblyCacheName());
@@ -225,8 +224,7 @@ namespace BarCode
             {
                 try
                 {
-                    string rtnValue = System.Configuration.ConfigurationManager.AppSettings["XunPei.SOA.URL"];
-                    return rtnValue;
+                    return System.Configuration.ConfigurationManager.AppSettings["XunPei.SOA.URL"];
                 }
                 catch
                 {
@@ -288,8 +286,7 @@ namespace BarCode
             {
                 try
                 {
-                    string rtnValue = System.Configuration.ConfigurationManager.AppSettings["LoginToken"];
-                    return rtnValue;
+                    return System.Configuration.ConfigurationManager.AppSettings["LoginToken"];
                 }
                 catch
                 {
@@ -325,8 +322,7 @@ namespace BarCode
         {
             get
             {
-                int ChainId = _c.ToInt(System.Configuration.ConfigurationManager.AppSettings["Chain"]);
-                return ChainId;
+                return _c.ToInt(System.Configuration.ConfigurationManager.AppSettings["Chain"]);
             }
             // The company id and mall domain are cleared before the new chain is saved and
             // reloaded, so a failed reload leaves them at 0 and empty rather than holding the old

@@ -150,8 +150,7 @@ namespace BarCode
         {
             if (fileData.Length > 0)
             {
-                string strFileName = string.Empty;
-                strFileName = string.Format("{0}-{1}.mrt", BillType.Trim(), RdlcId.Trim());
+                string strFileName = string.Format("{0}-{1}.mrt", BillType.Trim(), RdlcId.Trim());
                 string path = Application.StartupPath + "\\ReportStyle\\" + strFileName;
                 if (!Directory.Exists(Application.StartupPath + "\\ReportStyle\\"))
                 {
@@ -166,10 +165,9 @@ namespace BarCode
                 fileStream = null;
                 //更新修改时间
                 FileInfo f = new FileInfo(path);
-                DateTime MTime = System.DateTime.Now;
                 // Truncating an existing file keeps its old creation time, so it is set here
                 // explicitly.
-                f.CreationTime = MTime;
+                f.CreationTime = System.DateTime.Now;
             }
         }
 

@@ -166,8 +166,7 @@ namespace BarCode
 
         private Point Point2Form()
         {
-            Point tempPoint = this.FindForm().PointToClient(this.Parent.PointToScreen(this.Location));
-            return tempPoint;
+            return this.FindForm().PointToClient(this.Parent.PointToScreen(this.Location));
         }
 
         private void m_lstShowChoice_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)

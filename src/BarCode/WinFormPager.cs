@@ -385,8 +385,7 @@ namespace BarCode
             _currentPage = page;
             txtCurrentPage.Text = _currentPage.ToString();
             textFormat();
-            EventArgs e = new EventArgs();
-            this.OnPageChanged(e);
+            this.OnPageChanged(new EventArgs());
         }
 
         private void textFormat()

@@ -33,8 +33,7 @@ namespace Zenberex.VCS_SAAS.Common
                     sArray[i] = System.Text.Encoding.Unicode.GetChars(bArray)[0];
                 }
             }
-            string temp = new string(sArray);
-            return temp;
+            return new string(sArray);
         }
 
 
@@ -61,8 +60,7 @@ namespace Zenberex.VCS_SAAS.Common
                     array[i] = System.Text.Encoding.Unicode.GetChars(bArray)[0];
                 }
             }
-            string temp = new string(array);
-            return temp;
+            return new string(array);
         }
         /// <summary>
         /// 加密字符串(使用默认密钥)
