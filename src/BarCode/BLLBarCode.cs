@@ -298,7 +298,7 @@ namespace BarCode
 
         public static ArrayList BindTextList(string tag, string keyword, int pageIndex = 1)
         {
-            var ar = new ArrayList();
+            var items = new ArrayList();
             BelreMexERPServerCaller callServer = new BelreMexERPServerCaller(AppUtil.CurrentRentId, AppUtil.BarCodeSoaUrl);
             RequestPacket request = new RequestPacket("");
             request.Pager = new Pager() { PageIndex = 1, PageSize = 20 };
@@ -320,10 +320,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -342,10 +342,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["code"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["code"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["code"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -364,10 +364,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["SUPPLYNAME"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["SUPPLYNAME"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["SUPPLYNAME"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -386,10 +386,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["addressname"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["addressname"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["addressname"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -408,10 +408,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["drawingno"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["drawingno"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["drawingno"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -430,10 +430,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["fitcarname"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["fitcarname"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["fitcarname"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -453,10 +453,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -476,10 +476,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -499,10 +499,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -522,10 +522,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -545,10 +545,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -568,10 +568,10 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
@@ -590,15 +590,15 @@ namespace BarCode
                     {
                         if (!string.IsNullOrEmpty(_c.IfNull(dr["name"])))
                         {
-                            ValueItem vv = new ValueItem();
-                            vv.DisplayText = _c.IfNull(dr["name"]).Trim();
-                            vv.ObjValue = dr;
-                            ar.Add(vv);
+                            ValueItem item = new ValueItem();
+                            item.DisplayText = _c.IfNull(dr["name"]).Trim();
+                            item.ObjValue = dr;
+                            items.Add(item);
                         }
                     }
                 }
             }
-            return ar;
+            return items;
         }
 
         public static string DesEncrypt(string srcText)

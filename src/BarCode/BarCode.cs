@@ -713,12 +713,12 @@ namespace BarCode
         /// <summary>
         /// 获取系统参数中某个具体的值
         /// </summary>
-        public static string GetSystemUerParamenters(string Id)
+        public static string GetSystemUerParamenters(string keyword)
         {
             RequestPacket request = new RequestPacket("CommonAction.GetUserParameter");
             request.SetParameter("chainid", CurrentChainId);
             request.SetParameter("rentid", CurrentRentId);
-            request.SetParameter("keyword", Id);
+            request.SetParameter("keyword", keyword);
             BelreMexERPServerCaller caller = new BelreMexERPServerCaller(CurrentRentId, AppUtil.BarCodeSoaUrl);
             ResponsePacket response = caller.Entrance(request);
             // A failed call returns "0".
