@@ -91,8 +91,8 @@ namespace BarCode
             string path = Application.StartupPath + "\\ReportStyle\\" + reportName;
             if (File.Exists(path))
             {
-                FileInfo jshfIo = new FileInfo(path);
-                RdlcVersion = jshfIo.CreationTime.ToString("yyyyMMddHHmmss");
+                FileInfo cachedFile = new FileInfo(path);
+                RdlcVersion = cachedFile.CreationTime.ToString("yyyyMMddHHmmss");
             }
             ResponsePacket response = this.IsView == 0 ? new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId,RdlcVersion)
                 : new BLLPrint().GetPrintInfo(this.BillType, this.BillId, this.RdlcId, RdlcVersion, this.IsView, this.ParameterId);
@@ -100,20 +100,20 @@ namespace BarCode
             {
                 StiReport report = new StiReport();
                 DataTable dtStyle = response.GetResultItemValue("report_style") as DataTable;
-                byte[] bt3 = new byte[0];
+                byte[] styleBytes = new byte[0];
                 // Template bytes are written to the cache only when the first style row has a
-                // non-empty "reports" value. Otherwise bt3 stays empty and the cached file at path
+                // non-empty "reports" value. Otherwise styleBytes stays empty and the cached file at path
                 // is loaded instead.
                 if (dtStyle != null && dtStyle.Rows.Count > 0 && !dtStyle.Rows[0]["reports"].ToString().Equals(""))
                 {
-                    bt3 = (byte[])dtStyle.Rows[0]["reports"];
-                    if (bt3.Length > 0)
+                    styleBytes = (byte[])dtStyle.Rows[0]["reports"];
+                    if (styleBytes.Length > 0)
                     {
                         if (!Directory.Exists(Application.StartupPath + "\\ReportStyle\\"))
                         {
                             Directory.CreateDirectory(Application.StartupPath + "\\ReportStyle\\");
                         }
-                        MemoryStream ms = new MemoryStream(bt3);
+                        MemoryStream ms = new MemoryStream(styleBytes);
                         // FileMode.Create replaces any existing cached template with the same
                         // name.
                         FileStream file = new FileStream(path, FileMode.Create);
@@ -137,9 +137,9 @@ namespace BarCode
                     }
                 }
 
-                if (bt3.Length > 0)
+                if (styleBytes.Length > 0)
                 {
-                    report.Load(bt3);
+                    report.Load(styleBytes);
                 }
                 else
                 {
@@ -147,8 +147,7 @@ namespace BarCode
                 }
                 // 1.先查看程序运行目录 dll\\****.dll是否存在，存在直接读取它产生报表
 
-                string cacheReportPath = ".";
-                cacheReportPath = Path.Combine(cacheReportPath, "\\ReportStyle\\");
+                string cacheReportPath = Path.Combine(".", "\\ReportStyle\\");
                 // The compiled cache name comes from the loaded report. If a file of that name
                 // exists, it replaces the report object just built.
                 string successCompileReportPath = Path.Combine(cacheReportPath, report.GetReportAssemblyCacheName());
@@ -225,8 +224,7 @@ namespace BarCode
             {
                 try
                 {
-                    string rtnValue = System.Configuration.ConfigurationManager.AppSettings["XunPei.SOA.URL"];
-                    return rtnValue;
+                    return System.Configuration.ConfigurationManager.AppSettings["XunPei.SOA.URL"];
                 }
                 catch
                 {
@@ -288,8 +286,7 @@ namespace BarCode
             {
                 try
                 {
-                    string rtnValue = System.Configuration.ConfigurationManager.AppSettings["LoginToken"];
-                    return rtnValue;
+                    return System.Configuration.ConfigurationManager.AppSettings["LoginToken"];
                 }
                 catch
                 {
@@ -325,8 +322,7 @@ namespace BarCode
         {
             get
             {
-                int ChainId = _c.ToInt(System.Configuration.ConfigurationManager.AppSettings["Chain"]);
-                return ChainId;
+                return _c.ToInt(System.Configuration.ConfigurationManager.AppSettings["Chain"]);
             }
             // The company id and mall domain are cleared before the new chain is saved and
             // reloaded, so a failed reload leaves them at 0 and empty rather than holding the old
@@ -589,12 +585,12 @@ namespace BarCode
                 }
                 // The number of copies is the ceiling of 打印张数, so 2.3 gives 3 rows. Zero or
                 // negative gives no rows and no padding. The source table must have a 打印张数 column.
-                decimal value = System.Math.Ceiling(_c.ToDecimal(dr["打印张数"]));
-                if (value <= 0)
+                decimal copies = System.Math.Ceiling(_c.ToDecimal(dr["打印张数"]));
+                if (copies <= 0)
                 {
                     continue;
                 }
-                for (int i = 0; i < value; i++)
+                for (int i = 0; i < copies; i++)
                 {
                     rtnValue.ImportRow(dr);
 
@@ -604,7 +600,7 @@ namespace BarCode
                 if (writeSwitch == "true")
                 {
 
-                    if (value % 2 != 0)
+                    if (copies % 2 != 0)
                     {
                         rtnValue.Rows.Add(rtnValue.NewRow());
                     }
@@ -670,12 +666,12 @@ namespace BarCode
         public static void SetDisplayConfig(DataGridView gv, string configName)
         {
             string path = XFrame.Util.EnvironmentUtil.FolderPath4App + "/Config/" + configName + ".config";
-            List<ColumnItem> obj = _c.XmlFile2Object<List<ColumnItem>>(path);
-            if (obj != null && obj.Count > 0)
+            List<ColumnItem> savedColumns = _c.XmlFile2Object<List<ColumnItem>>(path);
+            if (savedColumns != null && savedColumns.Count > 0)
             {
                 for (int i = 0; i < gv.Columns.Count; i++)
                 {
-                    ColumnItem column = MatchColumnItem(obj, gv.Columns[i].Name);
+                    ColumnItem column = MatchColumnItem(savedColumns, gv.Columns[i].Name);
                     if (column != null)
                     {
                         try
@@ -717,12 +713,12 @@ namespace BarCode
         /// <summary>
         /// 获取系统参数中某个具体的值
         /// </summary>
-        public static string GetSystemUerParamenters(string Id)
+        public static string GetSystemUerParamenters(string keyword)
         {
             RequestPacket request = new RequestPacket("CommonAction.GetUserParameter");
             request.SetParameter("chainid", CurrentChainId);
             request.SetParameter("rentid", CurrentRentId);
-            request.SetParameter("keyword", Id);
+            request.SetParameter("keyword", keyword);
             BelreMexERPServerCaller caller = new BelreMexERPServerCaller(CurrentRentId, AppUtil.BarCodeSoaUrl);
             ResponsePacket response = caller.Entrance(request);
             // A failed call returns "0".

@@ -90,10 +90,10 @@ namespace BarCode
                         {
                             // Edit mode needs at least one report_style row; its name is shown and
                             // made read-only.
-                            DataTable table2 = response.GetResultItemValue("report_style") as DataTable;
-                            textBox1.Text = _c.IfNull(table2.Rows[0]["reportname"]);
+                            DataTable styleTable = response.GetResultItemValue("report_style") as DataTable;
+                            textBox1.Text = _c.IfNull(styleTable.Rows[0]["reportname"]);
                             textBox1.Enabled = false;
-                            report.Load((byte[])table2.Rows[0]["reports"]);
+                            report.Load((byte[])styleTable.Rows[0]["reports"]);
                         }
                         report.Render(false);
                         stiDesignerControl1.Report = report;
@@ -150,8 +150,7 @@ namespace BarCode
         {
             if (fileData.Length > 0)
             {
-                string strFileName = string.Empty;
-                strFileName = string.Format("{0}-{1}.mrt", BillType.Trim(), RdlcId.Trim());
+                string strFileName = string.Format("{0}-{1}.mrt", BillType.Trim(), RdlcId.Trim());
                 string path = Application.StartupPath + "\\ReportStyle\\" + strFileName;
                 if (!Directory.Exists(Application.StartupPath + "\\ReportStyle\\"))
                 {
@@ -166,10 +165,9 @@ namespace BarCode
                 fileStream = null;
                 //更新修改时间
                 FileInfo f = new FileInfo(path);
-                DateTime MTime = System.DateTime.Now;
                 // Truncating an existing file keeps its old creation time, so it is set here
                 // explicitly.
-                f.CreationTime = MTime;
+                f.CreationTime = System.DateTime.Now;
             }
         }
 
