@@ -101,7 +101,7 @@ namespace Client.BELROBEX
         /// </summary>
         public static bool WriteServerLog(string log, string action, Exception ex, params string[] parameter)
         {
-            bool flag = false;
+            bool sent = false;
             JLogger.Current.Error(log, ex);
 
             try
@@ -154,9 +154,9 @@ namespace Client.BELROBEX
             }
             catch (Exception)
             {
-                flag = false;
+                sent = false;
             }
-            return flag;
+            return sent;
         }
 
         #region 错误扩展方法
@@ -181,7 +181,7 @@ namespace Client.BELROBEX
         /// Runs on a worker thread from ErrorLogHandle; every failure is caught and logged locally
         /// so it never reaches Parallel.Invoke.
         /// </summary>
-        private static void WriteServerLog(string loginId, string msg, string eMsg, string action,
+        private static void WriteServerLog(string logId, string msg, string eMsg, string action,
             string stackTrace, string parameters)
         {
             try
@@ -195,7 +195,7 @@ namespace Client.BELROBEX
                 reqPacket.SetParameter("RentId", AppUtil.RentId);
                 reqPacket.SetParameter("ChainId", AppUtil.ChainId);
                 reqPacket.SetParameter("UserId", AppUtil.ErpUserId);
-                reqPacket.SetParameter("LogId", loginId);
+                reqPacket.SetParameter("LogId", logId);
                 reqPacket.SetParameter("ClientDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 reqPacket.SetParameter("Version", VERSION);
                 reqPacket.SetParameter("OSName", OS);
@@ -227,11 +227,11 @@ namespace Client.BELROBEX
                     Msg = ex.Message;
                 }
                 //错误方法
-                string MethodNm = string.Empty;
+                string methodName = string.Empty;
                 StackTrace trace = new StackTrace();
                 StackFrame frame = trace.GetFrame(1);
                 MethodBase method = frame.GetMethod();
-                MethodNm = string.Format("{0}.{1}", method.ReflectedType.FullName, method.Name);
+                methodName = string.Format("{0}.{1}", method.ReflectedType.FullName, method.Name);
 
                 string stackTrace = ex.StackTrace;
                 string parameterStr = string.Empty;
@@ -244,7 +244,7 @@ namespace Client.BELROBEX
                 // code.
                 var logId = LogId;
                 Action writeLocalLog = () => WriteErrorLog(Msg, ex);
-                var writeServerLog = new Action(() => WriteServerLog(logId, Msg, ex.Message, MethodNm, stackTrace, parameterStr));
+                var writeServerLog = new Action(() => WriteServerLog(logId, Msg, ex.Message, methodName, stackTrace, parameterStr));
                 //开启两个线程执行执行日志的本地记录及服务器记录
                 System.Threading.Tasks.Parallel.Invoke(new System.Threading.Tasks.ParallelOptions()
                 {
@@ -298,11 +298,11 @@ namespace Client.BELROBEX
             // stays null.
             try
             {
-                StringBuilder[] sbArr = GetCompuerUnCode();//取得设备信息
+                StringBuilder[] sbArr = GetComputerUniqueCode();//取得设备信息
                 byte[] bt = Encoding.UTF8.GetBytes(sbArr[0].ToString());
                 System.Security.Cryptography.MD5CryptoServiceProvider md5Code = new System.Security.Cryptography.MD5CryptoServiceProvider();
-                byte[] DESKeyBytes = md5Code.ComputeHash(bt);
-                UniqueCode = GetHexString(DESKeyBytes);
+                byte[] hashBytes = md5Code.ComputeHash(bt);
+                UniqueCode = GetHexString(hashBytes);
                 CodeDtl = sbArr[1].ToString();
             }
             catch (Exception ex)
@@ -315,7 +315,7 @@ namespace Client.BELROBEX
         /// 获取计算机唯一码
         /// </summary>
         /// <returns>返回计算机唯一码</returns>
-        private static StringBuilder[] GetCompuerUnCode()
+        private static StringBuilder[] GetComputerUniqueCode()
         {
             StringBuilder[] returnDatas = { new StringBuilder(), new StringBuilder() };
             ManagementClass wmiPath = new ManagementClass();
@@ -374,17 +374,17 @@ namespace Client.BELROBEX
                 {
                     // MoveNext's result is not checked; if there is no instance, Current throws,
                     // and the catch keeps whatever was collected.
-                    var mo = osInstances.GetEnumerator();
-                    mo.MoveNext();
+                    var osEnumerator = osInstances.GetEnumerator();
+                    osEnumerator.MoveNext();
                     {
-                        var getDbgInfo = mo.Current;
-                        OS = string.Format("{0}({1})", Convert.ToString(getDbgInfo["Caption"]), Convert.ToString(getDbgInfo["OSArchitecture"]).Trim());
+                        var os = osEnumerator.Current;
+                        OS = string.Format("{0}({1})", Convert.ToString(os["Caption"]), Convert.ToString(os["OSArchitecture"]).Trim());
                     }
                 }
             }
             catch (Exception ex)
             {
-                JLogger.Current.Error("操作日志方法GetCompuerUnCode异常", ex);
+                JLogger.Current.Error("操作日志方法GetComputerUniqueCode异常", ex);
             }
             finally
             {
