@@ -36,8 +36,7 @@ namespace Client.BELROBEX
             // Null is read as empty, and the name is always lower-cased.
             get
             {
-                string _bucket = _c.IfNull(this._bucket);
-                return _bucket.ToLower();
+                return _c.IfNull(this._bucket).ToLower();
             }
             set
             {

@@ -80,8 +80,7 @@ namespace Client.BELROBEX
                 {
                     sqliteCon.Open();
                     SQLiteCommand SqlCmd = new SQLiteCommand(sql, sqliteCon);
-                    int reInt = SqlCmd.ExecuteNonQuery();
-                    return reInt;
+                    return SqlCmd.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -106,8 +105,7 @@ namespace Client.BELROBEX
                     SqlCmd.Connection = sqliteCon;
                     //查询表脚本
                     SqlCmd.CommandText = sql;
-                    object reInt = SqlCmd.ExecuteScalar();
-                    return reInt;
+                    return SqlCmd.ExecuteScalar();
                 }
             }
             catch (Exception ex)

@@ -45,8 +45,7 @@ namespace Client.BELROBEX
         {
             get
             {
-                string serviceUrl = _c.IfNull(ConfigurationManager.AppSettings["EPC.SOA.URL"]);
-                return serviceUrl;
+                return _c.IfNull(ConfigurationManager.AppSettings["EPC.SOA.URL"]);
             }
         }
 

@@ -223,8 +223,7 @@ namespace Client.BELROBEX.Controls
             // Neither clamps the page nor refreshes the text box or label.
             this._currentPage = page;
             //引发OnPageChanged事件
-            EventArgs e = new EventArgs();
-            this.OnPageChanged(e);
+            this.OnPageChanged(new EventArgs());
         }
         #endregion
 
