@@ -67,14 +67,14 @@ namespace Client.BELROBEX.Forms
             {
                 try
                 {
-                    Security Secur = new Security();
+                    Security security = new Security();
                     if (!string.IsNullOrEmpty(BillType))
                     {
-                        this.BillType = Secur.DecryptQueryString(BillType);
+                        this.BillType = security.DecryptQueryString(BillType);
                     }
                     if (!string.IsNullOrEmpty(BillId))
                     {
-                        this.BillId = Secur.DecryptQueryString(BillId);
+                        this.BillId = security.DecryptQueryString(BillId);
                     }
                 }
                 catch (Exception err)
@@ -100,17 +100,17 @@ namespace Client.BELROBEX.Forms
 
         public void Bindata()
         {
-            BLLBarCode objSend = new BLLBarCode();
+            BLLBarCode bllBarCode = new BLLBarCode();
             #region  生成部分基础表
             // When no print flag was passed, "3" is sent.
-            ResponsePacket result = objSend.GetPrintStyles(IsView, this.BillType, string.IsNullOrEmpty(PrintFlag) ? "3" : PrintFlag);
-            DataTable rdt = new DataTable();
+            ResponsePacket result = bllBarCode.GetPrintStyles(IsView, this.BillType, string.IsNullOrEmpty(PrintFlag) ? "3" : PrintFlag);
+            DataTable styleTable = new DataTable();
             // Handlers read Cells[0] to Cells[3] by position, so these four columns must stay
             // first and in this order: id, name, default flag, layout kind.
-            rdt.Columns.Add(new DataColumn("编号", Type.GetType("System.Int32")));
-            rdt.Columns.Add(new DataColumn("报表样式", Type.GetType("System.String")));
-            rdt.Columns.Add(new DataColumn("是否默认样式", Type.GetType("System.String")));
-            rdt.Columns.Add(new DataColumn("样式类别", Type.GetType("System.String")));
+            styleTable.Columns.Add(new DataColumn("编号", Type.GetType("System.Int32")));
+            styleTable.Columns.Add(new DataColumn("报表样式", Type.GetType("System.String")));
+            styleTable.Columns.Add(new DataColumn("是否默认样式", Type.GetType("System.String")));
+            styleTable.Columns.Add(new DataColumn("样式类别", Type.GetType("System.String")));
             // This is reset before the fetch. If loading fails, the grid keeps its old rows but
             // handlers stop reading the printer columns.
             this.HasPrinterNameColumn = false;
@@ -120,29 +120,29 @@ namespace Client.BELROBEX.Forms
                 if (dt != null)
                 {
                     this.HasPrinterNameColumn = dt.Columns.Contains("printername");
-                    DataTable tmp =null;
+                    DataTable distinctStyles =null;
                     if (!this.HasPrinterNameColumn)
                     {
                         // ToTable with distinct set to true collapses rows whose listed columns
                         // are all equal into one. For example, two source rows that differ only in
                         // an unlisted column show as one layout.
-                        tmp = dt.DefaultView.ToTable(true, new string[] { "reportid", "reportname", "isdefalutname", "rentid", "remarks", "REMOTEMAC", "ispicsharename" });
+                        distinctStyles = dt.DefaultView.ToTable(true, new string[] { "reportid", "reportname", "isdefalutname", "rentid", "remarks", "REMOTEMAC", "ispicsharename" });
                     }
                     else
                     {
-                        tmp = dt.DefaultView.ToTable(true, new string[] { "reportid", "reportname", "isdefalutname", "rentid", "remarks", "printername", "REMOTEMAC", "ispicsharename" });
+                        distinctStyles = dt.DefaultView.ToTable(true, new string[] { "reportid", "reportname", "isdefalutname", "rentid", "remarks", "printername", "REMOTEMAC", "ispicsharename" });
                         // The printer column appears only when the source table has printername.
                         // Later columns shift with it, so handlers read it and the remote printer
                         // by column name from the DataRowView, not by index.
-                        rdt.Columns.Add(new DataColumn("默认打印机", Type.GetType("System.String")));
+                        styleTable.Columns.Add(new DataColumn("默认打印机", Type.GetType("System.String")));
                     }
-                    rdt.Columns.Add(new DataColumn("图片分享", Type.GetType("System.String")));
-                    rdt.Columns.Add(new DataColumn("远程打印机", Type.GetType("System.String")));
-                    rdt.Columns.Add(new DataColumn("备注", Type.GetType("System.String")));
+                    styleTable.Columns.Add(new DataColumn("图片分享", Type.GetType("System.String")));
+                    styleTable.Columns.Add(new DataColumn("远程打印机", Type.GetType("System.String")));
+                    styleTable.Columns.Add(new DataColumn("备注", Type.GetType("System.String")));
                     DataRow drNew;
-                    foreach (DataRow dr in tmp.Rows)
+                    foreach (DataRow dr in distinctStyles.Rows)
                     {
-                        drNew = rdt.NewRow();
+                        drNew = styleTable.NewRow();
                         // Only a rentid of exactly "-1" marks a system layout. Every other value,
                         // including an empty one, is shown as private.
                         if (_c.IfNull(dr["rentid"]) != "-1")
@@ -163,9 +163,9 @@ namespace Client.BELROBEX.Forms
                         {
                             drNew["默认打印机"] = _c.IfNull(dr["printername"]);
                         }
-                        rdt.Rows.Add(drNew);
+                        styleTable.Rows.Add(drNew);
                     }
-                    dGridView.DataSource = rdt;
+                    dGridView.DataSource = styleTable;
                     // The early return keeps the error message for the two failure paths: a state
                     // of zero or below, or no table in the result.
                     return;
@@ -185,38 +185,38 @@ namespace Client.BELROBEX.Forms
                 return;
             }
             string repid = String.Empty;
-            string rentid = String.Empty;
+            string styleKind = String.Empty;
             int SelRow = 0;
             if (dGridView.SelectedRows.Count == 0)
             {
                 repid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[0].Value);
-                rentid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
+                styleKind = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
                 SelRow = dGridView.CurrentCell.OwningRow.Index;
             }
             else
             {
                 repid = _c.IfNull(dGridView.SelectedRows[0].Cells[0].Value);
-                rentid = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
+                styleKind = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
                 SelRow = dGridView.SelectedRows[0].Index;
             }
             // Protection is decided by the display text that Bindata writes into column 3, not by
             // rentid itself. Changing that label breaks this check and the same checks in the
             // other handlers.
-            if (!String.IsNullOrEmpty(rentid) && rentid.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
+            if (!String.IsNullOrEmpty(styleKind) && styleKind.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
             {
                 MessageBox.Show("系统样式不允许删除！");
                 return;
             }
-            BLLBarCode objBll = new BLLBarCode();
+            BLLBarCode bllBarCode = new BLLBarCode();
             string ptype = "delete";
-            ResponsePacket resulttmp = objBll.PrintStyleOperation(ptype, this.BillType, "", repid, "", "", null, 0, "");
-            if (resulttmp.State > 0)
+            ResponsePacket response = bllBarCode.PrintStyleOperation(ptype, this.BillType, "", repid, "", "", null, 0, "");
+            if (response.State > 0)
             {
                 // On success the row is removed locally instead of reloading. The server message
                 // is shown whether the delete succeeded or not.
                 dGridView.Rows.RemoveAt(SelRow);
             }
-            MessageBox.Show(resulttmp.Message);
+            MessageBox.Show(response.Message);
         }
 
         private void btnRefresh_Click(object sender, EventArgs e)
@@ -251,16 +251,16 @@ namespace Client.BELROBEX.Forms
                 return;
             }
             string repid = String.Empty;
-            string rentid = String.Empty;
+            string styleKind = String.Empty;
             if (dGridView.SelectedRows.Count == 0)
             {
                 repid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[0].Value);
-                rentid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
+                styleKind = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
             }
             else
             {
                 repid = _c.IfNull(dGridView.SelectedRows[0].Cells[0].Value);
-                rentid = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
+                styleKind = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
             }
             if (string.IsNullOrEmpty(repid.Trim()))
             {
@@ -268,7 +268,7 @@ namespace Client.BELROBEX.Forms
                 return;
             }
 
-            if (!String.IsNullOrEmpty(rentid) && rentid.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
+            if (!String.IsNullOrEmpty(styleKind) && styleKind.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
             {
                 MessageBox.Show("系统样式不允许编辑修改！");
                 return;
@@ -299,16 +299,16 @@ namespace Client.BELROBEX.Forms
                 return;
             }
             string repid = String.Empty;
-            string rentid = String.Empty;
+            string styleKind = String.Empty;
             string repName = String.Empty;
-            string IsDefalut = String.Empty;
+            string isDefault = String.Empty;
             string defprinter = String.Empty;
             if (dGridView.SelectedRows.Count == 0)
             {
                 repid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[0].Value);
                 repName = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[1].Value);
-                IsDefalut = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[2].Value);
-                rentid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
+                isDefault = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[2].Value);
+                styleKind = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
                 if (HasPrinterNameColumn)
                 {
                     // Read by column name because the printer column's position depends on the
@@ -320,8 +320,8 @@ namespace Client.BELROBEX.Forms
             {
                 repid = _c.IfNull(dGridView.SelectedRows[0].Cells[0].Value);
                 repName = _c.IfNull(dGridView.SelectedRows[0].Cells[1].Value);
-                IsDefalut = _c.IfNull(dGridView.SelectedRows[0].Cells[2].Value);
-                rentid = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
+                isDefault = _c.IfNull(dGridView.SelectedRows[0].Cells[2].Value);
+                styleKind = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
                 if (HasPrinterNameColumn)
                 {
                     defprinter = _c.IfNull(((DataRowView)dGridView.SelectedRows[0].DataBoundItem)["默认打印机"]);
@@ -332,7 +332,7 @@ namespace Client.BELROBEX.Forms
                 MessageBox.Show("编号不存在！");
                 return;
             }
-            if (!String.IsNullOrEmpty(rentid) && rentid.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
+            if (!String.IsNullOrEmpty(styleKind) && styleKind.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
             {
                 MessageBox.Show("系统样式不允许编辑！");
                 return;
@@ -352,11 +352,11 @@ namespace Client.BELROBEX.Forms
 
                 // The current default flag is sent back, so renaming keeps a layout's default
                 // state. "是" becomes 1 and anything else 0.
-                int bisdefault = IsDefalut.Equals("是", StringComparison.CurrentCultureIgnoreCase) ? 1 : 0;
-                BLLBarCode objBll = new BLLBarCode();
+                int bisdefault = isDefault.Equals("是", StringComparison.CurrentCultureIgnoreCase) ? 1 : 0;
+                BLLBarCode bllBarCode = new BLLBarCode();
                 // On failure nothing is shown and the list is not reloaded.
-                ResponsePacket resulttmp = objBll.PrintStyleOperation("rename", this.BillType, printername, repid, newName, "", null, bisdefault, "");
-                if (resulttmp.State > 0)
+                ResponsePacket response = bllBarCode.PrintStyleOperation("rename", this.BillType, printername, repid, newName, "", null, bisdefault, "");
+                if (response.State > 0)
                 {
                     Bindata();
                 }
@@ -387,11 +387,11 @@ namespace Client.BELROBEX.Forms
                 MessageBox.Show("编号不存在！");
                 return;
             }
-            BLLBarCode objBll = new BLLBarCode();
+            BLLBarCode bllBarCode = new BLLBarCode();
             // The third argument carries BillId here, where rename passes the printer name. Its
             // meaning depends on the operation string.
-            ResponsePacket resulttmp = objBll.PrintStyleOperation("setdefault", this.BillType, this.BillId, repid, repName, "", null, 1, "");
-            if (resulttmp.State > 0)
+            ResponsePacket response = bllBarCode.PrintStyleOperation("setdefault", this.BillType, this.BillId, repid, repName, "", null, 1, "");
+            if (response.State > 0)
             {
                 Bindata();
             }
@@ -421,9 +421,9 @@ namespace Client.BELROBEX.Forms
                 MessageBox.Show("编号不存在！");
                 return;
             }
-            BLLBarCode objBll = new BLLBarCode();
-            ResponsePacket resulttmp = objBll.PrintStyleOperation("copyadd", this.BillType, this.BillId, repid, repName, "", null, 0, "");
-            if (resulttmp.State > 0)
+            BLLBarCode bllBarCode = new BLLBarCode();
+            ResponsePacket response = bllBarCode.PrintStyleOperation("copyadd", this.BillType, this.BillId, repid, repName, "", null, 0, "");
+            if (response.State > 0)
             {
                 Bindata();
             }
@@ -464,12 +464,12 @@ namespace Client.BELROBEX.Forms
 
         private void StyleList_Load(object sender, EventArgs e)
         {
-            BLLBarCode objBll = new BLLBarCode();
+            BLLBarCode bllBarCode = new BLLBarCode();
             // A result of 0 means the token check failed. The form closes before any layouts are
             // loaded.
-            int user = objBll.CheckUserByToken(this.CurrentFrmArgs);
+            int checkResult = bllBarCode.CheckUserByToken(this.CurrentFrmArgs);
 
-            if (user == 0)
+            if (checkResult == 0)
             {
                 MessageBox.Show("验证失败，请重试？");
                 this.Close();
@@ -493,16 +493,16 @@ namespace Client.BELROBEX.Forms
             }
             int repid = 0;
             string repName = String.Empty;
-            string IsDefalut = String.Empty;
-            string rentid = String.Empty;
+            string isDefault = String.Empty;
+            string styleKind = String.Empty;
             string defprinter = String.Empty;
             string remotemac = String.Empty;
             if (dGridView.SelectedRows.Count == 0)
             {
                 repid = _c.ToInt(dGridView.CurrentCell.OwningRow.Cells[0].Value);
                 repName = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[1].Value);
-                IsDefalut = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[2].Value);
-                rentid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
+                isDefault = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[2].Value);
+                styleKind = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
 
                 if (HasPrinterNameColumn)
                 {
@@ -516,8 +516,8 @@ namespace Client.BELROBEX.Forms
             {
                 repid = _c.ToInt(dGridView.SelectedRows[0].Cells[0].Value);
                 repName = _c.IfNull(dGridView.SelectedRows[0].Cells[1].Value);
-                IsDefalut = _c.IfNull(dGridView.SelectedRows[0].Cells[2].Value);
-                rentid = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
+                isDefault = _c.IfNull(dGridView.SelectedRows[0].Cells[2].Value);
+                styleKind = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
                 if (HasPrinterNameColumn)
                 {
                     defprinter = _c.IfNull(((DataRowView)dGridView.SelectedRows[0].DataBoundItem)["默认打印机"]);
@@ -530,7 +530,7 @@ namespace Client.BELROBEX.Forms
                 MessageBox.Show("编号不存在！");
                 return;
             }
-            if (!String.IsNullOrEmpty(rentid) && rentid.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
+            if (!String.IsNullOrEmpty(styleKind) && styleKind.Equals("系统样式", StringComparison.CurrentCultureIgnoreCase))
             {
                 MessageBox.Show("系统样式不允许编辑！");
                 return;
@@ -549,9 +549,9 @@ namespace Client.BELROBEX.Forms
                 frm.Close();
                 frm.Dispose();
 
-                BLLBarCode objBll = new BLLBarCode();
-                ResponsePacket resulttmp = objBll.RemoteMacSet(repid, newdefaultPrint, newremotePrint);
-                if (resulttmp.State > 0)
+                BLLBarCode bllBarCode = new BLLBarCode();
+                ResponsePacket response = bllBarCode.RemoteMacSet(repid, newdefaultPrint, newremotePrint);
+                if (response.State > 0)
                 {
                     Bindata();
                 }
@@ -567,16 +567,16 @@ namespace Client.BELROBEX.Forms
             }
             int repid = 0;
             string repName = String.Empty;
-            string IsDefalut = String.Empty;
-            string rentid = String.Empty;
+            string isDefault = String.Empty;
+            string styleKind = String.Empty;
             string defprinter = String.Empty;
             string remotemac = String.Empty;
             if (dGridView.SelectedRows.Count == 0)
             {
                 repid = _c.ToInt(dGridView.CurrentCell.OwningRow.Cells[0].Value);
                 repName = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[1].Value);
-                IsDefalut = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[2].Value);
-                rentid = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
+                isDefault = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[2].Value);
+                styleKind = _c.IfNull(dGridView.CurrentCell.OwningRow.Cells[3].Value).Trim();
 
                 if (HasPrinterNameColumn)
                 {
@@ -588,8 +588,8 @@ namespace Client.BELROBEX.Forms
             {
                 repid = _c.ToInt(dGridView.SelectedRows[0].Cells[0].Value);
                 repName = _c.IfNull(dGridView.SelectedRows[0].Cells[1].Value);
-                IsDefalut = _c.IfNull(dGridView.SelectedRows[0].Cells[2].Value);
-                rentid = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
+                isDefault = _c.IfNull(dGridView.SelectedRows[0].Cells[2].Value);
+                styleKind = _c.IfNull(dGridView.SelectedRows[0].Cells[3].Value).Trim();
                 if (HasPrinterNameColumn)
                 {
                     defprinter = _c.IfNull(((DataRowView)dGridView.SelectedRows[0].DataBoundItem)["默认打印机"]);
@@ -602,17 +602,17 @@ namespace Client.BELROBEX.Forms
                 return;
             }
 
-            BLLBarCode objBll = new BLLBarCode();
+            BLLBarCode bllBarCode = new BLLBarCode();
             // Only the layout id is sent. The grid is reloaded on success, and the server message
             // is shown on failure.
-            ResponsePacket resulttmp = objBll.EditStylePictureDefault(repid);
-            if (resulttmp.State > 0)
+            ResponsePacket response = bllBarCode.EditStylePictureDefault(repid);
+            if (response.State > 0)
             {
                 Bindata();
             }
             else
             {
-                MessageBox.Show(resulttmp.Message);
+                MessageBox.Show(response.Message);
             }
 
         }
