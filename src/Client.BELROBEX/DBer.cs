@@ -49,13 +49,13 @@ namespace Client.BELROBEX
                     sconn.Open();
                     //创建数据结构
                     string[] fieldName = { "NGUID", "PHONE", "CNAME", "CID", "STATE", "SOUNDID", "UPSTATE", "CDATE", "LNAME", "LID", "LENTIME", "RENT", "CHAIN", "ZENBEREX", "USERID", "USERNAME" };
-                    string[] protype = { "TEXT", "TEXT", "TEXT", "INTEGER", "INTEGER", "TEXT", "INTEGER", "TEXT", "TEXT", "INTEGER", "TEXT", "INTEGER", "INTEGER", "INTEGER", "INTEGER", "TEXT" };
+                    string[] fieldType = { "TEXT", "TEXT", "TEXT", "INTEGER", "INTEGER", "TEXT", "INTEGER", "TEXT", "TEXT", "INTEGER", "TEXT", "INTEGER", "INTEGER", "INTEGER", "INTEGER", "TEXT" };
                     //录音记录表
                     string SoundListTableName = "SoundList";
-                    string CreateSoundListSql = "CREATE TABLE IF NOT EXISTS " + SoundListTableName + "( " + fieldName[0] + " " + protype[0];
+                    string CreateSoundListSql = "CREATE TABLE IF NOT EXISTS " + SoundListTableName + "( " + fieldName[0] + " " + fieldType[0];
                     for (int i = 1; i < fieldName.Length; i++)
                     {
-                        CreateSoundListSql += ", " + fieldName[i] + " " + protype[i];
+                        CreateSoundListSql += ", " + fieldName[i] + " " + fieldType[i];
                     }
                     CreateSoundListSql += " \u00A0) ";
                     SQLiteCommand cmd = sconn.CreateCommand();

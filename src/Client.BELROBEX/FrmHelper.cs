@@ -153,13 +153,13 @@ namespace Client.BELROBEX
         /// <summary>
         /// 检测同名窗体已开启
         /// </summary>        
-        public static bool CheckFormIsOpen(string Forms)
+        public static bool CheckFormIsOpen(string formName)
         {
             // Matches on Form.Name, not the caption, ignoring case.
             var openForm = false;
             foreach (Form ActiveForm in Application.OpenForms)
             {
-                if (ActiveForm.Name.Equals(Forms, StringComparison.CurrentCultureIgnoreCase))
+                if (ActiveForm.Name.Equals(formName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     openForm = true;
                     break;
@@ -274,32 +274,32 @@ namespace Client.BELROBEX
                     return;
                 }
 
-                string LablePrint_Parameter = "";
+                string printerArguments = "";
                 // Arguments are joined with spaces and not quoted, so an argument containing a
                 // space splits into several for the printing tool. A null args array throws.
                 foreach (string argument in args)
                 {
-                    LablePrint_Parameter += argument + " ";
+                    printerArguments += argument + " ";
                 }
-                LablePrint_Parameter = LablePrint_Parameter.Trim();
+                printerArguments = printerArguments.Trim();
 
                 //完整路径：Mono 下把 \ 换成本机分隔符，条码打印程序才能从其所在目录加载程序集
                 RunProcessPath = Path.GetFullPath(RunProcessPath);
-                var Lable_print = new Process();
-                ProcessStartInfo Lable_run_info;
-                if (!string.IsNullOrEmpty(LablePrint_Parameter.Replace(" ", "").Trim()))
+                var printerProcess = new Process();
+                ProcessStartInfo startInfo;
+                if (!string.IsNullOrEmpty(printerArguments.Replace(" ", "").Trim()))
                 {
-                    Lable_run_info = new ProcessStartInfo(RunProcessPath, LablePrint_Parameter);
+                    startInfo = new ProcessStartInfo(RunProcessPath, printerArguments);
                 }
                 else
                 {
-                    Lable_run_info = new ProcessStartInfo(RunProcessPath);
+                    startInfo = new ProcessStartInfo(RunProcessPath);
                 }
-                Lable_run_info.UseShellExecute = false;
-                Lable_run_info.CreateNoWindow = true;
-                Lable_run_info.WorkingDirectory = WorkingDirectory;
-                Lable_print.StartInfo = Lable_run_info;
-                Lable_print.Start();
+                startInfo.UseShellExecute = false;
+                startInfo.CreateNoWindow = true;
+                startInfo.WorkingDirectory = WorkingDirectory;
+                printerProcess.StartInfo = startInfo;
+                printerProcess.Start();
 
             }
             catch (Exception ex)

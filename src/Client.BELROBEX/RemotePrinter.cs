@@ -23,14 +23,14 @@ namespace Client.BELROBEX
         /// <summary>
         /// 开始监听，返回状态
         /// </summary>
-        /// <param name="datas">队列名称</param>
-        public string PrintListen(string datas)
+        /// <param name="queueName">队列名称</param>
+        public string PrintListen(string queueName)
         {
             string mac = new MacHelper().GetFirstMacAddress();
             try
             {
-                new Consumer(mac, datas).ListenQueue(mac, this.Print);
-                return "队列：" + datas + "，本机：" + mac;
+                new Consumer(mac, queueName).ListenQueue(mac, this.Print);
+                return "队列：" + queueName + "，本机：" + mac;
             }
             catch (Exception ex)
             {

@@ -61,10 +61,10 @@ namespace Client.BELROBEX.BLL
         /// </summary>
         /// <param name="action">操作（add/delete/edit/rename/setdefault/copyadd）</param>
         /// <param name="typeid">模版入口ID</param>
-        /// <param name="printerNamer">打印机名称</param>
+        /// <param name="printerName">打印机名称</param>
         /// <param name="rdlcid">模版ID</param>
         /// <param name="filedata">模版文件</param>
-        public ResponsePacket PrintStyleOperation(string action, string typeid, string printerNamer, string rdlcid, string reportname, string rguid, byte[] filedata, int isdefault, string isview)
+        public ResponsePacket PrintStyleOperation(string action, string typeid, string printerName, string rdlcid, string reportname, string rguid, byte[] filedata, int isdefault, string isview)
         {
             BelreMexERPServerCaller callServer = new BelreMexERPServerCaller(AppUtil.RentId, AppUtil.SoaUrl);
             RequestPacket request = new RequestPacket("PrintAction.PrintStyleOperation");
@@ -98,7 +98,7 @@ namespace Client.BELROBEX.BLL
                 request.SetParameter("rdlcid", rdlcid);
                 request.SetParameter("flagid", typeid);
                 request.SetParameter("reportname", reportname.Trim().Replace("'", ""));
-                request.SetParameter("printername", printerNamer);
+                request.SetParameter("printername", printerName);
                 request.SetParameter("setdefault", "setdefault".Equals(action.Trim(), StringComparison.CurrentCultureIgnoreCase) ? "1" : isdefault.ToString());
             }
             return callServer.Entrance(request);

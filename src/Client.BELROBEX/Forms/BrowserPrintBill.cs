@@ -98,8 +98,8 @@ namespace Client.BELROBEX.Forms
 
             // tabledata is expected to be a JSON array of objects with Key and Value. Keys not
             // listed below are skipped, and absent ones leave their field as an empty string.
-            JToken msg = JToken.Parse(tabledata);
-            foreach (var item in msg)
+            JToken tableItems = JToken.Parse(tabledata);
+            foreach (var item in tableItems)
             {
                 switch (item.Value<string>("Key"))
                 {
