@@ -419,8 +419,8 @@ namespace Client.BELROBEX.Forms
 
         private void PrintBill_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // 27 is the Escape key. KeyPreview is on, so this fires whichever control has focus.
-            if (e.KeyChar == 27)
+            // KeyPreview is on, so this fires whichever control has focus.
+            if (e.KeyChar == (char)Keys.Escape)
             {
                 this.Dispose();
             }
