@@ -269,7 +269,6 @@ namespace Client.BELROBEX.Forms
 
                     DataTable third_Table;
 
-                    ResponsePacket respond = new ResponsePacket();
                     byte[] rdlcData_client = new byte[] { };
                     if (reportStyle != null && reportStyle.Rows.Count > 0)
                     {

@@ -208,8 +208,7 @@ namespace Client.BELROBEX.Forms
                 return;
             }
             BLLBarCode bllBarCode = new BLLBarCode();
-            string ptype = "delete";
-            ResponsePacket response = bllBarCode.PrintStyleOperation(ptype, this.BillType, "", repid, "", "", null, 0, "");
+            ResponsePacket response = bllBarCode.PrintStyleOperation("delete", this.BillType, "", repid, "", "", null, 0, "");
             if (response.State > 0)
             {
                 // On success the row is removed locally instead of reloading. The server message
