@@ -156,16 +156,16 @@ namespace Client.BELROBEX
         public static bool CheckFormIsOpen(string formName)
         {
             // Matches on Form.Name, not the caption, ignoring case.
-            var openForm = false;
-            foreach (Form ActiveForm in Application.OpenForms)
+            var isOpen = false;
+            foreach (Form form in Application.OpenForms)
             {
-                if (ActiveForm.Name.Equals(formName, StringComparison.CurrentCultureIgnoreCase))
+                if (form.Name.Equals(formName, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    openForm = true;
+                    isOpen = true;
                     break;
                 }
             }
-            return openForm;
+            return isOpen;
         }
 
         /// <summary>

@@ -364,8 +364,8 @@ namespace Client.BELROBEX.Forms
                     if (_c.ToInt(DictionaryArgs["confirm"]) == 1 && _c.ToString(DictionaryArgs["billtype"]) == "SS")
                     {
                         BLL.BLLPrint bllPrint = new BLL.BLLPrint();
-                        ResponsePacket returnMsg = bllPrint.UpdatePrintQty(_c.ToString(DictionaryArgs["billtype"]), _c.ToInt(DictionaryArgs["id"]), _c.ToInt(DictionaryArgs["userid"]));
-                        if (returnMsg.State == 1)
+                        ResponsePacket response = bllPrint.UpdatePrintQty(_c.ToString(DictionaryArgs["billtype"]), _c.ToInt(DictionaryArgs["id"]), _c.ToInt(DictionaryArgs["userid"]));
+                        if (response.State == 1)
                         {
                             DictionaryArgs["isPintNumber"] = "1";
                         }
