@@ -98,8 +98,8 @@ namespace Client.BELROBEX.Forms
 
             // tabledata is expected to be a JSON array of objects with Key and Value. Keys not
             // listed below are skipped, and absent ones leave their field as an empty string.
-            JToken msg = JToken.Parse(tabledata);
-            foreach (var item in msg)
+            JToken tableItems = JToken.Parse(tabledata);
+            foreach (var item in tableItems)
             {
                 switch (item.Value<string>("Key"))
                 {
@@ -269,7 +269,6 @@ namespace Client.BELROBEX.Forms
 
                     DataTable third_Table;
 
-                    ResponsePacket respond = new ResponsePacket();
                     byte[] rdlcData_client = new byte[] { };
                     if (reportStyle != null && reportStyle.Rows.Count > 0)
                     {
@@ -365,8 +364,8 @@ namespace Client.BELROBEX.Forms
                     if (_c.ToInt(DictionaryArgs["confirm"]) == 1 && _c.ToString(DictionaryArgs["billtype"]) == "SS")
                     {
                         BLL.BLLPrint bllPrint = new BLL.BLLPrint();
-                        ResponsePacket returnMsg = bllPrint.UpdatePrintQty(_c.ToString(DictionaryArgs["billtype"]), _c.ToInt(DictionaryArgs["id"]), _c.ToInt(DictionaryArgs["userid"]));
-                        if (returnMsg.State == 1)
+                        ResponsePacket response = bllPrint.UpdatePrintQty(_c.ToString(DictionaryArgs["billtype"]), _c.ToInt(DictionaryArgs["id"]), _c.ToInt(DictionaryArgs["userid"]));
+                        if (response.State == 1)
                         {
                             DictionaryArgs["isPintNumber"] = "1";
                         }
@@ -419,8 +418,8 @@ namespace Client.BELROBEX.Forms
 
         private void PrintBill_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // 27 is the Escape key. KeyPreview is on, so this fires whichever control has focus.
-            if (e.KeyChar == 27)
+            // KeyPreview is on, so this fires whichever control has focus.
+            if (e.KeyChar == (char)Keys.Escape)
             {
                 this.Dispose();
             }
