@@ -213,7 +213,7 @@ namespace JalnoVan
                 switch (action.ToUpper())
                 {
                     case "PRINTWITH":
-                        this.BeginInvoke((Action)(() =>
+                        this.BeginInvoke(new Action(() =>
                         {
                             string source = jo.Value<string>("source").IfNull();
                             int Watermark = 1;
@@ -223,7 +223,7 @@ namespace JalnoVan
                         }));
                         break;
                     case "PRINT":
-                        this.BeginInvoke((Action)(() =>
+                        this.BeginInvoke(new Action(() =>
                         {
                             this._printer.ClientInfo(datas, "", 0);
                             GC.Collect();
@@ -321,7 +321,7 @@ namespace JalnoVan
         #region 在控制器上输出信息
         public void ShowMessage(string msg)
         {
-            this.Invoke((Action)(() =>
+            this.Invoke(new Action(() =>
             {
                 if (this.txtmsg.TextLength > 5600)
                 {
